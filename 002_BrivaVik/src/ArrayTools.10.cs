@@ -37,7 +37,7 @@ namespace BrivaVik
 		/// Pointer-based overrides of ArrayToolsImpl. Past the first element the loops are not
 		/// bounds-checked, so callers must keep offset plus count within each array.
 		/// </summary>
-		public class ArrayToolsUnsafeImpl : ArrayToolsImpl {
+		public partial class ArrayToolsUnsafeImpl : ArrayToolsImpl {
 			#region Divide
 			/// <summary>
 			/// Divides count elements starting at each offset. dest may be the source array at the
@@ -447,61 +447,6 @@ namespace BrivaVik
 				}
 			}
 
-			public virtual RangeSB Range(RangeSB[] a) {
-				return Range(a, 0, a.Length - 1);
-			}
-			/// <summary>
-			/// There are no argument checks here. x1 is inclusive and seeds the result. If x0 &gt;
-			/// x1 the loop does not run and only a[x1] counts. An empty array reaches a[-1] and
-			/// throws IndexOutOfRangeException.
-			/// </summary>
-			public virtual RangeSB Range(RangeSB[] a, int x0, int x1) {
-				sbyte max = a[x1].High;
-				sbyte min = a[x1].Low;
-				// Low and High are tested separately, not with else, because one entry can widen
-				// both bounds.
-				for (int i = x0; i < x1; i++) {
-					if (a[i].High > max) max = a[i].High;
-					if (a[i].Low < min) min = a[i].Low;
-				}
-				return new RangeSB(min, max);
-			}
-			public virtual RangeS Range(RangeS[] a) {
-				return Range(a, 0, a.Length - 1);
-			}
-			public virtual RangeS Range(RangeS[] a, int x0, int x1) {
-				short max = a[x1].High;
-				short min = a[x1].Low;
-				for (int i = x0; i < x1; i++) {
-					if (a[i].High > max) max = a[i].High;
-					if (a[i].Low < min) min = a[i].Low;
-				}
-				return new RangeS(min, max);
-			}
-			public virtual RangeF Range(RangeF[] a) {
-				return Range(a, 0, a.Length - 1);
-			}
-			public virtual RangeF Range(RangeF[] a, int x0, int x1) {
-				float max = a[x1].High;
-				float min = a[x1].Low;
-				for (int i = x0; i < x1; i++) {
-					if (a[i].High > max) max = a[i].High;
-					if (a[i].Low < min) min = a[i].Low;
-				}
-				return new RangeF(min, max);
-			}
-			public virtual RangeD Range(RangeD[] a) {
-				return Range(a, 0, a.Length - 1);
-			}
-			public virtual RangeD Range(RangeD[] a, int x0, int x1) {
-				double max = a[x1].High;
-				double min = a[x1].Low;
-				for (int i = x0; i < x1; i++) {
-					if (a[i].High > max) max = a[i].High;
-					if (a[i].Low < min) min = a[i].Low;
-				}
-				return new RangeD(min, max);
-			}
 			#endregion
 
 			/// <summary>

@@ -579,6 +579,17 @@ namespace BrivaVik
 				a=n;
 			}
 
+			public virtual void ExtendLeft<T>(ref T[] a, int numSamples, T value)
+			{
+				if(numSamples<0)throw new ArgumentOutOfRangeException("numSamples");
+				if(numSamples==0)return;
+				
+				T[] n=new T[a.Length+numSamples];
+				a.CopyTo(n,numSamples);
+				for(int i=0;i<numSamples;i++)n[i]=value;
+				a=n;
+			}
+
 			public virtual void ExtendRight(ref short[] a, int numSamples, short value)
 			{
 				if(numSamples<0) throw new ArgumentOutOfRangeException("numSamples");

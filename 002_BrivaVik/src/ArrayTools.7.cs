@@ -97,6 +97,25 @@ namespace BrivaVik
 
                 return average( a, x0, x1);
             }
+
+            /// <summary>
+            /// Sums in double, so a run of large long or ulong values cannot overflow the sum.
+            /// </summary>
+            protected virtual double average(long[] a, int x0, int x1)
+            {
+                double sum = 0;
+                for (int i = x0; i <= x1; i++)
+                    sum += a[i];
+                return sum / (x1 - x0 + 1);
+            }
+
+            protected virtual double average(ulong[] a, int x0, int x1)
+            {
+                double sum = 0;
+                for (int i = x0; i <= x1; i++)
+                    sum += a[i];
+                return sum / (x1 - x0 + 1);
+            }
             #endregion
 
             #region Float

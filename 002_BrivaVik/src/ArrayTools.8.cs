@@ -846,6 +846,25 @@ namespace BrivaVik
 			}
 
 			/// <summary>
+			/// Rearrange&lt;T&gt; for an array whose element type is known only at run time.
+			/// </summary>
+			public virtual void Rearrange(Array src, Array dst, int count)
+			{
+				BitRevNumber_Table tb = new BitRevNumber_Table((uint)count);
+				for (uint i = 0; i < count; i++, tb++)
+				{
+					if (src != dst)
+						dst.SetValue(src.GetValue(i), (uint)tb);
+					else if ((uint)tb > i)
+					{
+						object tmp = dst.GetValue((uint)tb);
+						dst.SetValue(src.GetValue(i), (uint)tb);
+						src.SetValue(tmp, i);
+					}
+				}
+			}
+
+			/// <summary>
 			/// Returns runs of consecutive elements accepted by range, as half-open (start, end)
 			/// pairs. End is the first rejected index, or a.Length if the run reaches the end. For
 			/// a = {5, 1, 2, 9} and the range 0..3, the result is one pair (1, 3).
@@ -1045,6 +1064,35 @@ namespace BrivaVik
 				{
 					ranges.Add(new RangeI(start, a.Length));
 				}
+				return ranges.ToArray();
+			}
+
+			public virtual RangeI[] InRange(sbyte[] a, RangeSB range) { return runs(a, range.Includes, range.Excludes); }
+			public virtual RangeI[] InRange(byte[] a, RangeB range) { return runs(a, range.Includes, range.Excludes); }
+			public virtual RangeI[] OutRange(short[] a, RangeS range) { return runs(a, range.Excludes, range.Includes); }
+			public virtual RangeI[] OutRange(int[] a, RangeI range) { return runs(a, range.Excludes, range.Includes); }
+			public virtual RangeI[] OutRange(double[] a, RangeD range) { return runs(a, range.Excludes, range.Includes); }
+
+			/// <summary>
+			/// The loop of InRange and OutRange: a run opens at an element that begins accepts and
+			/// closes, half-open, at the next one that ends accepts, or at a.Length.
+			/// </summary>
+			private static RangeI[] runs<T>(T[] a, Predicate<T> begins, Predicate<T> ends)
+			{
+				List<RangeI> ranges = new List<RangeI>();
+				int start = -1;
+				for (int i = 0; i < a.Length; i++)
+				{
+					if (start < 0 && begins(a[i]))
+						start = i;
+					else if (start >= 0 && ends(a[i]))
+					{
+						ranges.Add(new RangeI(start, i));
+						start = -1;
+					}
+				}
+				if (start >= 0)
+					ranges.Add(new RangeI(start, a.Length));
 				return ranges.ToArray();
 			}
 

@@ -9,7 +9,7 @@ namespace BrivaVik {
         /// before writing the same position of the destination. Because of that order, the
         /// destination may be the same array at the same offset as a source.
         /// </summary>
-        public class ArrayToolsUnsafeImpl : ArrayToolsImpl {
+        public partial class ArrayToolsUnsafeImpl : ArrayToolsImpl {
 
             /// <summary>
             /// Widens sbyte values to short by reading four source bytes as one uint and writing

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 
-using BrivaVik.Core.Math;
 
 namespace BrivaVik {
   public static partial class ArrayTools {
@@ -258,7 +257,7 @@ namespace BrivaVik {
       /// <summary>
       /// The generic form accepts any IComplex&lt;T&gt; array and returns a new T array.
       /// </summary>
-      T[] Magnitude<T>       (ArrayTools.IComplex<T>[] a);
+      T[] Magnitude<T>       (IComplex<T>[] a);
       #endregion Magnitude
 
      #region Minimum

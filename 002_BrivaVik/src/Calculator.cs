@@ -152,20 +152,20 @@ namespace BrivaVik
 			// Each struct implements ICalculator for exactly the type it is matched to, so the
 			// cast after boxing cannot fail. Every call returns a new boxed instance. Any other T,
 			// including nullable types, ends in NotSupportedException.
-			if (typeof(T) == typeof(sbyte)) return (ICalculator<T>)new CalculatorSB();
-			else if (typeof(T) == typeof(byte)) return (ICalculator<T>)new CalculatorB();
-			else if (typeof(T) == typeof(short)) return (ICalculator<T>)new CalculatorS();
-			else if (typeof(T) == typeof(ushort)) return (ICalculator<T>)new CalculatorUS();
-			else if (typeof(T) == typeof(int)) return (ICalculator<T>)new CalculatorI();
-			else if (typeof(T) == typeof(uint)) return (ICalculator<T>)new CalculatorUI();
-			else if (typeof(T) == typeof(long)) return (ICalculator<T>)new CalculatorL();
-			else if (typeof(T) == typeof(ulong)) return (ICalculator<T>)new CalculatorUL();
-			else if (typeof(T) == typeof(float)) return (ICalculator<T>)new CalculatorF();
-			else if (typeof(T) == typeof(double)) return (ICalculator<T>)new CalculatorD();
-			else if (typeof(T) == typeof(ZF)) return (ICalculator<T>)new CalculatorZF();
-			else if (typeof(T) == typeof(ZD)) return (ICalculator<T>)new CalculatorZD();
-			else if (typeof(T) == typeof(PointF)) return (ICalculator<T>)new CalculatorPointF();
-			else if (typeof(T) == typeof(PointD)) return (ICalculator<T>)new CalculatorPointD();
+			if (typeof(T) == typeof(sbyte)) return (ICalculator<T>)(object)new CalculatorSB();
+			else if (typeof(T) == typeof(byte)) return (ICalculator<T>)(object)new CalculatorB();
+			else if (typeof(T) == typeof(short)) return (ICalculator<T>)(object)new CalculatorS();
+			else if (typeof(T) == typeof(ushort)) return (ICalculator<T>)(object)new CalculatorUS();
+			else if (typeof(T) == typeof(int)) return (ICalculator<T>)(object)new CalculatorI();
+			else if (typeof(T) == typeof(uint)) return (ICalculator<T>)(object)new CalculatorUI();
+			else if (typeof(T) == typeof(long)) return (ICalculator<T>)(object)new CalculatorL();
+			else if (typeof(T) == typeof(ulong)) return (ICalculator<T>)(object)new CalculatorUL();
+			else if (typeof(T) == typeof(float)) return (ICalculator<T>)(object)new CalculatorF();
+			else if (typeof(T) == typeof(double)) return (ICalculator<T>)(object)new CalculatorD();
+			else if (typeof(T) == typeof(ZF)) return (ICalculator<T>)(object)new CalculatorZF();
+			else if (typeof(T) == typeof(ZD)) return (ICalculator<T>)(object)new CalculatorZD();
+			else if (typeof(T) == typeof(PointF)) return (ICalculator<T>)(object)new CalculatorPointF();
+			else if (typeof(T) == typeof(PointD)) return (ICalculator<T>)(object)new CalculatorPointD();
 			else throw new NotSupportedException();
 		}
 	}

@@ -8,11 +8,6 @@ namespace BrivaVik {
 	/// </summary>
 	[DebuggerDisplay("({X},{Y})")]
 	public struct PointF: IEquatable<PointF> {
-		/// <summary>
-		/// Explicit because double to float loses precision.
-		/// </summary>
-		public static explicit operator PointF(PointD p) { return new PointF((float)p.X,(float)p.Y); }
-		public static explicit operator PointD(PointF p) { return new PointD(p); }
 		public static implicit operator Drawing.PointF(PointF p) { return new Drawing.PointF(p.X,p.Y); }
 		public static implicit operator PointF(Drawing.PointF p) { return new PointF(p); }
 		public static explicit operator PointF(Drawing.Point p) { return new PointF(p); }

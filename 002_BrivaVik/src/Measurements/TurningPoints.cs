@@ -191,6 +191,24 @@ namespace BrivaVik.Measurements
 				}
 			}
 		}
+
+		/// <summary>
+		/// Only the High bound of each range is compared; ties keep the earliest index.
+		/// </summary>
+		public static void FindMaximum<T>(IList<IRange<T>> a, int start, int end, out T max, out int i) where T : IComparable, IComparable<T>, IEquatable<T>
+		{
+			max = a[start].High;
+			i = start;
+
+			for (int j = start; j <= end; j++)
+			{
+				if (max.CompareTo(a[j].High) < 0)
+				{
+					max = a[j].High;
+					i = j;
+				}
+			}
+		}
 		#endregion
 
 		#region Min
@@ -370,6 +388,25 @@ namespace BrivaVik.Measurements
 				if (min.CompareTo(a[j]) > 0)
 				{
 					min = a[j];
+					i = j;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Only the Low bound of each range is compared, as for RangeS[]; ties keep the earliest
+		/// index.
+		/// </summary>
+		public static void FindMinimum<T>(IList<IRange<T>> a, int start, int end, out T min, out int i) where T : IComparable, IComparable<T>, IEquatable<T>
+		{
+			min = a[start].Low;
+			i = start;
+
+			for (int j = start; j <= end; j++)
+			{
+				if (min.CompareTo(a[j].Low) > 0)
+				{
+					min = a[j].Low;
 					i = j;
 				}
 			}

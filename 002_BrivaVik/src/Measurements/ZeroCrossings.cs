@@ -1,7 +1,6 @@
 using BrivaVik;
 using BrivaVik.Signals;
 using BrivaVik.Ranges;
-using BrivaVik.Collections;
 
 namespace BrivaVik.Measurements
 {

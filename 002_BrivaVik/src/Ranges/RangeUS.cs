@@ -7,7 +7,7 @@ namespace BrivaVik.Ranges
     /// Implements a range of unsigned shorts while preventing from boxing/unboxing issues in 
     /// referencing it via an <see cref="IRange"/>.
     /// </summary>
-    public struct RangeUS : IRange<ushort>, IComparable<RangeUS>, IComparable
+    public struct RangeUS : IRange<ushort>, IRange, IComparable<RangeUS>, IComparable
     {
 
         #region fields

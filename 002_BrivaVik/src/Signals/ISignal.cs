@@ -2,8 +2,6 @@ using System;
 using System.Drawing.Drawing2D;
 
 using BrivaVik;
-using BrivaVik.Collections;
-using BrivaVik.Filters;
 using BrivaVik.Ranges;
 using BrivaVik.Units;
 

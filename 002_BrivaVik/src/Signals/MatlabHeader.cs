@@ -7,18 +7,18 @@ namespace BrivaVik.Signals {
     internal struct MatlabHeader {
         private UInt32 type, mrows, ncols, imagf, namlen;
 
-        public M DataFormat {
+        public Format DataFormat {
             // type packs decimal digits: thousands is the format, tens the number type, ones the
             // matrix kind; hundreds is unused. Example: 1020 gives 1, 2, 0.
-            get { return ((M) (int) ((type % 10000 - type % 1000) / 1000)); }
+            get { return ((Format) (int) ((type % 10000 - type % 1000) / 1000)); }
         }
 
-        public P DataType {
-            get { return ((P) (int) ((type % 100 - type % 10) / 10)); }
+        public Precission DataType {
+            get { return ((Precission) (int) ((type % 100 - type % 10) / 10)); }
         }
 
-        public T MatrixType {
-            get { return ((T) (int) (type % 10)); }
+        public SType MatrixType {
+            get { return ((SType) (int) (type % 10)); }
         }
 
         public UInt32 Rows {

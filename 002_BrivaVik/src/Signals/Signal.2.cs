@@ -95,7 +95,7 @@ namespace BrivaVik.Signals
     
     #region Abstract Class Signal1
     /// <summary>
-    /// An abstract one-dimensional signal stored in a ring buffer, where dataArray holds am samples
+    /// An abstract one-dimensional signal stored in a ring buffer, where dataArray holds dataLength samples
     /// starting at dataStart. The x axis maps sample index i to position Offset + i * Scale.
     /// </summary>
     public abstract class Signal1 : Signal, System.Collections.IEnumerable
@@ -261,25 +261,25 @@ namespace BrivaVik.Signals
                 return;
 
             // An empty buffer only needs its start reset.
-            if (am == 0)
+            if (dataLength == 0)
             {
                 dataStart = 0;
                 return;
             }
             
-            int copylen1 = am;
+            int copylen1 = dataLength;
             int copylen2 = 0;
             System.Array dataTemp = null;
 
             // The part that wrapped to the front has to be saved before the shift below overwrites
-            // slots 0 onward. With length 8, dataStart 6 and am 5, copylen2 is 3 and copylen1 is
+            // slots 0 onward. With length 8, dataStart 6 and dataLength 5, copylen2 is 3 and copylen1 is
             // 2.
             if (IsWrapped)
             {
-                copylen2 = dataStart + am - dataArray.Length;
+                copylen2 = dataStart + dataLength - dataArray.Length;
                 dataTemp = System.Array.CreateInstance(dataArray.GetValue(dataStart).GetType(), copylen2);
                 System.Array.Copy(dataArray, 0, dataTemp, 0, copylen2);
-                copylen1 = am - copylen2;
+                copylen1 = dataLength - copylen2;
             }
 
             System.Array.Copy(dataArray, dataStart, dataArray, 0, copylen1);
@@ -326,14 +326,14 @@ namespace BrivaVik.Signals
             {
                 dataStart = 0;
                 x.Offset += count * x.Scale;
-                am = dataArray.Length;
-                System.Array.Copy(values, offset + count - am, dataArray, dataStart, am);
+                dataLength = dataArray.Length;
+                System.Array.Copy(values, offset + count - dataLength, dataArray, dataStart, dataLength);
             }
             else
             {
                 // Writing starts at the slot after the newest sample. With length 8, dataStart 6
-                // and am 4, writestart is 2.
-                int writestart = (dataStart + am) % dataArray.Length;
+                // and dataLength 4, writestart is 2.
+                int writestart = (dataStart + dataLength) % dataArray.Length;
                 if (writestart + count <= dataArray.Length)
                 {
                     System.Array.Copy(values, offset, dataArray, writestart, count);
@@ -350,24 +350,24 @@ namespace BrivaVik.Signals
                 // In a full buffer the oldest count samples are overwritten, so the start and
                 // x.Offset both advance by count samples. x.Offset stays the position of the first
                 // stored sample.
-                if (am == dataArray.Length)
+                if (dataLength == dataArray.Length)
                 {
                     dataStart = (dataStart + count) % dataArray.Length;
                     x.Offset += count * x.Scale;
                 }
                 else
                 {
-                    if (am + count <= dataArray.Length)
+                    if (dataLength + count <= dataArray.Length)
                     {
-                        am += count;
+                        dataLength += count;
                     }
                     else
                     {
-                        // On overflow only the excess is dropped. With length 8, am 6 and count 4,
+                        // On overflow only the excess is dropped. With length 8, dataLength 6 and count 4,
                         // two samples are lost, so dataStart and x.Offset advance by 2.
-                        dataStart = (dataStart+am+count-dataArray.Length) % dataArray.Length;
-                        x.Offset += (am + count-dataArray.Length) * x.Scale;
-                        am = dataArray.Length;
+                        dataStart = (dataStart+dataLength+count-dataArray.Length) % dataArray.Length;
+                        x.Offset += (dataLength + count-dataArray.Length) * x.Scale;
+                        dataLength = dataArray.Length;
                     }
                 }
             }
@@ -417,13 +417,13 @@ namespace BrivaVik.Signals
             {
                 for (int i = dataStart; i < dataArray.Length; i++)
                     yield return dataArray.GetValue(i);
-                int end = (dataStart + am) % dataArray.Length;
+                int end = (dataStart + dataLength) % dataArray.Length;
                 for (int i = 0; i < end; i++)
                     yield return dataArray.GetValue(i);
             }
             else
             {
-                int end = dataStart + am;
+                int end = dataStart + dataLength;
                 for (int i = dataStart; i < end; i++)
                     yield return dataArray.GetValue(i);
             }

@@ -333,7 +333,7 @@ namespace BrivaVik.Signals
 		{
 			try
 			{
-				if (am > 0)
+				if (dataLength > 0)
 				{
 					if (data == null || data.Length == 0)
 						throw new BrivaVikException("(data==null)||(data.Length==0) when dataLength>0");
@@ -372,7 +372,7 @@ namespace BrivaVik.Signals
 					{
 						// We are drawing less points than we have, so we need to truncate some of them
 						// Pretend strategy.. ;)
-						if (drawingMethod == DrawingMethods.Pretend)
+						if (drawingMethod == DrawingMethods.MinMax)
 						{
 							// Calculate min and max values in the middle of the signal, and draw vertical lines in between.
 
@@ -455,7 +455,7 @@ namespace BrivaVik.Signals
 						// Same for Right, we don't need the last sample since it is located right of the canvas, but increment
 						// drawIndex.High, which means that we need the sample after the current sample
 						// We don't need to calculate a new firstPointX, though, because it is not used after this
-						drawIndex.High = Math.Min(am - 1, drawIndex.High + 1);
+						drawIndex.High = Math.Min(dataLength - 1, drawIndex.High + 1);
 
 						// Draw
 						try
@@ -556,16 +556,16 @@ namespace BrivaVik.Signals
 			if (data == null)
 			{
 				// With no data of our own, this copies s's whole array and adopts its dataStart
-				// and am.
+				// and dataLength.
 				dataArray = data = new RangeS[s.data.Length];
 				Array.Copy(s.data, data, s.data.Length);
 				dataStart = s.dataStart;
-				am = s.am;
+				dataLength = s.dataLength;
 			}
 			else
 			{
 				int index = data.Length;
-				RangeS[] temp = new RangeS[am + s.am];
+				RangeS[] temp = new RangeS[dataLength + s.dataLength];
 
 				int end;
 
@@ -575,24 +575,24 @@ namespace BrivaVik.Signals
 				{
 					end = data.Length - dataStart;
 					Array.Copy(data, dataStart, temp, 0, end);
-					Array.Copy(data, 0, temp, end, am - end);
+					Array.Copy(data, 0, temp, end, dataLength - end);
 				}
 				else
 				{
-					Array.Copy(data, dataStart, temp, 0, am);
+					Array.Copy(data, dataStart, temp, 0, dataLength);
 				}
-				end = am;
+				end = dataLength;
 
 				// copy s
 				if (s.IsWrapped)
 				{
 					int s_end = s.data.Length - s.dataStart;
 					Array.Copy(s.data, s.dataStart, temp, 0, s_end);
-					Array.Copy(s.data, 0, temp, s_end, s.am - s_end);
+					Array.Copy(s.data, 0, temp, s_end, s.dataLength - s_end);
 				}
 				else
 				{
-					Array.Copy(s.data, s.dataStart, temp, 0, s.am);
+					Array.Copy(s.data, s.dataStart, temp, 0, s.dataLength);
 				}
 
 				Array.Resize<RangeS>(ref data, data.Length + s.data.Length);
@@ -708,7 +708,7 @@ namespace BrivaVik.Signals
 		public override string ToString()
 		{
 			return this.GetType().ToString() +
-				" X[" + x.Unit.ToString(RangeX.Low) + "," + x.Unit.ToString(RangeX.High) + "," + am + "samples," + data.Length + "capacity] Y[" +
+				" X[" + x.Unit.ToString(RangeX.Low) + "," + x.Unit.ToString(RangeX.High) + "," + dataLength + "samples," + data.Length + "capacity] Y[" +
 				y.Unit.ToString(RangeY.Low) + "," + y.Unit.ToString(RangeY.High) + "]";
 		}
 
@@ -749,8 +749,8 @@ namespace BrivaVik.Signals
 		#region IEnumerable<RangeS> Members
 
 		/// <summary>
-		/// Yields exactly am samples in logical order starting at dataStart. When wrapped, it runs
-		/// to the end of the array and then restarts at 0. Example: array length 8, dataStart 6, am
+		/// Yields exactly dataLength samples in logical order starting at dataStart. When wrapped, it runs
+		/// to the end of the array and then restarts at 0. Example: array length 8, dataStart 6, dataLength
 		/// 5 gives indices 6, 7, 0, 1, 2.
 		/// </summary>
 		IEnumerator<RangeS> IEnumerable<RangeS>.GetEnumerator()
@@ -760,13 +760,13 @@ namespace BrivaVik.Signals
 				for (int i = dataStart; i < dataArray.Length; i++)
 					yield return data[i];
 
-				int end = (dataStart + am) % dataArray.Length;
+				int end = (dataStart + dataLength) % dataArray.Length;
 				for (int i = 0; i < end; i++)
 					yield return data[i];
 			}
 			else
 			{
-				int end = dataStart + am;
+				int end = dataStart + dataLength;
 				for (int i = dataStart; i < end; i++)
 					yield return data[i];
 			}

@@ -6,13 +6,8 @@ using System.Xml;
 using System.Runtime.Serialization;
 using System.IO;
 
-using BrivaVik.Device;
-using BrivaVik.MultiThreading;
-using BrivaVik.Plot;
 using BrivaVik.Ranges;
-using BrivaVik.Scales;
 using BrivaVik.Units;
-using BrivaVik.Util;
 
 namespace BrivaVik.Signals
 {

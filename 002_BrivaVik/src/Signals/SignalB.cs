@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Drawing;
-using BrivaVik.Tools;
 using BrivaVik.Ranges;
 using System.Runtime.Serialization;
 using ICSharpCode.SharpZipLib.GZip;
@@ -690,7 +689,7 @@ namespace BrivaVik.Signals
 					float pointsPerPixel = (float)data.Length / (float)canvas.Width;
 
 					int indexStart, indexEnd;
-					if (drawType == DrawingMethods.PointToPoint)
+					if (drawType == DrawingMethods.MinMax)
 					{
 						indexEnd = Math.Min((int)(Math.Max(0, clip.Left - canvas.Left) * pointsPerPixel), data.Length - 1);
 						for (int pixelX = Math.Max(0, clip.Left - canvas.Left); pixelX <= clip.Right; pixelX++)

@@ -1267,38 +1267,38 @@ namespace BrivaVik.Signals
 				dataArray=data=new double[s.data.Length];
 				Array.Copy(s.data,data,s.data.Length);
 				dataStart = s.dataStart;
-				am = s.am;
+				dataLength = s.dataLength;
 			}
 			else
 			{
 				int start=data.Length;
-				double[] tmp = new double[am + s.am];
+				double[] tmp = new double[dataLength + s.dataLength];
                 int startCopy=0;
 
 				// convert this signal to a non-wrapped signal
 				if(IsWrapped)
 				{
 					// The valid points run from dataStart to the array end and then continue from
-					// index 0. For example, with length 8, dataStart 6 and am 5, the points are at
+					// index 0. For example, with length 8, dataStart 6 and dataLength 5, the points are at
 					// indices 6, 7, 0, 1 and 2, so 2 points are copied first and 3 after.
 					startCopy=data.Length-dataStart;
 					Array.Copy(data,dataStart,tmp,0,startCopy);
-					Array.Copy(data,0,tmp,startCopy,am-startCopy);
+					Array.Copy(data,0,tmp,startCopy,dataLength-startCopy);
 				}
 				else
-					Array.Copy(data,dataStart,tmp,0,am);
+					Array.Copy(data,dataStart,tmp,0,dataLength);
 				
-                startCopy = am;
+                startCopy = dataLength;
 
 				// convert other signal to a non-wrapped signal
 				if(s.IsWrapped)
 				{
 					int len=s.data.Length-s.dataStart;
 					Array.Copy(s.data,s.dataStart,tmp,0,len);
-					Array.Copy(s.data,0,tmp,len,s.am-len);
+					Array.Copy(s.data,0,tmp,len,s.dataLength-len);
 				}
 				else
-					Array.Copy(s.data,s.dataStart,tmp,0,s.am);
+					Array.Copy(s.data,s.dataStart,tmp,0,s.dataLength);
 				
 				// The array grows to the combined length, and the other signal's raw array is
 				// placed starting at the old length.
@@ -1376,7 +1376,7 @@ namespace BrivaVik.Signals
             // s must cover this signal's X range in index terms. The subtraction reads data.Length
             // values from s.data, starting at the index that this signal's RangeX.Low maps to in
             // s.
-            if (r.Low<s.dataStart || r.High > s.dataStart + s.am)
+            if (r.Low<s.dataStart || r.High > s.dataStart + s.dataLength)
 				throw new ArgumentException("s.RangeX does not include this.RangeX","s");
 			#endregion
 			ArrayTools.SubtractI(data,0,s.data,r.Low,data.Length);

@@ -553,7 +553,7 @@ namespace BrivaVik.Signals
 				{
 					float spp = ((float)indeces.Length)/((float)pixels.Length); // float samples per pixel
 					RangeI pixelsY = new RangeI(canvas.Top, canvas.Bottom);
-					if (method == DrawingMethods.Full)
+					if (method == DrawingMethods.MinMax)
 					{
 						// Full mode draws, in each pixel column, a vertical bar from the smallest
 						// to the largest sample in that column's index window.
@@ -641,31 +641,31 @@ namespace BrivaVik.Signals
 				this.dataArray = this.data = new float[s.data.Length];
 				Array.Copy((Array)s.data, (Array)this.data, s.data.Length);
 				this.dataStart = s.dataStart;
-				this.am = s.am;
+				this.dataLength = s.dataLength;
 			}
 			else // resize buffer by adding len and then copy s.data at the end
 			{
 				int start = this.data.Length;
 
-				float[] newData = new float[this.am+s.am];
+				float[] newData = new float[this.dataLength+s.dataLength];
 				int j = 0;
 				if (this.IsWrapped)
 				{
 					j = this.data.Length-this.dataStart;
 					Array.Copy(this.data, this.dataStart, newData, 0, j);
-					Array.Copy(this.data, 0, newData, j, this.am-j);
+					Array.Copy(this.data, 0, newData, j, this.dataLength-j);
 				}
 				else
-					Array.Copy(this.data, this.dataStart, newData, 0, this.am);
-				j = this.am;
+					Array.Copy(this.data, this.dataStart, newData, 0, this.dataLength);
+				j = this.dataLength;
 				if (s.IsWrapped)
 				{
 					int len = s.data.Length-s.dataStart;
 					Array.Copy(s.data, s.dataStart, newData, 0, len);
-					Array.Copy(s.data, 0, newData, len, s.am-len);
+					Array.Copy(s.data, 0, newData, len, s.dataLength-len);
 				}
 				else
-					Array.Copy(s.data, s.dataStart, newData, 0, s.am);
+					Array.Copy(s.data, s.dataStart, newData, 0, s.dataLength);
 				this.Resize(this.data.Length+s.data.Length);
 
 				Array.Copy(s.data, 0, this.data, start, s.data.Length);
@@ -699,7 +699,7 @@ namespace BrivaVik.Signals
 			RangeI r = s.ConvertX(this.RangeX);
 			// s must cover this signal's x range; its samples are read starting from the index
 			// that matches this.RangeX.Low.
-			if (r.Low < s.dataStart || r.High > s.dataStart+s.am) throw new ArgumentException("s.RangeX does not include this.RangeX", "s");
+			if (r.Low < s.dataStart || r.High > s.dataStart+s.dataLength) throw new ArgumentException("s.RangeX does not include this.RangeX", "s");
 			ArrayTools.SubtractI(this.data, 0, s.data, r.Low, this.data.Length);
 			this.Invalidate();
 		}

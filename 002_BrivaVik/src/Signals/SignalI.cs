@@ -376,7 +376,7 @@ namespace BrivaVik.Signals {
 				// samples at 200 pixels, column x covers samples 5x to 5x+5.
 				if(Data.Length>canvas.Width) {
 					float pixel = (float) data.Length/canvas.Width;
-					if((int) method==(int) DrawingMethods.Normal) {
+					if((int) method==(int) DrawingMethods.MinMax) {
 						int next = (int) (Math.Max(0, clip.Left)*pixel);
 						next = Math.Min(next, data.Length-1);
 						for(int x = Math.Max(0, clip.Left); x<=clip.Right; x++) {

@@ -237,33 +237,39 @@ namespace BrivaVik.Signals
                     {
                         // Each case passes its element size (1, 2, 2, 4, 4 and 8 bytes) to
                         // CheckedRows. This bounds the allocation by the bytes left in the file.
-                        case P.Unsigned8:
-                            var bsig = sig = new SignalB(CheckedRows(br, (long)mh.Rows, 1, ne));
+                        case Precission.Unsigned8:
+                            var bsig = new SignalB(CheckedRows(br, (long)mh.Rows, 1, ne));
+                            sig = bsig;
                             for (int i = 0; i < bsig.Data.Length; i++)
                                 bsig.Data[i] = br.ReadByte();
                             break;
-                        case P.Unsigned16:
-                            var usig = sig = new SignalUS(CheckedRows(br, (long)mh.Rows, 2, ne));
+                        case Precission.Unsigned16:
+                            var usig = new SignalUS(CheckedRows(br, (long)mh.Rows, 2, ne));
+                            sig = usig;
                             for (int i = 0; i < usig.Data.Length; i++)
                                 usig.Data[i] = br.ReadUInt16();
                             break;
-                        case P.Signed16:
-                            var ssig = sig = new SignalS(CheckedRows(br, (long)mh.Rows, 2, ne));
+                        case Precission.Signed16:
+                            var ssig = new SignalS(CheckedRows(br, (long)mh.Rows, 2, ne));
+                            sig = ssig;
                             for (int i = 0; i < ssig.Data.Length; i++)
                                 ssig.Data[i] = br.ReadInt16();
                             break;
-                        case P.Signed32:
-                            var isig = sig = new SignalI(CheckedRows(br, (long)mh.Rows, 4, ne));
+                        case Precission.Signed32:
+                            var isig = new SignalI(CheckedRows(br, (long)mh.Rows, 4, ne));
+                            sig = isig;
                             for (int i = 0; i < isig.Data.Length; i++)
                                 isig.Data[i] = br.ReadInt32();
                             break;
-                        case P.Single:
-                            var fsig = sig = new SignalF(CheckedRows(br, (long)mh.Rows, 4, ne));
+                        case Precission.Single:
+                            var fsig = new SignalF(CheckedRows(br, (long)mh.Rows, 4, ne));
+                            sig = fsig;
                             for (int i = 0; i < fsig.Data.Length; i++)
                                 fsig.Data[i] = br.ReadSingle();
                             break;
-                        case P.Double:
-                            var dsig = sig = new SignalD(CheckedRows(br, (long)mh.Rows, 8, ne));
+                        case Precission.Double:
+                            var dsig = new SignalD(CheckedRows(br, (long)mh.Rows, 8, ne));
+                            sig = dsig;
                             for (int i = 0; i < dsig.Data.Length; i++)
                                 dsig.Data[i] = br.ReadDouble();
                             break;
@@ -289,7 +295,7 @@ namespace BrivaVik.Signals
 
                 if (str.Length == 6 && str.EndsWith("start"))
                 {
-                    if (mh.DataType == P.Double && mh.Rows == 1)
+                    if (mh.DataType == Precission.Double && mh.Rows == 1)
                     {
                         // The letter maps to a list index, so 'A' gives 0 and 'C' gives 2. The "y"
                         // records must therefore come earlier in the file, in letter order, with
@@ -306,7 +312,7 @@ namespace BrivaVik.Signals
 
                 if (str.Length == 9 && str.EndsWith("interval"))
                 {
-                    if (mh.DataType == P.Double && mh.Rows == 1)
+                    if (mh.DataType == Precission.Double && mh.Rows == 1)
                     {
                         int idx = (int)str[0] - 'A';
                         if (idx < 0 || idx >= signals.Count)

@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Runtime.Serialization;
-using BrivaVik.DataConversion;
-using BrivaVik.Filtering;
 using BrivaVik.Ranges;
 
 using ICSharpCode.SharpZipLib.GZip;
@@ -520,7 +518,7 @@ namespace BrivaVik.Signals {
 					float thisSamples = ( (float)rX.Length / canvas.Width );
 
 					switch ( method ) {
-						case DrawingMethods.PeakToPeak :
+						case DrawingMethods.MinMax :
 							int numS = ( (int)( rX.Low + ( rClip.Low - rXc.Low ) / rClip.Length * rX.Length ) ) - 1;
 							RangeI span = new RangeI();
 							// The first span is the single sample just before the first column. It
@@ -631,6 +629,7 @@ namespace BrivaVik.Signals {
 		/// RangeY follows through ConvertY.
 		/// </summary>
 		public override void Scale ( double scale ) { y.Scale *= scale; }
+		public override void Stretch ( double scale, double center ) { throw new NotSupportedException(); }
 		/// <summary>
 		/// Creates a resampled copy of the <see cref="SignalL"/>.
 		/// </summary>

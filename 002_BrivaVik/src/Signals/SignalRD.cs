@@ -436,9 +436,9 @@ namespace BrivaVik.Signals
         {
             try
             {
-                // am is the number of samples holding data. When it is zero nothing is drawn, even
+                // dataLength is the number of samples holding data. When it is zero nothing is drawn, even
                 // though the backing array may have capacity.
-                if (am > 0)
+                if (dataLength > 0)
                 {
                     if (data == null || data.Length == 0)
                         throw new BrivaVikException("(data==null)||(data.Length==0) when dataLength>0");
@@ -484,7 +484,7 @@ namespace BrivaVik.Signals
                     // polyline is drawn through the sample midpoints.
                     if (rangeIX.Length >= rangeIC.Length)
                     {
-                        if (drawingMethod == DrawingMethods.Medium1)
+                        if (drawingMethod == DrawingMethods.MinMax)
                         {
                             // draws the vertical range of every sample.
                             int dataLow, dataHigh, low, high;
@@ -585,9 +585,9 @@ namespace BrivaVik.Signals
                                 rangeIX.Low -= 1;
                                 canvasPixelRef = canvas.Left + (int)Math.Round((ConvertX(rangeIX.Low) - rangeX.Low) * dataFactor);
                             }
-                            // Also adds one sample after the window, capped at am - 1 so the index
+                            // Also adds one sample after the window, capped at dataLength - 1 so the index
                             // stays within the samples that hold data.
-                            rangeIX.High = Math.Min(am - 1, rangeIX.High + 1);
+                            rangeIX.High = Math.Min(dataLength - 1, rangeIX.High + 1);
                             // Halving s turns (Low + High) * s into the midpoint of each range,
                             // which saves a division per sample.
                             s /= 2;
@@ -689,13 +689,13 @@ namespace BrivaVik.Signals
                 dataArray = data = new BrivaVik.Ranges.RangeD[s.data.Length];
                 System.Array.Copy(s.data, data, s.data.Length);
                 dataStart = s.dataStart;
-                am = s.am;
+                dataLength = s.dataLength;
             }
             else
             {
                 int oldLength = data.Length;
 
-                BrivaVik.Ranges.RangeD[] tmpData = new BrivaVik.Ranges.RangeD[am + s.am];
+                BrivaVik.Ranges.RangeD[] tmpData = new BrivaVik.Ranges.RangeD[dataLength + s.dataLength];
                 int dataOff = 0;
                 // In a wrapped buffer the samples run from dataStart to the end of the array and
                 // then continue from index 0.
@@ -703,23 +703,23 @@ namespace BrivaVik.Signals
                 {
                     dataOff = data.Length - dataStart;
                     Array.Copy(data, dataStart, tmpData, 0, dataOff);
-                    Array.Copy(data, 0, tmpData, dataOff, am - dataOff);
+                    Array.Copy(data, 0, tmpData, dataOff, dataLength - dataOff);
                 }
                 else
                 {
-                    Array.Copy(data, dataStart, tmpData, 0, am);
+                    Array.Copy(data, dataStart, tmpData, 0, dataLength);
                 }
 
-                dataOff = am;
+                dataOff = dataLength;
                 if (s.IsWrapped)
                 {
                     int aux = s.data.Length - s.dataStart;
                     Array.Copy(s.data, s.dataStart, tmpData, 0, aux);
-                    Array.Copy(s.data, 0, tmpData, aux, s.am - aux);
+                    Array.Copy(s.data, 0, tmpData, aux, s.dataLength - aux);
                 }
                 else
                 {
-                    Array.Copy(s.data, s.dataStart, tmpData, 0, s.am);
+                    Array.Copy(s.data, s.dataStart, tmpData, 0, s.dataLength);
                 }
 
                 // The data array grows by the full length of the other array, and that whole array
@@ -841,7 +841,7 @@ namespace BrivaVik.Signals
         public override String ToString()
         {
             return GetType() + " X[" + x.Unit.ToString(RangeX.Low) + "," + x.Unit.ToString(RangeX.High) +
-                "," + am + "samples," + data.Length + "capacity] Y[" + y.Unit.ToString(RangeY.Low) + "," + y.Unit.ToString(RangeY.High) + "]";
+                "," + dataLength + "samples," + data.Length + "capacity] Y[" + y.Unit.ToString(RangeY.Low) + "," + y.Unit.ToString(RangeY.High) + "]";
         }
         protected override Signal clone() { return new SignalRD(this, true); }
         /// <summary>
@@ -874,7 +874,7 @@ namespace BrivaVik.Signals
                     yield return data[i];
                 }
                 // The modulo gives the index one past the last valid sample after wrapping.
-                int dataEnd = (dataStart + am) % dataArray.Length;
+                int dataEnd = (dataStart + dataLength) % dataArray.Length;
                 for (int i = 0; i < dataEnd; i++)
                 {
                     yield return data[i];
@@ -882,8 +882,8 @@ namespace BrivaVik.Signals
             }
             else
             {
-                // Unwrapped, the valid samples are contiguous from dataStart for am entries.
-                int dataEnd = dataStart + am;
+                // Unwrapped, the valid samples are contiguous from dataStart for dataLength entries.
+                int dataEnd = dataStart + dataLength;
                 for (int i = dataStart; i < dataEnd; i++)
                 {
                     yield return data[i];

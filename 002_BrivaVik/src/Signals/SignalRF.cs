@@ -211,7 +211,7 @@ namespace BrivaVik.Signals {
 		}
 		public override void Draw(Graphics g, Rectangle canvas, RangeD rangeX, RangeD rangeY, Rectangle clip, Pen pen, DrawingMethods drawingMethod) {
 			try {
-				if (am > 0) {
+				if (dataLength > 0) {
 					if (data == null) throw new BrivaVikException("(data==null)||(data.Length==0) when dataLength>0");
 					if (data.Length == 0) throw new BrivaVikException("(data==null)||(data.Length==0) when dataLength>0");
 					if (!updated) Update();
@@ -239,7 +239,7 @@ namespace BrivaVik.Signals {
 					// as there are pixel columns, each column draws the min-max band of its
 					// samples; otherwise the samples are joined by a polyline.
 					if (si.Length >= ci.Length) {
-						if (drawingMethod == Signals.DrawingMethods.IncludeMaxMin) {
+						if (drawingMethod == Signals.DrawingMethods.MinMax) {
 							// Samples per pixel column. Example: 1000 samples over a clip width
 							// giving cr.Length 99 yields 10 samples per column.
 							float xMultiplier = (float)si.Length / (cr.Length + 1);
@@ -291,7 +291,7 @@ namespace BrivaVik.Signals {
 						}
 						// Adds one sample on the right for the same reason, capped at the last
 						// stored sample.
-						si.High = Math.Min(am - 1, si.High + 1);
+						si.High = Math.Min(dataLength - 1, si.High + 1);
 						// Halved because each point uses Low + High, the band midpoint times two.
 						my /= 2.0;
 						int px = cx;
@@ -352,26 +352,26 @@ namespace BrivaVik.Signals {
 				data = dataArray = new RangeF[s.data.Length];
 				Array.Copy(s.data, data, s.data.Length);
 				dataStart = s.dataStart;
-				am = s.am;
+				dataLength = s.dataLength;
 			} else {
 				int l = data.Length;
-				RangeF[] dataTemp = new RangeF[am + s.am];
+				RangeF[] dataTemp = new RangeF[dataLength + s.dataLength];
 				int i = 0;
 				if (IsWrapped) {
 					i = data.Length - dataStart;
 					Array.Copy(data, dataStart, dataTemp, 0, i);
-					Array.Copy(data, 0, dataTemp, i, am - i);
+					Array.Copy(data, 0, dataTemp, i, dataLength - i);
 				} else {
-					Array.Copy(data, dataStart, dataTemp, 0, am);
+					Array.Copy(data, dataStart, dataTemp, 0, dataLength);
 				}
 
-				i = am;
+				i = dataLength;
 				if (s.IsWrapped) {
 					int j = s.data.Length - s.dataStart;
 					Array.Copy(s.data, s.dataStart, dataTemp, 0, j);
-					Array.Copy(s.data, 0, dataTemp, j, s.am - j);
+					Array.Copy(s.data, 0, dataTemp, j, s.dataLength - j);
 				} else {
-					Array.Copy(s.data, s.dataStart, dataTemp, 0, s.am);
+					Array.Copy(s.data, s.dataStart, dataTemp, 0, s.dataLength);
 				}
 
 				// The stored array grows by the full length of s.data and s.data is appended after
@@ -430,7 +430,7 @@ namespace BrivaVik.Signals {
 		}
 		public override string ToString() {
 			return this.GetType().ToString() + " X[" +
-				x.Unit.ToString(RangeX.Low) + "," + x.Unit.ToString(RangeX.High) + "," + am +
+				x.Unit.ToString(RangeX.Low) + "," + x.Unit.ToString(RangeX.High) + "," + dataLength +
 				"samples," + data.Length + "capacity] Y[" +
 				y.Unit.ToString(RangeY.Low) + "," + y.Unit.ToString(RangeY.High) + "]";
 		}
@@ -462,9 +462,9 @@ namespace BrivaVik.Signals {
 				for (int i = dataStart; i < data.Length; i++) { yield return data[i]; }
 				// The second loop covers the wrapped part from index 0 up to where the samples
 				// end.
-				for (int i = 0, n = (dataStart + am) % data.Length; i < n; i++) { yield return data[i]; }
+				for (int i = 0, n = (dataStart + dataLength) % data.Length; i < n; i++) { yield return data[i]; }
 			} else {
-				for (int i = dataStart, n = (dataStart + am); i < n; i++) { yield return data[i]; }
+				for (int i = dataStart, n = (dataStart + dataLength); i < n; i++) { yield return data[i]; }
 			}
 		}
 		public IEnumerator<RangeF> DataInRange(RangeD rangeX) {

@@ -419,7 +419,7 @@ namespace BrivaVik.Signals
 			{
 				// With no samples there is nothing to draw; this check comes before the data check
 				// so an empty signal returns silently.
-				if (am <= 0) return;
+				if (dataLength <= 0) return;
 
 				if (data == null || data.Length == 0)
 					throw new BrivaVikException("(data==null)||(data.Length==0) when dataLength>0");
@@ -467,7 +467,7 @@ namespace BrivaVik.Signals
 				// if there are more signal values than canvas pixels
 				if (iSrc.Length >= iDst.Length)
 				{
-					if(drawingMethod == DrawingMethods.ArithmeticMean)
+					if(drawingMethod == DrawingMethods.MinMax)
 					{
 						int xStartS, xEndS, yStartS, yEndS, i;
 						// Each canvas pixel covers about this many samples. Example: 1000 samples
@@ -536,7 +536,7 @@ namespace BrivaVik.Signals
 					}
 					// One sample past the window is added on the right, capped at the last valid
 					// sample.
-					iSrc.High = Math.Min(am - 1, iSrc.High + 1);
+					iSrc.High = Math.Min(dataLength - 1, iSrc.High + 1);
 					// The half scale lets Low + High be used directly as twice the midpoint.
 					// Example: range 4..6 gives (10) * scale/2 = 5 * scale.
 					scale /= 2;	// divide this pixel location by two because need to add two values 
@@ -633,12 +633,12 @@ namespace BrivaVik.Signals
 				Array.Copy(s.data, data, s.data.Length); // can start from s.dataStart
 
 				dataStart = s.dataStart;
-				am = s.am;
+				dataLength = s.dataLength;
 			}
 			else
 			{
 				int originalLength = data.Length;
-				RangeSB[] temp = new RangeSB[am + s.am];
+				RangeSB[] temp = new RangeSB[dataLength + s.dataLength];
 
 				// copy the old data to new array
 				int startIndex = 0;
@@ -648,24 +648,24 @@ namespace BrivaVik.Signals
 					// samples and is copied first, then the head.
 					startIndex = data.Length - dataStart;
 					Array.Copy(data, dataStart, temp, 0, startIndex);
-					Array.Copy(data, 0, temp, startIndex, am - startIndex);
+					Array.Copy(data, 0, temp, startIndex, dataLength - startIndex);
 				}
 				else
 				{
-					Array.Copy(data, dataStart, temp, 0, am);
+					Array.Copy(data, dataStart, temp, 0, dataLength);
 				}
 
 				// copy new data at the end of the old data
-				startIndex = am;
+				startIndex = dataLength;
 				if(s.IsWrapped)
 				{
 					int length = s.data.Length - s.dataStart;
 					Array.Copy(s.data, s.dataStart, temp, 0, length);
-					Array.Copy(s.data, 0, temp, length, s.am - length);
+					Array.Copy(s.data, 0, temp, length, s.dataLength - length);
 				}
 				else
 				{
-					Array.Copy(s.data, s.dataStart, temp, 0, s.am);
+					Array.Copy(s.data, s.dataStart, temp, 0, s.dataLength);
 				}
 
 				Array.Resize(ref data, data.Length + s.data.Length);
@@ -774,7 +774,7 @@ namespace BrivaVik.Signals
 		public override string ToString()
 		{
 			return GetType() + " X[" + x.Unit.ToString(RangeX.Low) + "," + x.Unit.ToString(RangeX.High) + ","
-				+ am + "samples," + data.Length
+				+ dataLength + "samples," + data.Length
 				+ "capacity] Y[" + y.Unit.ToString(RangeY.Low) + "," + y.Unit.ToString(RangeY.High) + "]";
 		}
 		#endregion
@@ -860,15 +860,15 @@ namespace BrivaVik.Signals
 				for (int i = dataStart; i < dataArray.Length; i++)
 					yield return data[i];
 			
-				// The end index wraps modulo the buffer length, so exactly am samples are yielded
+				// The end index wraps modulo the buffer length, so exactly dataLength samples are yielded
 				// across both pieces.
-				int endIndex = (dataStart + am) % dataArray.Length;
+				int endIndex = (dataStart + dataLength) % dataArray.Length;
 				for (int i = 0; i < endIndex; i++)
 					yield return data[i];
 			}
 			else
 			{
-				int endIndex = dataStart + am;
+				int endIndex = dataStart + dataLength;
 				for (int i = dataStart; i < endIndex; i++)
 					yield return data[i];
 			}

@@ -642,7 +642,7 @@ namespace BrivaVik.Signals
 				int i0, i, p0, p1;
 				// Each column draws a vertical line from the lowest to the highest sample in its
 				// slice, so peaks stay visible.
-				if (drawType == DrawingMethods.Discrete) {
+				if (drawType == DrawingMethods.MinMax) {
 					i = (int)(System.Math.Min(
 						(int)(System.Math.Max(0, clip.Left - canvas.Left) * mastersPerPixel),
 						this.data.Length - 1));

@@ -825,7 +825,7 @@ namespace BrivaVik.Signals
 
 					float stride = (float)data.Length / (float)canvas.Width;
 
-					if (drawType == DrawingMethods.LineToNextSample) {
+					if (drawType == DrawingMethods.MinMax) {
 						int startIndex, endIndex, l, ll;
 						// endIndex starts at the first sample under the clip's left edge, and each
 						// column then carries its end forward as the next column's start, so

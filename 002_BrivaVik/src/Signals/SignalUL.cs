@@ -895,7 +895,7 @@ namespace BrivaVik.Signals
 					float pixlesPerSample = ( float )data.Length / ( float )canvas.Width;
 					int i, k, l, n;
 
-					if( drawType == DrawingMethods.Normal )
+					if( drawType == DrawingMethods.MinMax )
 					{
 						// The first sample index is the clip start in pixels times the samples per
 						// pixel, capped at the last sample.
@@ -1108,6 +1108,10 @@ namespace BrivaVik.Signals
 		public override void Scale( double scale )
 		{
 			y.Scale *= scale;
+		}
+		public override void Stretch( double scale, double center )
+		{
+			throw new NotSupportedException();
 		}
 		#endregion
 

@@ -619,7 +619,7 @@ namespace BrivaVik.Signals
 				if(data.Length > canvas.Width) //Mehr Punkte als Platz
 				{
 					float dataStep = (float)data.Length/(float)canvas.Width;
-					if(drawType == DrawingMethods.Poly) 
+					if(drawType == DrawingMethods.MinMax) 
 					{
 						int secondDataIndex = Math.Min((int)(Math.Max(0, clip.Left-canvas.Left)*dataStep), data.Length-1);
 						int firstDataIndex;

@@ -308,7 +308,7 @@ namespace BrivaVik.Signals {
 								}
 								// Draws the full min-to-max pixel span of the column's samples, so
 								// short spikes stay visible however many samples share a pixel.
-								if (method == DrawingMethods.NoAveraging) {
+								if (method == DrawingMethods.MinMax) {
 									RangeI sampleRangePixel = (RangeI)(yCanvasOffset + ArrayTools.Range(this.data, rangeData.Low, rangeData.High) * pixelsPerY);
 									if (sampleRangePixel.Length == 0) {
 										int curr = sampleRangePixel.Low;

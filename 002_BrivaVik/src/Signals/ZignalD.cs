@@ -2,9 +2,7 @@ using System;
 using System.IO;
 using System.Drawing;
 using BrivaVik.Ranges;
-using BrivaVik.Interfaces;
 using Math=System.Math;
-using Math2=BrivaVik.Math2;
 
 namespace BrivaVik.Signals {
 	/// <summary>
@@ -77,7 +75,7 @@ namespace BrivaVik.Signals {
 			dataArray = data = new ZD[s.Data.Length];
 			// Each element is widened to ZD by assignment. The result is marked not updated.
 			for(int i = 0; i<s.Data.Length; i++) {
-				data[i] = s.Data[i];
+				data[i] = (ZD)s.Data[i];
 			}
 			this.updated = false;
 		}
@@ -230,7 +228,7 @@ namespace BrivaVik.Signals {
 		protected override Signal cloneEmpty(int capacity) {
 			ZignalD s = new ZignalD(this, false);
 			s.data = new ZD[capacity];
-			am = capacity;
+			dataLength = capacity;
 			return s;
 		}
 		protected override Signal resample(int numSamples) {
