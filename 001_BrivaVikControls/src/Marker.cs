@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using BrivaVik.Extensions;
 using BrivaVik.Ranges;
 
 namespace BrivaVik.Controls

@@ -75,7 +75,7 @@ namespace BrivaVik.Controls
     protected bool mouseDownInChannelRect;
     protected bool inMouseOperation;
     protected bool cancelMouseClickEvent;
-    protected MouseModes nextMouseMode;
+    protected MouseModes nextMouseMode = MouseModes.Zoom;
     protected MouseModes mouseMode;
     protected Point mouseDownPos;
     protected Point mouseMovePos;
@@ -163,12 +163,12 @@ namespace BrivaVik.Controls
       // Deferring the change keeps a zoom or cursor drag from switching handlers halfway through.
       set
       {
-        if (inMouseOperation)
-        {
-          nextMouseMode = value;
-          return;
-        }
-        mouseMode = value;
+        bool changed = nextMouseMode != value;
+        nextMouseMode = value;
+        if (!inMouseOperation)
+          mouseMode = value;
+        if (changed && MouseModeChanged != null)
+          MouseModeChanged(this, EventArgs.Empty);
       }
     }
 
@@ -415,7 +415,7 @@ namespace BrivaVik.Controls
       }
     }
 
-    [System.ComponentModel.DefaultValue(DrawingMethods.sampling)]
+    [System.ComponentModel.DefaultValue(DrawingMethods.MinMax)]
     public DrawingMethods DrawingMethod
     {
       get { return drawingMethod; }
@@ -525,6 +525,8 @@ namespace BrivaVik.Controls
     public event EventHandler SignalChanged;
 
     public event EventHandler MouseZoomed;
+
+    public event EventHandler MouseModeChanged;
 
     public event EventHandler CursorMoved;
 
@@ -1414,9 +1416,8 @@ namespace BrivaVik.Controls
         else
         {
           Cursor.Current = Cursor;
-          // Moving over empty channel space resets the mode to Zoom, which replaces a mode set
-          // earlier through MouseMode.
-          mouseMode = MouseModes.Zoom;
+          // Moving over empty channel space goes back to the mode set through MouseMode.
+          mouseMode = nextMouseMode;
         }
         activeAxis = null;
       }
@@ -1474,7 +1475,7 @@ namespace BrivaVik.Controls
 
       if (inMouseOperation)
       {
-        if (mouseMode == MouseModes.Zoom)
+        if (mouseMode == MouseModes.Zoom || mouseMode == MouseModes.Pan)
         {
           using (Graphics g = CreateGraphics())
           {
@@ -1505,20 +1506,33 @@ namespace BrivaVik.Controls
           for (int i = 0; i < channel.Count; i++)
             newRangesY[i] = new RangeD(channel[i].ScreenToSignal(mouseDownPos).Y, channel[i].ScreenToSignal(mouseUpPos).Y);
 
+          if (mouseMode == MouseModes.Pan)
+          {
+            // The ranges move by the distance dragged, so the point under the mouse follows it.
+            // The Y ranges are taken before RangeX changes, since that may autoscale them.
+            for (int i = 0; i < channel.Count; i++)
+              newRangesY[i] = channel[i].rangeY + (channel[i].ScreenToSignal(mouseDownPos).Y - channel[i].ScreenToSignal(mouseUpPos).Y);
+            rangeX.Set(rangeX + (downSignal.X - upSignal.X));
+            for (int i = 0; i < channel.Count; i++)
+              channel[i].rangeY.Set(newRangesY[i]);
+          }
           // Dragging right to left gives a new range with Low above High. This code does not
           // reorder it.
-          if (mouseZooming == ScrollBars.Horizontal || mouseZooming == ScrollBars.Both)
+          else if (mouseZooming == ScrollBars.Horizontal || mouseZooming == ScrollBars.Both)
             rangeX.Set(newRangeX);
 
           if (mouseZooming == ScrollBars.Vertical || mouseZooming == ScrollBars.Both)
             for (int i = 0; i < channel.Count; i++)
               channel[i].rangeY.Set(newRangesY[i]);
 
-          zoomed = true;
+          zoomed = mouseMode == MouseModes.Zoom;
         }
 
         cancelMouseClickEvent = false;
         inMouseOperation = false;
+        // After a drag, marker drags included, the view goes back to the mode set through
+        // MouseMode.
+        mouseMode = nextMouseMode;
       }
 
       mouseDownInChannelRect = false;
@@ -1689,7 +1703,7 @@ namespace BrivaVik.Controls
       RangeD[] data = new RangeD[numPoints];
       double ratio = (double)s.Data.Length / numPoints;
 
-      if (drawingMethod == DrawingMethods.sampling)
+      if (drawingMethod == DrawingMethods.MinMax)
       {
         int low;
         int high = 0;
@@ -1709,7 +1723,7 @@ namespace BrivaVik.Controls
       RangeD[] data = new RangeD[numPoints];
       double ratio = (double)s.Data.Length / numPoints;
 
-      if (drawingMethod == DrawingMethods.sampling)
+      if (drawingMethod == DrawingMethods.MinMax)
       {
         int low;
         int high = 0;
@@ -1737,7 +1751,7 @@ namespace BrivaVik.Controls
       Rectangle clientRect = new Rectangle(ClientRectangle.Location, ClientRectangle.Size);
       double ratio = (double)data.Length / clientRect.Width;
 
-      if (drawingMethod == DrawingMethods.sampling)
+      if (drawingMethod == DrawingMethods.MinMax)
       {
         int low;
         int high = 0;
@@ -2800,7 +2814,7 @@ namespace BrivaVik.Controls
           // columns gives about 10 samples per column.
           float visibleSignalScreenRatio = (float)visibleSignalRangeX.Length / (visibleScreenRangeX.Length + 1);
 
-          if (drawingMethod == DrawingMethods.sampling)
+          if (drawingMethod == DrawingMethods.MinMax)
           {
             high1 = (int)(visibleSignalRangeX.Low + (double)(visibleScreenRangeX2.Low - visibleScreenRangeX.Low) / visibleScreenRangeX2.Length * visibleSignalRangeX.Length) - 1;
 
@@ -2846,7 +2860,7 @@ namespace BrivaVik.Controls
               range0 = range;
             }
           }
-          else if (drawingMethod == DrawingMethods.average)
+          else if (drawingMethod == DrawingMethods.Average)
           {
             high1 = visibleSignalRangeX.Low + (int)(visibleSignalScreenRatio / 2);
             int minNew, minOld = (int)(offset + ArrayTools.Average(s.Data, visibleSignalRangeX.Low, high1) * scale);
@@ -2935,7 +2949,7 @@ namespace BrivaVik.Controls
 
         // Point mode draws each sample as a zero-size ellipse at its pixel, with no connecting
         // lines. Only this painter and the XY painter handle it.
-        if (drawingMethod == DrawingMethods.point)
+        if (drawingMethod == DrawingMethods.Dots)
         {
           double w = clientRect.Width / viewRangeX.Length;
           float wt = (float)(w * s.ScaleX);
@@ -2964,7 +2978,7 @@ namespace BrivaVik.Controls
 
           float visibleSignalScreenRatio = (float)visibleSignalRangeX.Length / (visibleScreenRangeX.Length + 1);
 
-          if (drawingMethod == DrawingMethods.sampling)
+          if (drawingMethod == DrawingMethods.MinMax)
           {
             high1 = (int)(visibleSignalRangeX.Low + (double)(visibleScreenRangeX2.Low - visibleScreenRangeX.Low) / visibleScreenRangeX2.Length * visibleSignalRangeX.Length) - 1;
 
@@ -3010,7 +3024,7 @@ namespace BrivaVik.Controls
               range0 = range;
             }
           }
-          else if (drawingMethod == DrawingMethods.average)
+          else if (drawingMethod == DrawingMethods.Average)
           {
             high1 = visibleSignalRangeX.Low + (int)(visibleSignalScreenRatio / 2);
             int minNew, minOld = (int)(offset + ArrayTools.Average(s.Data, visibleSignalRangeX.Low, high1) * scale);
@@ -3089,7 +3103,7 @@ namespace BrivaVik.Controls
         if (visibleScreenRangeX.Length == 0)
           return null;
 
-        if (drawingMethod == DrawingMethods.point)
+        if (drawingMethod == DrawingMethods.Dots)
         {
           double w = clientRect.Width / viewRangeX.Length;
           double wt = w * s.ScaleX;
@@ -3188,7 +3202,7 @@ namespace BrivaVik.Controls
 
           float visibleSignalScreenRatio = (float)visibleSignalRangeX.Length / (visibleScreenRangeX.Length + 1);
 
-          if (drawingMethod == DrawingMethods.sampling)
+          if (drawingMethod == DrawingMethods.MinMax)
           {
             high1 = (int)(visibleSignalRangeX.Low + (double)(visibleScreenRangeX2.Low - visibleScreenRangeX.Low) / visibleScreenRangeX2.Length * visibleSignalRangeX.Length) - 1;
 
@@ -3234,7 +3248,7 @@ namespace BrivaVik.Controls
               range0 = range;
             }
           }
-          else if (drawingMethod == DrawingMethods.average)
+          else if (drawingMethod == DrawingMethods.Average)
           {
             high1 = visibleSignalRangeX.Low + (int)(visibleSignalScreenRatio / 2);
             int minNew, minOld = (int)(offset + ArrayTools.Average(s.Data, visibleSignalRangeX.Low, high1) * scale);
@@ -3329,7 +3343,7 @@ namespace BrivaVik.Controls
 
           float visibleSignalScreenRatio = (float)visibleSignalRangeX.Length / (visibleScreenRangeX.Length + 1);
 
-          if (drawingMethod == DrawingMethods.sampling)
+          if (drawingMethod == DrawingMethods.MinMax)
           {
             high1 = (int)(visibleSignalRangeX.Low + (double)(visibleScreenRangeX2.Low - visibleScreenRangeX.Low) / visibleScreenRangeX2.Length * visibleSignalRangeX.Length) - 1;
 
@@ -3375,7 +3389,7 @@ namespace BrivaVik.Controls
               range0 = range;
             }
           }
-          else if (drawingMethod == DrawingMethods.average)
+          else if (drawingMethod == DrawingMethods.Average)
           {
             high1 = visibleSignalRangeX.Low + (int)(visibleSignalScreenRatio / 2);
             int minNew, minOld = (int)(offset + ArrayTools.Average(s.Data, visibleSignalRangeX.Low, high1) * scale);
@@ -3471,7 +3485,7 @@ namespace BrivaVik.Controls
 
             float visibleSignalScreenRatio = (float)visibleSignalRangeX.Length / (visibleScreenRangeX.Length + 1);
 
-            if (drawingMethod == DrawingMethods.sampling)
+            if (drawingMethod == DrawingMethods.MinMax)
             {
               high1 = (int)(visibleSignalRangeX.Low + (double)(visibleScreenRangeX2.Low - visibleScreenRangeX.Low) / visibleScreenRangeX2.Length * visibleSignalRangeX.Length) - 1;
 
@@ -3517,7 +3531,7 @@ namespace BrivaVik.Controls
                 range0 = range;
               }
             }
-            else if (drawingMethod == DrawingMethods.average)
+            else if (drawingMethod == DrawingMethods.Average)
             {
               high1 = visibleSignalRangeX.Low + (int)(visibleSignalScreenRatio / 2);
               int minNew, minOld = (int)(offset + ArrayTools.Average(s.Data, visibleSignalRangeX.Low, high1) * scale);
@@ -3609,7 +3623,7 @@ namespace BrivaVik.Controls
 
             float visibleSignalScreenRatio = (float)visibleSignalRangeX.Length / (visibleScreenRangeX.Length + 1);
 
-            if (drawingMethod == DrawingMethods.sampling)
+            if (drawingMethod == DrawingMethods.MinMax)
             {
               high1 = (int)(visibleSignalRangeX.Low + (double)(visibleScreenRangeX2.Low - visibleScreenRangeX.Low) / visibleScreenRangeX2.Length * visibleSignalRangeX.Length) - 1;
 
@@ -3655,7 +3669,7 @@ namespace BrivaVik.Controls
                 range0 = range;
               }
             }
-            else if (drawingMethod == DrawingMethods.average)
+            else if (drawingMethod == DrawingMethods.Average)
             {
               high1 = visibleSignalRangeX.Low + (int)(visibleSignalScreenRatio / 2);
               int minNew, minOld = (int)(offset + ArrayTools.Average(s.Data, visibleSignalRangeX.Low, high1) * scale);

@@ -608,7 +608,8 @@ namespace BrivaVik.Controls
       None,
       Cursor,
       Zoom,
-      User
+      User,
+      Pan
     }
 
     #endregion

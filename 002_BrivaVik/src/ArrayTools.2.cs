@@ -142,9 +142,9 @@ namespace BrivaVik
         public static long[] MultiplyI(long[] srcdest, long[] src) { implemetation.Multiply(srcdest, 0, src, 0, srcdest, 0, srcdest.Length); return srcdest; }
         public static ulong[] MultiplyI(ulong[] srcdest, ulong src) { implemetation.Multiply(srcdest, 0, src, srcdest, 0, srcdest.Length); return srcdest; }
         public static ulong[] MultiplyI(ulong[] srcdest, ulong[] src) { implemetation.Multiply(srcdest, 0, src, 0, srcdest, 0, srcdest.Length); return srcdest; }
-        public static float[] MultiplyI(float[] srcdest, float src) { implemetation.Multiply(srcdest, 0, src, srcdest, 0, srcdest.Length); return srcdest; }
+        public static float[] MultiplyI(this float[] srcdest, float src) { implemetation.Multiply(srcdest, 0, src, srcdest, 0, srcdest.Length); return srcdest; }
         public static float[] MultiplyI(float[] srcdest, float[] src) { implemetation.Multiply(srcdest, 0, src, 0, srcdest, 0, srcdest.Length); return srcdest; }
-        public static double[] MultiplyI(double[] srcdest, double src) { implemetation.Multiply(srcdest, 0, src, srcdest, 0, srcdest.Length); return srcdest; }
+        public static double[] MultiplyI(this double[] srcdest, double src) { implemetation.Multiply(srcdest, 0, src, srcdest, 0, srcdest.Length); return srcdest; }
         public static double[] MultiplyI(double[] srcdest, double[] src) { implemetation.Multiply(srcdest, 0, src, 0, srcdest, 0, srcdest.Length); return srcdest; }
 
         /// <summary>

@@ -1215,7 +1215,7 @@ namespace BrivaVik
 
         #region forEach
 
-        public static void ForEach<T>(T[] a, ForEachProcessFunction<T> process)
+        public static void ForEach<T>(this T[] a, ForEachProcessFunction<T> process)
         {
             implemetation.ForEach(a, process);
         }

@@ -4,9 +4,10 @@ using System.IO;
 using System.Windows.Forms;
 using Microsoft.VisualStudio.DebuggerVisualizers;
 using BrivaVik.Controls;
-using BrivaVik.Core;
 using BrivaVik.Ranges;
 using BrivaVik.Signals;
+
+[assembly: System.Diagnostics.DebuggerVisualizer(typeof(BrivaVik.Visualizer.SignalVisualizer), Target = typeof(BrivaVik.Signals.Signal), Description = "Signal Visualizer")]
 
 namespace BrivaVik.Visualizer
 {
@@ -65,7 +66,13 @@ namespace BrivaVik.Visualizer
 
 		private void buttonPan_Click(object sender, EventArgs e)
 		{
+			signalView.MouseMode = SignalView.MouseModes.Pan;
+		}
 
+		private void buttonZoomFull_Click(object sender, EventArgs e)
+		{
+			// Autoscaling both axes shows the whole of every signal again.
+			signalView.AutoScale = true;
 		}
 
 		private void signalView_OnMouseModeChanged(object sender, EventArgs e)

@@ -93,6 +93,7 @@ namespace BrivaVik.Visualizer
 			this.signalView.Text = "signalView1";
 			this.signalView.XAxisColor = System.Drawing.SystemColors.ControlText;
 			this.signalView.YAxisCount = 0;
+			this.signalView.MouseModeChanged += new System.EventHandler(this.signalView_OnMouseModeChanged);
 			// 
 			// toolStrip1
 			// 
@@ -179,6 +180,7 @@ namespace BrivaVik.Visualizer
 			this.buttonZoomFull.Name = "buttonZoomFull";
 			this.buttonZoomFull.Size = new System.Drawing.Size(40, 22);
 			this.buttonZoomFull.Text = "100%";
+			this.buttonZoomFull.Click += new System.EventHandler(this.buttonZoomFull_Click);
 			// 
 			// SignalVisualizerForm
 			// 
