@@ -274,7 +274,7 @@ namespace BrivaVik.Signals {
 		protected override Signal cloneEmpty(int capacity) {
 			Signal2D s = new Signal2D(this, false);
 			s.data = new double[capacity, 0];
-			dataLength = capacity;
+			s.dataLength = capacity;
 			return s;
 		}
 

@@ -51,16 +51,19 @@ namespace BrivaVik.Signals
 		public SignalRS(int numPoints)
 			: base(numPoints)
 		{
+			this.data = dataArray;
 		}
 
 		public SignalRS(RangeS[] data)
 			: base(data)
 		{
+			this.data = dataArray;
 		}
 
 		protected SignalRS(Signal1 s, RangeS[] data, int offset, int count)
 			: base(s, data, offset, count)
 		{
+			this.data = dataArray;
 		}
 
 		public SignalRS(RangeS[] data, double scaleX, double scaleY)
@@ -733,7 +736,8 @@ namespace BrivaVik.Signals
 
 		protected override Signal resample(int numPoints)
 		{
-			return Resample(numPoints);
+			// No resampling is written for this type; Resample here would call back into this method.
+			throw new NotSupportedException();
 		}
 
 		public override void Save(BinaryWriter bw)

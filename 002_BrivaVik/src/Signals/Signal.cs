@@ -1541,15 +1541,13 @@ namespace BrivaVik.Signals
 
 		protected void loadVer_1(XmlElement signalNode, Stream stream)
 		{
-			this.text	= signalNode["signal/text"].Value;
-			XmlNode node = signalNode.SelectSingleNode("signal/axis[child::name='x']");
-			XmlNode node2 = signalNode.SelectSingleNode("signal/axis[child::name='y']");
-			x.Offset		= double.Parse(node["offset"].Value);
-			y.Offset		= double.Parse(node2["offset"].Value);
-			x.Scale		= double.Parse(node["scale"].Value);
-			y.Scale		= double.Parse(node2["scale"].Value);
-
-			throw new NotImplementedException();
+			this.text	= signalNode["text"].InnerText;
+			XmlNode node = signalNode.SelectSingleNode("axis[child::name='x']");
+			XmlNode node2 = signalNode.SelectSingleNode("axis[child::name='y']");
+			x.Offset		= double.Parse(node["offset"].InnerText);
+			y.Offset		= double.Parse(node2["offset"].InnerText);
+			x.Scale		= double.Parse(node["scale"].InnerText);
+			y.Scale		= double.Parse(node2["scale"].InnerText);
 		}
 
 		protected void loadData_1(XmlElement dataNode, Stream stream)
@@ -1557,10 +1555,10 @@ namespace BrivaVik.Signals
 			if (dataNode.Name!="data")
 				throw new ArgumentException("Expected <data> got "+dataNode.Name,"dataNode");
 
-			foreach (XmlElement node in dataNode.SelectNodes("data/chunk"))
+			foreach (XmlElement node in dataNode.SelectNodes("chunk"))
 			{
 				// look at begin, current or end of stream ?
-				int fileoffset	= int.Parse(node["fileoffset"].Value);
+				int fileoffset	= int.Parse(node["fileoffset"].InnerText);
 				
 				switch (node["fileoffset"].GetAttribute("origin"))
 				{
@@ -1577,7 +1575,7 @@ namespace BrivaVik.Signals
 						throw new BrivaVikException("Origin was specified as user but no user origin was supplied.");
 				}
 				Stream inputStream;
-				switch (node["compression"].Value)
+				switch (node["compression"].InnerText)
 				{
 					case "":
 					case "none":
@@ -1587,9 +1585,9 @@ namespace BrivaVik.Signals
 						inputStream		= new ICSharpCode.SharpZipLib.GZip.GZipInputStream(stream);
 						break;
 					default:
-						throw new BrivaVikException("Compression type not supported: "+node["compression"].Value);
+						throw new BrivaVikException("Compression type not supported: "+node["compression"].InnerText);
 				}
-				int offset	= int.Parse(node["dataoffset"].Value);
+				int offset	= int.Parse(node["dataoffset"].InnerText);
 
 				byte[]	buffer	= new byte[4096];
 				int		maxIndex = offset;

@@ -31,7 +31,7 @@ namespace BrivaVik.Signals {
 				return (T[]) base.dataArray;
 			}
 			set {
-				base.dataArray = value;
+				base.dataArray = _data = value;
 			}
 		}
 		/// <summary>

@@ -927,11 +927,11 @@ namespace BrivaVik.Signals
 		{
 			get
 			{
-				return Data;
+				return dataArray;
 			}
 			set
 			{
-				Data=value;
+				dataArray=value;
 			}
 		}
 

@@ -464,7 +464,7 @@ namespace BrivaVik.Signals
 		#endregion
 		#region virtual members, overrides
 		#region data arrays
-		private float[] data { get { return this.Data; } set { this.Data = value; } }
+		private float[] data { get { return this.dataArray; } set { this.dataArray = value; } }
 		#endregion
 		#region y-axis
 		/// <summary>

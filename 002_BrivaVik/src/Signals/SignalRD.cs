@@ -90,7 +90,7 @@ namespace BrivaVik.Signals
         /// Creates a new instance of the SignalRD class from an array of data.
         /// </summary>
         /// <param name="data">The array containing the data to fill the new instance of the SignalRD class.</param>
-        public SignalRD(BrivaVik.Ranges.RangeD[] data) : base(data) { }
+        public SignalRD(BrivaVik.Ranges.RangeD[] data) : base(data) { this.data = dataArray; }
         /// <summary>
         /// Creates a new instance of the SignalRD class from a part of an array of data.
         /// </summary>
@@ -98,7 +98,7 @@ namespace BrivaVik.Signals
         /// <param name="data">The array containing the data.</param>
         /// <param name="offset">The offset in the array.</param>
         /// <param name="count">The number of samples.</param>
-        protected SignalRD(Signal1 s, BrivaVik.Ranges.RangeD[] data, int offset, int count) : base(s, data, offset, count) { }
+        protected SignalRD(Signal1 s, BrivaVik.Ranges.RangeD[] data, int offset, int count) : base(s, data, offset, count) { this.data = dataArray; }
         /// <summary>
 		/// Creates a new instance of the SignalRD class from an array of data.
 		/// </summary>
@@ -132,7 +132,7 @@ namespace BrivaVik.Signals
         /// Creates a new instance of the SignalRD class with a specified number of points.
         /// </summary>
         /// <param name="numPoints">The number of points to allocate for the new instance of the SignalRD class.</param>
-        public SignalRD(int numPoints) : base(numPoints) { }
+        public SignalRD(int numPoints) : base(numPoints) { this.data = dataArray; }
         /// <summary>
         /// Creates a new instance of the SignalRD class with a specified number of points and scale.
         /// </summary>
@@ -855,7 +855,7 @@ namespace BrivaVik.Signals
         /// <summary>
         /// Creates a new signal with numPoints that is a resample of the current instance.
         /// </summary>
-        protected override Signal resample(int numPoints) { return Resample(numPoints); }
+        protected override Signal resample(int numPoints) { throw new NotSupportedException(); }
         #endregion
         #region Input/Output Methods
         public override void Save(BinaryWriter bw) { throw new NotImplementedException(); }

@@ -29,9 +29,9 @@ namespace BrivaVik.Signals {
 
 		#region Constructors
 		public SignalRF() { }
-		public SignalRF(int numPoints) : base(numPoints) { }
-		public SignalRF(RangeF[] data) : base(data) { }
-		protected SignalRF(Signal1 s, RangeF[] data, int offset, int count) : base(s, data, offset, count) { }
+		public SignalRF(int numPoints) : base(numPoints) { this.data = dataArray; }
+		public SignalRF(RangeF[] data) : base(data) { this.data = dataArray; }
+		protected SignalRF(Signal1 s, RangeF[] data, int offset, int count) : base(s, data, offset, count) { this.data = dataArray; }
 		public SignalRF(RangeF[] data, double scaleX, double scaleY) : this(data) {
 			x.Scale = scaleX;
 			y.Scale = scaleY;
@@ -447,7 +447,8 @@ namespace BrivaVik.Signals {
 			return s;
 		}
 		protected override Signal resample(int numPoints) {
-			return Resample(numPoints);
+			// No resampling is written for this type; Resample here would call back into this method.
+			throw new NotSupportedException();
 		}
 		#endregion
 

@@ -95,6 +95,7 @@ namespace BrivaVik.Signals
 		public SignalRSB(int numPoints) :
 			base(numPoints)
 		{
+			this.data = dataArray;
 		}
 
 		/// <summary>
@@ -104,6 +105,7 @@ namespace BrivaVik.Signals
 		public SignalRSB(RangeSB[] data) :
 			base(data)
 		{
+			this.data = dataArray;
 		}
 
 		/// <summary>
@@ -112,6 +114,7 @@ namespace BrivaVik.Signals
 		protected SignalRSB(Signal1 s, RangeSB[] data, int offset, int count)
 			: base(s, data, offset, count)
 		{
+			this.data = dataArray;
 		}
 
 		/// <summary>
@@ -799,7 +802,8 @@ namespace BrivaVik.Signals
 		}
 		protected override Signal resample(int numPoints)
 		{
-			return this.Resample(numPoints);
+			// No resampling is written for this type; Resample here would call back into this method.
+			throw new NotSupportedException();
 		}
 		#endregion
 

@@ -1150,7 +1150,8 @@ namespace BrivaVik.Signals
 
 		protected override Signal resample( int numPoints )
 		{
-			return Resample( numPoints );
+			// No resampling is written for this type; Resample here would call back into this method.
+			throw new NotSupportedException();
 		}
 		#endregion
 

@@ -228,11 +228,12 @@ namespace BrivaVik.Signals {
 		protected override Signal cloneEmpty(int capacity) {
 			ZignalD s = new ZignalD(this, false);
 			s.data = new ZD[capacity];
-			dataLength = capacity;
+			s.dataLength = capacity;
 			return s;
 		}
 		protected override Signal resample(int numSamples) {
-			return Resample(numSamples);
+			// No resampling is written for this type; Resample here would call back into this method.
+			throw new NotSupportedException();
 		}
 		#endregion
 	}
