@@ -50,7 +50,8 @@ namespace BrivaVik.Filters
 		#region Properties
 
 		/// <summary>
-		/// Only BlackmanHarris gets a window function; every other type leaves it unset.
+		/// BlackmanHarris, Hamming, Hann and Rectangular get a window function; every other type
+		/// leaves it unset.
 		/// </summary>
 		protected Window(WindowTypes windowType)
 		{
@@ -60,6 +61,18 @@ namespace BrivaVik.Filters
 			{
 				case WindowTypes.BlackmanHarris:
 					_windowFunction = BlackmanHarris;
+					break;
+
+				case WindowTypes.Hamming:
+					_windowFunction = Hamming;
+					break;
+
+				case WindowTypes.Hann:
+					_windowFunction = Hann;
+					break;
+
+				case WindowTypes.Rectangular:
+					_windowFunction = Rectangular;
 					break;
 
 				default:
@@ -106,8 +119,18 @@ namespace BrivaVik.Filters
 			Apply(s, s.RangeX);
 		}
 
+		/// <summary>
+		/// Only SignalF and SignalD are accepted; any other signal type throws
+		/// NotSupportedException.
+		/// </summary>
 		public void Apply(Signal s, RangeD rangeX)
 		{
+			if (s is SignalF)
+				Apply((SignalF)s, rangeX);
+			else if (s is SignalD)
+				Apply((SignalD)s, rangeX);
+			else
+				throw new NotSupportedException("Signal type \"" + s.GetType().Name + "\" is not supported");
 		}
 
 		public void Apply(float[] srcdest)

@@ -82,14 +82,13 @@ namespace BrivaVik.Signals
                             throw new Exception("SignalImport.FromCSV(): Could not parse double from \"" + li[i] + "\"");
                     }
                     // next line
-                    li = sr.ReadLine().Trim().Split(new char[] { ',' });
+                    li = sr.EndOfStream ? null : sr.ReadLine().Trim().Split(new char[] { ',' });
 
-                } while (!sr.EndOfStream);
+                } while (li != null);
 
-                // The first column is the x axis. Its unit header is stripped of spaces, tabs and
-                // parentheses, so "(ms)" becomes "ms". This step needs the unit header line to be
+                // The first column is the x axis. This step needs the unit header line to be
                 // present.
-                var unit0 = StaticUnits.SIUnit.Parse(UnitStrs[0].Trim(new char[] { ' ', '\t', '(', ')' }));
+                var unit0 = ParseUnit(UnitStrs[0]);
                 // The sample step comes from the first two x values only, for example 0.000 and
                 // 0.002 give 0.002. This needs at least two data rows and assumes even spacing.
                 var d0 = a[0][1] - a[0][0];
@@ -106,7 +105,7 @@ namespace BrivaVik.Signals
                     // multiplying by the parsed Value.
                     sigs[i].ScaleX = d0 * unit0.Value;
 
-                    var uni = StaticUnits.SIUnit.Parse(UnitStrs[i + 1].Trim(new char[] { ' ', '\t', '(', ')' }));
+                    var uni = ParseUnit(UnitStrs[i + 1]);
                     sigs[i].UnitY = uni.Base;
                     // The y side follows the x side. UnitY is set to the Base unit, and the parsed
                     // Value is passed to Scale.
@@ -115,6 +114,20 @@ namespace BrivaVik.Signals
 
                 return sigs;
             }
+        }
+
+        /// <summary>
+        /// A unit header cell is stripped of spaces, tabs, quotes and parentheses, so "(ms)"
+        /// becomes "ms". It holds a quantity, as SignalExport writes it, a unit such as "ms", or
+        /// nothing for a plain number.
+        /// </summary>
+        private static Unit ParseUnit(string cell)
+        {
+            string text = cell.Trim(new char[] { ' ', '\t', '(', ')', '"' });
+            foreach (UnitBase unitBase in StaticUnits.Units)
+                if (unitBase.Quantity == text)
+                    return unitBase.Create(1);
+            return text == "" ? StaticUnits.SIUnit.Create(1) : StaticUnits.SIUnit.Parse(text);
         }
 
         private static string TrimBrackets(string str)

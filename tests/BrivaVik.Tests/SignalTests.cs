@@ -1,0 +1,286 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
+using BrivaVik.Ranges;
+using BrivaVik.Signals;
+using BrivaVik.Units;
+using Xunit;
+
+namespace BrivaVik.Tests
+{
+    public class SignalTests : IDisposable
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), "brivavik-" + Guid.NewGuid().ToString("N"));
+
+        public SignalTests() { Directory.CreateDirectory(dir); }
+        public void Dispose() { Directory.Delete(dir, true); }
+        string PathOf(string name) { return Path.Combine(dir, name); }
+
+        static Signal1[] TypedSignals()
+        {
+            return new Signal1[] {
+                new SignalSB(new sbyte[] { -3, 1, 7 }), new SignalB(new byte[] { 1, 2, 250 }),
+                new SignalS(new short[] { -300, 5, 1200 }), new SignalUS(new ushort[] { 3, 60000, 9 }),
+                new SignalI(new[] { -70000, 2, 3 }), new SignalUI(new uint[] { 1, 4000000000, 3 }),
+                new SignalL(new long[] { -5, 1L << 40, 3 }), new SignalUL(new ulong[] { 1, 2, ulong.MaxValue }),
+                new SignalF(new[] { 1.5f, -2.25f, 3f }), new SignalD(new[] { 0.125, -1e10, 42.0 }) };
+        }
+
+        static object[] Values(Signal1 s)
+        {
+            return Enumerable.Range(0, s.Length).Select(i => (object)s.GetValue(i)).ToArray();
+        }
+
+        [Fact]
+        public void SignalFilesKeepDataScalesUnitsAndText()
+        {
+            foreach (Signal1 s in TypedSignals())
+            {
+                s.OffsetX = 2.5;
+                s.ScaleX = 0.001;
+                s.UnitX = StaticUnits.Time;
+                s.UnitY = StaticUnits.Voltage;
+                s.Text = "channel " + s.GetType().Name;
+                string file = PathOf(s.GetType().Name + ".Signal");
+                Signal.Save(file, s);
+                Signal back = Signal.LoadOne(file);
+                Assert.IsType(s.GetType(), back);
+                Assert.Equal(Values(s), Values((Signal1)back));
+                Assert.Equal(2.5, back.OffsetX);
+                Assert.Equal(0.001, back.ScaleX);
+                Assert.Equal(s.ScaleY, back.ScaleY);
+                Assert.Equal(s.OffsetY, back.OffsetY);
+                Assert.Same(StaticUnits.Time, back.UnitX);
+                Assert.Same(StaticUnits.Voltage, back.UnitY);
+                Assert.Equal(s.Text, back.Text);
+            }
+
+            SignalS scaled = new SignalS(new short[] { 1, 2, 3 }) { ScaleY = 0.5, OffsetY = 10 };
+            scaled.Save(PathOf("scaled.Signal"));
+            Assert.Equal(11.5, ((SignalS)Signal.LoadOne(PathOf("scaled.Signal"))).GetValue(2), 9);
+
+            List<Signal1> several = TypedSignals().ToList();
+            Signal.Save(PathOf("all.Signals"), several);
+            Signal[] all = Signal.Load(PathOf("all.Signals"));
+            Assert.Equal(several.Select(s => s.GetType()), all.Select(s => s.GetType()));
+            Assert.Equal(Values(several[6]), Values((Signal1)all[6]));
+        }
+
+        [Fact]
+        public void LoadingRefusesAFileOfAnotherKind()
+        {
+            File.WriteAllBytes(PathOf("bad.Signal"), new byte[] { 3, (byte)'F', (byte)'o', (byte)'o', 1, 0 });
+            Assert.ThrowsAny<Exception>(() => Signal.LoadOne(PathOf("bad.Signal")));
+        }
+
+        [Fact]
+        public void TextExportAndImport()
+        {
+            SignalD a = new SignalD(new[] { 1.0, 2.0, 4.0, 8.0 }) { ScaleX = 0.5, UnitX = StaticUnits.Time, UnitY = StaticUnits.Voltage };
+            SignalD b = new SignalD(new[] { -1.0, 0.0, 1.0, 0.5 }) { ScaleX = 0.5, UnitX = StaticUnits.Time, UnitY = StaticUnits.Current };
+            SignalExport.ToCSV(PathOf("two.csv"), a, b);
+            Signal[] back = SignalImport.FromCSV(PathOf("two.csv"));
+            Assert.Equal(2, back.Length);
+            Assert.Equal(a.Data, ((SignalD)back[0]).Data);
+            Assert.Equal(b.Data, ((SignalD)back[1]).Data);
+            Assert.Equal(0.5, back[0].ScaleX, 9);
+            Assert.Same(StaticUnits.Time, back[0].UnitX);
+            Assert.Same(StaticUnits.Current, back[1].UnitY);
+
+            SignalExport.ToTSV(PathOf("one.tsv"), "t", "u", new SignalS(new short[] { 1, 2, 3, 4 }));
+            string[] lines = File.ReadAllLines(PathOf("one.tsv")).Where(l => l != "").ToArray();
+            Assert.Contains('\t', lines.Last());
+            Assert.Equal(4, lines.Count(l => char.IsDigit(l[0])));
+        }
+
+        [Fact]
+        public void Matlab4FileGivesOneSignalPerChannel()
+        {
+            string file = PathOf("scope.mat");
+            using (BinaryWriter w = new BinaryWriter(File.Create(file)))
+            {
+                // type 0: little endian doubles, full matrix; name with its terminating NUL.
+                Action<string, double[]> matrix = (name, values) =>
+                {
+                    w.Write(0); w.Write(values.Length); w.Write(1); w.Write(0); w.Write(name.Length + 1);
+                    w.Write((name + "\0").ToCharArray());
+                    foreach (double v in values) w.Write(v);
+                };
+                matrix("Ay", new[] { 1.0, 2.0, 3.0 });
+                matrix("By", new[] { -1.0, -2.0, -3.0 });
+                matrix("Astart", new[] { 0.25 });
+                matrix("Ainterval", new[] { 0.001 });
+            }
+            Signal[] signals = SignalImport.FromMatlab4(file);
+            Assert.Equal(2, signals.Length);
+            Assert.Equal(new[] { 1.0, 2.0, 3.0 }, ((SignalD)signals[0]).Data);
+            Assert.Equal("Channel A", signals[0].Text);
+            Assert.Equal(0.25, signals[0].OffsetX);
+            Assert.Equal(0.001, signals[0].ScaleX);
+            Assert.True(double.IsNaN(signals[1].ScaleX));
+        }
+
+        [Fact]
+        public void ArithmeticAndReshaping()
+        {
+            SignalD d = new SignalD(new[] { 1.0, 2.0, 3.0, 4.0 });
+            SignalD sum = (SignalD)((Signal)d + (Signal)new SignalD(new[] { 1.0, 1.0, 1.0, 1.0 }));
+            Assert.Equal(new[] { 2.0, 3.0, 4.0, 5.0 }, sum.Data);
+            Assert.Equal(new[] { 2.0, 4.0, 6.0, 8.0 }, ((SignalD)((Signal)d * 2.0)).Data);
+            Assert.Equal(new[] { 1.0, 2.0, 3.0, 4.0 }, d.Data);
+
+            SignalF f = new SignalF(new[] { 2f, 4f, 6f, 8f });
+            f.Add(1.0);
+            f.Multiply(2.0);
+            f.Divide(new SignalF(new[] { 2f, 2f, 2f, 2f }));
+            Assert.Equal(new[] { 3f, 5f, 7f, 9f }, f.Data);
+            f.Subtract(new SignalF(new[] { 3f, 5f, 7f, 9f }));
+            Assert.Equal(new[] { 0f, 0f, 0f, 0f }, f.Data);
+
+            SignalS s = new SignalS(new short[] { 1, 2, 3, 4, 5 }) { ScaleX = 0.1 };
+            s.TruncateLeft(2);
+            Assert.Equal(new short[] { 3, 4, 5 }, s.Data);
+            s.ExtendRight(2, 0.0);
+            Assert.Equal(new short[] { 3, 4, 5, 0, 0 }, s.Data);
+            s.ExtendLeft(1, 9.0);
+            Assert.Equal(new short[] { 9, 3, 4, 5, 0, 0 }, s.Data);
+            s.TruncateRight(3);
+            Assert.Equal(new short[] { 9, 3, 4 }, s.Data);
+            s.Resize(4);
+            Assert.Equal(4, s.Data.Length);
+            Assert.Equal(new RangeD(0, 9), s.RangeY);
+
+            SignalD up = d.Resample(7);
+            Assert.Equal(7, up.Data.Length);
+            Assert.Equal(1.0, up.Data[0], 9);
+            Assert.Equal(4, ((SignalS)new SignalS(new short[] { 1, 2, 3, 4, 5, 6, 7, 8 }).Resample(4)).Data.Length);
+
+            SignalD joined = d.Clone();
+            joined.Concatenate(new SignalD(new[] { 5.0, 6.0 }));
+            Assert.Equal(new[] { 1.0, 2.0, 3.0, 4.0, 5.0, 6.0 }, joined.Data);
+
+            Assert.Equal(2.5, ArrayTools.Average(d.Data), 9);
+            Assert.Equal(new RangeD(1, 4), d.RangeY);
+
+            SignalI i = new SignalI(new[] { 1, 2 }) { ScaleY = 2 };
+            SignalD widened = SignalD.Convert(i);
+            Assert.Equal(new[] { 2.0, 4.0 }, widened.Data);
+        }
+
+        [Fact]
+        public void ResamplingRangeAndComplexSignalsIsRefusedInsteadOfRecursing()
+        {
+            Assert.Throws<NotSupportedException>(() => new SignalRS(3, 1, 1, new RangeS[] { new RangeS(0, 1), new RangeS(1, 2), new RangeS(2, 3) }).Resample(2));
+            Assert.Throws<NotSupportedException>(() => new ZignalD(new ZD[4]).Resample(2));
+        }
+
+        [Fact]
+        public void GenerateWaveforms()
+        {
+            SignalD d = SignalD.Generate(StandardSignalTypes.SineWave, 2.0, 50.0, 100);
+            Assert.Equal(100, d.Data.Length);
+            Assert.Equal(2.0, d.Data[25], 9);
+            Assert.Equal(0.0002, d.ScaleX, 12);
+            Assert.Same(StaticUnits.Time, d.UnitX);
+            Assert.Same(StaticUnits.Voltage, d.UnitY);
+
+            SignalF f = SignalF.Generate(StandardSignalTypes.SineWave, 1.0, 10.0, 40);
+            Assert.Equal(-1f, f.Data[30], 5);
+            Assert.Throws<ArgumentException>(() => SignalD.Generate(StandardSignalTypes.SquareWave, 1, 1, 10));
+        }
+
+        static Signal[] Ramps(int n)
+        {
+            int[] ramp = Enumerable.Range(0, n).ToArray();
+            return new Signal[] {
+                new SignalD(ramp.Select(v => (double)v).ToArray()), new SignalF(ramp.Select(v => (float)v).ToArray()),
+                new SignalS(ramp.Select(v => (short)v).ToArray()), new SignalI(ramp), new SignalB(ramp.Select(v => (byte)v).ToArray()),
+                new SignalSB(ramp.Select(v => (sbyte)v).ToArray()), new SignalUS(ramp.Select(v => (ushort)v).ToArray()),
+                new SignalUI(ramp.Select(v => (uint)v).ToArray()), new SignalL(ramp.Select(v => (long)v).ToArray()),
+                new SignalUL(ramp.Select(v => (ulong)v).ToArray()) };
+        }
+
+        [Fact]
+        public void DrawingPutsTheCurveWhereTheDataIs()
+        {
+            // 120 samples over 61 pixels take the MinMax and Average paths; 30 samples take the
+            // path that joins every sample, whatever the method.
+            foreach (int n in new[] { 120, 30 })
+                foreach (Signal s in Ramps(n))
+                    foreach (DrawingMethods method in n == 30 ? (DrawingMethods[])Enum.GetValues(typeof(DrawingMethods)) : new[] { DrawingMethods.MinMax, DrawingMethods.Average })
+                        using (Bitmap bitmap = new Bitmap(61, 61))
+                        using (Graphics g = Graphics.FromImage(bitmap))
+                        {
+                            g.Clear(Color.White);
+                            Rectangle canvas = new Rectangle(0, 0, 61, 61);
+                            s.Draw(g, canvas, new RangeD(0, n - 1), new RangeD(0, n - 1), canvas, Pens.Black, method);
+                            int on = 0, off = 0;
+                            for (int x = 0; x < 61; x++)
+                                for (int y = 0; y < 61; y++)
+                                    if (bitmap.GetPixel(x, y).R < 128)
+                                    {
+                                        if (Math.Abs(60 - x - y) <= 2) on++;
+                                        else off++;
+                                    }
+                            string what = s.GetType().Name + " " + method + " " + n + ": " + on + " on, " + off + " off";
+                            Assert.True(on >= 50 && off == 0, what);
+                        }
+
+            Assert.Throws<BrivaVikException>(() => Ramps(120)[0].Draw(Graphics.FromImage(new Bitmap(61, 61)),
+                new Rectangle(0, 0, 61, 61), new RangeD(0, 119), new RangeD(0, 119), new Rectangle(0, 0, 61, 61), Pens.Black, DrawingMethods.Dots));
+        }
+
+        [Fact]
+        public void ComplexXYTwoDimensionalAndRangeSignals()
+        {
+            ZignalD z = new ZignalD(new[] { new ZD(3, 4), new ZD(0, -2) }) { ScaleX = 0.5 };
+            Assert.Equal(new[] { 5.0, 2.0 }, ZignalD.Magnitude(z).Data);
+            Assert.Equal(-Math.PI / 2, ZignalD.Phase(z).Data[1], 9);
+            Assert.Equal(3.0, ZignalD.Real(z).Data[0]);
+            Assert.Equal(4, ((ZignalD)z.CloneEmpty(4)).Length);
+
+            XYSignalD xy = new XYSignalD { Data = new[] { new PointD(0, 1), new PointD(1, 3), new PointD(2, 5) }, DataLength = 3 };
+            Assert.Equal(new RangeD(1, 5), xy.RangeY);
+            Assert.Equal(4.0, xy.GetY(1.5), 9);
+            SignalD even = xy.ConvertToSignalD(2.0);
+            Assert.Equal(new[] { 1.0, 2.0, 3.0, 4.0 }, even.Data);
+
+            Signal2D grid = new Signal2D(2, 3, 1.0, 0.5, new double[,] { { 1, 2, 3 }, { 4, 5, 6 } });
+            Assert.Equal(new RangeD(1, 6), grid.RangeZ);
+            Assert.Equal(new RangeD(0, 1.5), grid.RangeY);
+            grid.TruncateY(0.5, 1.5);
+            Assert.Equal(new double[,] { { 2, 3 }, { 5, 6 } }, grid.Data);
+            Assert.Equal(5, ((Signal2D)grid.CloneEmpty(5)).Length);
+
+            SignalRS rs = new SignalRS(3, 1, 2, new[] { new RangeS(0, 1), new RangeS(-2, 4), new RangeS(1, 1) });
+            Assert.Equal(new RangeD(-4, 8), rs.RangeY);
+            rs.TruncateLeft(1);
+            Assert.Equal(2, rs.Data.Length);
+            Assert.Equal(new RangeD(0, 1), new SignalRD(new[] { new RangeD(0, 1) }).GetRangeY(0, 0));
+            Assert.Equal(2, new SignalRF(2).Data.Length);
+            Assert.Equal(2, new SignalRSB(2).Data.Length);
+        }
+
+        [Fact]
+        public void SignalsSurviveTheDebuggersBinaryTransport()
+        {
+            SignalD d = SignalD.Generate(StandardSignalTypes.SineWave, 1.0, 50.0, 64);
+            d.Text = "probe";
+            BinaryFormatter formatter = new BinaryFormatter();
+            using (MemoryStream stream = new MemoryStream())
+            {
+                formatter.Serialize(stream, d);
+                stream.Position = 0;
+                SignalD copy = (SignalD)formatter.Deserialize(stream);
+                Assert.Equal(d.Data, copy.Data);
+                Assert.Equal(d.ScaleX, copy.ScaleX);
+                Assert.Equal("probe", copy.Text);
+                Assert.Same(StaticUnits.Voltage, copy.UnitY);
+                Assert.Equal(d.RangeY, copy.RangeY);
+            }
+        }
+    }
+}
