@@ -4059,6 +4059,7 @@ namespace BrivaVik.Controls
 
       public void Insert(int index, Marker item)
       {
+        item.Canvas = parent as IMarkerCanvas ?? item.Canvas;
         marker.Insert(index, item);
       }
 
@@ -4075,8 +4076,12 @@ namespace BrivaVik.Controls
 
       #region Add
 
+      /// <summary>
+      /// A channel or axis owner becomes the marker's canvas, which places it on screen.
+      /// </summary>
       public void Add(Marker item)
       {
+        item.Canvas = parent as IMarkerCanvas ?? item.Canvas;
         marker.Add(item);
       }
 
