@@ -24,21 +24,21 @@ namespace BrivaVik {
 
                 if (dest.Length < destOffset + count) throw new ArgumentException("dest.Length < destOffset + count");
 
-                // Taking &src[0] throws IndexOutOfRangeException on an empty array, so these
-                // methods never accept a zero-length source or destination. A null array throws
-                // NullReferenceException.
-                fixed(sbyte* p_src = &src[0]) {
-                    fixed(short* p_dest = &dest[0]) {
+                // Taking &src[srcOffset] throws IndexOutOfRangeException when the offset is past
+                // the end, so these methods never accept a zero-length source or destination. A
+                // null array throws NullReferenceException.
+                fixed(sbyte* p_src = &src[srcOffset]) {
+                    fixed(short* p_dest = &dest[destOffset]) {
 
                         uint* psrc_cursor = (uint*)p_src;
-                        uint* psrc_end = (uint*)(p_src + count);
+                        uint* psrc_end = (uint*)(p_src + (count - count % 4));
                         uint* pdest_cursor = (uint*)p_dest;
 
                         // The mask keeps one byte of the word. Casting it to sbyte restores the
                         // sign, so 0xFF becomes -1 and 0x7F stays 127.
                         uint filter = 255;
                         
-                        while (psrc_cursor <= psrc_end) {
+                        while (psrc_cursor < psrc_end) {
 
                             uint temp = *psrc_cursor++;
                             uint temp2;
@@ -86,10 +86,10 @@ namespace BrivaVik {
                     }
                 }
 
-                // The last four elements are then copied through the managed indexer, which
-                // sign-extends each sbyte into the short.
-                for (int i = src.Length - 4; i < src.Length; i++)
-                    dest[i] = src[i];
+                // The elements after the last whole word are then copied through the managed
+                // indexer, which sign-extends each sbyte into the short.
+                for (int i = count - count % 4; i < count; i++)
+                    dest[destOffset + i] = src[srcOffset + i];
             }
 
             /// <summary>
@@ -103,48 +103,47 @@ namespace BrivaVik {
 
                 if (dest.Length < destOffset + count) throw new ArgumentException("dest.Length < destOffset + count");
 
-                // Both arrays are pinned from element 0, so the stride of the pointer walk starts
-                // at the array start.
-                fixed(sbyte* p_src = &src[0]) {
-                    fixed(short* p_dest = &dest[0]) {
+                // Both arrays are pinned from their offsets, so the pointer walk starts there.
+                fixed(sbyte* p_src = &src[srcOffset]) {
+                    fixed(short* p_dest = &dest[destOffset]) {
 
                         ulong* psrc_cursor = (ulong*)p_src;
-                        ulong* psrc_end = (ulong*)(p_src + count);
+                        ulong* psrc_end = (ulong*)(p_src + (count - count % 8));
                         ulong* pdest_cursor = (ulong*)p_dest;
 
                         ulong filter = 255;
                         
-                        while (psrc_cursor <= psrc_end) {
+                        while (psrc_cursor < psrc_end) {
 
                             ulong temp = *psrc_cursor++;
                             ulong temp2;
 
-                            // The shift of (ushort)b0 happens in int arithmetic before the cast to
-                            // ulong, so each value lands in bits 16 to 31 of temp2.
+                            // Each value enters at bits 48 to 63 and moves down 16 bits a step, so
+                            // four values fill the word in order.
                             short b0 = (sbyte)(temp & filter);
 
-                            temp2 = (ulong)((ushort)b0 << 16);
+                            temp2 = ((ulong)(ushort)b0 << 48);
 
                             temp >>= 8;
                             temp2 >>= 16;
 
                             b0 = (sbyte)(temp & filter);
 
-                            temp2 |= (ulong)((ushort)b0 << 16);
+                            temp2 |= ((ulong)(ushort)b0 << 48);
 
                             temp >>= 8;
                             temp2 >>= 16;
 
                             b0 = (sbyte)(temp & filter);
 
-                            temp2 |= (ulong)((ushort)b0 << 16);
+                            temp2 |= ((ulong)(ushort)b0 << 48);
 
                             temp >>= 8;
                             temp2 >>= 16;
 
                             b0 = (sbyte)(temp & filter);
 
-                            temp2 |= (ulong)((ushort)b0 << 16);
+                            temp2 |= ((ulong)(ushort)b0 << 48);
 
                             temp >>= 8;
 
@@ -152,28 +151,28 @@ namespace BrivaVik {
 
                             b0 = (sbyte)(temp & filter);
 
-                            temp2 = (ulong)((ushort)b0 << 16);
+                            temp2 = ((ulong)(ushort)b0 << 48);
 
                             temp >>= 8;
                             temp2 >>= 16;
 
                             b0 = (sbyte)(temp & filter);
 
-                            temp2 |= (ulong)((ushort)b0 << 16);
+                            temp2 |= ((ulong)(ushort)b0 << 48);
 
                             temp >>= 8;
                             temp2 >>= 16;
 
                             b0 = (sbyte)(temp & filter);
 
-                            temp2 |= (ulong)((ushort)b0 << 16);
+                            temp2 |= ((ulong)(ushort)b0 << 48);
 
                             temp >>= 8;
                             temp2 >>= 16;
 
                             b0 = (sbyte)(temp & filter);
 
-                            temp2 |= (ulong)((ushort)b0 << 16);
+                            temp2 |= ((ulong)(ushort)b0 << 48);
 
                             temp >>= 8;
 
@@ -182,9 +181,10 @@ namespace BrivaVik {
                     }
                 }
 
-                // The last eight elements are copied through the indexer with sign extension.
-                for (int i = src.Length - 8; i < src.Length; i++)
-                    dest[i] = src[i];
+                // The elements after the last whole word are copied through the indexer with
+                // sign extension.
+                for (int i = count - count % 8; i < count; i++)
+                    dest[destOffset + i] = src[srcOffset + i];
             }
 
             /// <summary>
@@ -198,18 +198,18 @@ namespace BrivaVik {
 
                 if (dest.Length < destOffset + count) throw new ArgumentException("dest.Length < destOffset + count");
 
-                fixed(sbyte* p_src = &src[0]) {
-                    fixed(int* p_dest = &dest[0]) {
+                fixed(sbyte* p_src = &src[srcOffset]) {
+                    fixed(int* p_dest = &dest[destOffset]) {
 
                         uint* psrc_cursor = (uint*)p_src;
-                        uint* psrc_end = (uint*)(p_src + count);
+                        uint* psrc_end = (uint*)(p_src + (count - count % 4));
                         int* pdest_cursor = p_dest;
 
                         // The byte mask plus the sbyte cast sign-extends each byte. For example,
                         // 0x80 becomes -128 and 0x7F becomes 127.
                         uint filter = 255;
                         
-                        while (psrc_cursor <= psrc_end) {
+                        while (psrc_cursor < psrc_end) {
 
                             uint temp = *psrc_cursor++;
 
@@ -232,10 +232,10 @@ namespace BrivaVik {
                     }
                 }
 
-                // The last four elements are copied through the indexer, which sign-extends sbyte
-                // into int.
-                for (int i = src.Length - 4; i < src.Length; i++)
-                    dest[i] = src[i];
+                // The elements after the last whole word are copied through the indexer, which
+                // sign-extends sbyte into int.
+                for (int i = count - count % 4; i < count; i++)
+                    dest[destOffset + i] = src[srcOffset + i];
             }
 
             /// <summary>
@@ -257,18 +257,18 @@ namespace BrivaVik {
 
                 if (dest.Length < destOffset + count) throw new ArgumentException("dest.Length < destOffset + count");
 
-                fixed(short* p_src = &src[0]) {
-                    fixed(int* p_dest = &dest[0]) {
+                fixed(short* p_src = &src[srcOffset]) {
+                    fixed(int* p_dest = &dest[destOffset]) {
 
                         uint* psrc_cursor = (uint*)p_src;
-                        uint* psrc_end = (uint*)(p_src + count);
+                        uint* psrc_end = (uint*)(p_src + (count - count % 2));
                         int* pdest_cursor = p_dest;
 
                         // The 16-bit mask plus the short cast sign-extends each half. For example,
                         // 0xFFFF becomes -1 and 0x7FFF becomes 32767.
                         uint filter = 65535;
                         
-                        while (psrc_cursor <= psrc_end) {
+                        while (psrc_cursor < psrc_end) {
 
                             uint temp = *psrc_cursor++;
 
@@ -283,9 +283,10 @@ namespace BrivaVik {
                     }
                 }
 
-                // The last four elements are copied through the indexer with sign extension.
-                for (int i = src.Length - 4; i < src.Length; i++)
-                    dest[i] = src[i];
+                // The elements after the last whole word are copied through the indexer with
+                // sign extension.
+                for (int i = count - count % 2; i < count; i++)
+                    dest[destOffset + i] = src[srcOffset + i];
             }
 
             /// <summary>
@@ -298,45 +299,45 @@ namespace BrivaVik {
 
                 if (dest.Length < destOffset + count) throw new ArgumentException("dest.Length < destOffset + count");
 
-                fixed(short* p_src = &src[0]) {
-                    fixed(int* p_dest = &dest[0]) {
+                fixed(short* p_src = &src[srcOffset]) {
+                    fixed(int* p_dest = &dest[destOffset]) {
 
                         ulong* psrc_cursor = (ulong*)p_src;
-                        ulong* psrc_end = (ulong*)(p_src + count);
+                        ulong* psrc_end = (ulong*)(p_src + (count - count % 4));
                         ulong* pdest_cursor = (ulong*)p_dest;
 
                         ulong filter = 65535;
                         
-                        while (psrc_cursor <= psrc_end) {
+                        while (psrc_cursor < psrc_end) {
 
                             ulong temp = *psrc_cursor++;
                             ulong temp2;
 
-                            short b0 = (sbyte)(temp & filter);
+                            short b0 = (short)(temp & filter);
 
-                            temp2 = (ulong)((ushort)b0 << 16);
+                            temp2 = ((ulong)(uint)(int)b0 << 32);
 
                             temp >>= 16;
                             temp2 >>= 32;
 
-                            b0 = (sbyte)(temp & filter);
+                            b0 = (short)(temp & filter);
 
-                            temp2 |= (ulong)((ushort)b0 << 16);
+                            temp2 |= ((ulong)(uint)(int)b0 << 32);
 
                             temp >>= 16;
 
                             *pdest_cursor++ = temp2;
 
-                            b0 = (sbyte)(temp & filter);
+                            b0 = (short)(temp & filter);
 
-                            temp2 = (ulong)((ushort)b0 << 16);
+                            temp2 = ((ulong)(uint)(int)b0 << 32);
 
                             temp >>= 16;
                             temp2 >>= 32;
 
-                            b0 = (sbyte)(temp & filter);
+                            b0 = (short)(temp & filter);
 
-                            temp2 |= (ulong)((ushort)b0 << 16);
+                            temp2 |= ((ulong)(uint)(int)b0 << 32);
 
                             temp >>= 16;
 
@@ -345,8 +346,8 @@ namespace BrivaVik {
                     }
                 }
 
-                for (int i = src.Length - 4; i < src.Length; i++)
-                    dest[i] = src[i];
+                for (int i = count - count % 4; i < count; i++)
+                    dest[destOffset + i] = src[srcOffset + i];
             }
 
             /// <summary>

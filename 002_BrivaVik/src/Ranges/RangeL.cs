@@ -5,7 +5,7 @@ using System.ComponentModel;
 
 namespace BrivaVik.Ranges
 {
-	[TypeConverter(typeof(RangeSConverter))]
+	[TypeConverter(typeof(RangeLConverter))]
 	public struct RangeL : IRange<long>, IRange, IComparable<RangeL>, IComparable
 	{
 		#region FIELDS
@@ -545,7 +545,7 @@ namespace BrivaVik.Ranges
 		{
 			if((r.Low <= high) &&(r.High >= low))
 			{
-				return new RangeI((int)Math.Max((double)low, r.Low), (int)Math.Min((double)high, r.High));
+				return new RangeL((long)Math.Max((double)low, r.Low), (long)Math.Min((double)high, r.High));
 			}
 			else
 				throw new ArgumentOutOfRangeException("Range does not intersect.","r");
@@ -555,14 +555,14 @@ namespace BrivaVik.Ranges
 		{
 			// Strictness here follows the shared Range.UseStrictUnion setting.
 			if(!Range.UseStrictUnion || ((r.Low <= high) && (r.High >= low)))
-				return new RangeI((int)(Math.Min(low,r.Low)), (int)(Math.Max(high, r.High)));
+				return new RangeL((long)(Math.Min(low,r.Low)), (long)(Math.Max(high, r.High)));
 			else
 				throw new ArgumentOutOfRangeException("Range does not intersect.","r");
 		}
 		IRange IRange.Union(IRange r, bool strict)
 		{
 			if(!strict || ((r.Low <= high) && (r.High >= low)))
-				return new RangeI((int)(Math.Min(low,r.Low)), (int)(Math.Max(high, r.High)));
+				return new RangeL((long)(Math.Min(low,r.Low)), (long)(Math.Max(high, r.High)));
 			else
 				throw new ArgumentOutOfRangeException("Range does not intersect.","r");
 		}

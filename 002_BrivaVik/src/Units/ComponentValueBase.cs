@@ -54,7 +54,7 @@ namespace BrivaVik.Units
 			double tmp = Double.NaN;
 			if (pos < cs.Length && SIPrefix.IsPrefix(cs[pos])) {
 				SIPrefix p = SIPrefix.GetPrefix(cs[pos]);
-				tmp = p.InvScale;
+				tmp = 1 / p.InvScale;
 				pos++;
 			}
 
@@ -100,6 +100,8 @@ namespace BrivaVik.Units
 					"Some of the input \"" + str + "\" could not be parsed", "str");
 			}
 
+			// A plain number, with neither prefix nor letter, is taken as it stands.
+			if (Double.IsNaN(tmp)) tmp = 1;
 			tmp /= Math.Pow(10, frac);
 
 			val *= tmp;

@@ -4,9 +4,9 @@ namespace BrivaVik.Units
 {
     public class Power : SIDerivedUnit
     {
-        public static Resistance operator -(Power u)
+        public static Power operator -(Power u)
         {
-            return new Resistance(-u.Value);
+            return new Power(-u.Value);
         }
         public static Power operator +(Power u0, Power u1)
         {
@@ -71,6 +71,15 @@ namespace BrivaVik.Units
         public Power(SIUnit.PrefixTypes st,float value)
             :base(st,value)
         { }
+
+        public Power(Power unit)
+            :base(unit)
+        { }
+
+        protected override object clone()
+        {
+            return new Power(this);
+        }
     }
 
     [Serializable]

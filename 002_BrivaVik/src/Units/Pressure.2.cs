@@ -26,6 +26,8 @@ namespace BrivaVik.Units
 		public Pressure(double value): base(value) { }
 		public Pressure(SIUnit.PrefixTypes st): base(st) { }
 		public Pressure(SIUnit.PrefixTypes st,float value): base(st,value) { }
+		public Pressure(Pressure unit): base(unit) { }
+		protected override object clone() { return new Pressure(this); }
 	}
 
 	[Serializable]

@@ -9,6 +9,10 @@ namespace BrivaVik.Units {
 	/// ones.
 	/// </summary>
 	public static class StaticUnits {
+		// An explicit static constructor makes the fields below ready before any member, the Units
+		// property included, is read.
+		static StaticUnits() { }
+
 		public static readonly UnitBase Unit		= new UnitBase();
 
 		public static readonly SIUnitBase	SIUnit	= new SIUnitBase();

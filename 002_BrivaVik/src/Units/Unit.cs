@@ -132,6 +132,8 @@ namespace BrivaVik.Units
 		/// </summary>
 		public static Unit Load(System.IO.BinaryReader br)
 		{
+			// The registry is filled by StaticUnits, which may not have been touched yet.
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(StaticUnits).TypeHandle);
 			long backPos = br.BaseStream.Position;
 			char z = br.ReadChar();
 

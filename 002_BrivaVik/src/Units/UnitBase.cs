@@ -8,8 +8,8 @@ namespace BrivaVik.Units
 	public class UnitBase : ISerializable
 	{
 		/// <summary>
-		/// Registry keyed by SaveID. The constructors that take a saveID use Add, so a second
-		/// instance with a taken SaveID throws ArgumentException.
+		/// Registry keyed by SaveID. Only the first instance with a SaveID is registered, so the
+		/// composite units that share 'd' can be built any number of times.
 		/// </summary>
 		internal static Dictionary<char, UnitBase> Units = new Dictionary<char, UnitBase>();
 
@@ -40,6 +40,8 @@ namespace BrivaVik.Units
 		/// </summary>
 		public static UnitBase Load(System.IO.BinaryReader br)
 		{
+			// The registry is filled by StaticUnits, which may not have been touched yet.
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(StaticUnits).TypeHandle);
 			long backPos = br.BaseStream.Position;
 			char z = br.ReadChar();
 
@@ -81,7 +83,8 @@ namespace BrivaVik.Units
 			Symbol = symbol;
 			Name = name;
 			NameSingular = null;
-			Units.Add(SaveID, this);
+			if (!Units.ContainsKey(SaveID))
+				Units.Add(SaveID, this);
 		}
 
 		public UnitBase(char saveID, string quantity, string symbol, string nameSingular, string name)
@@ -91,7 +94,8 @@ namespace BrivaVik.Units
 			Symbol = symbol;
 			Name = name;
 			NameSingular = nameSingular;
-			Units.Add(SaveID, this);
+			if (!Units.ContainsKey(SaveID))
+				Units.Add(SaveID, this);
 		}
 
 		public virtual Unit Create()

@@ -1,0 +1,281 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using BrivaVik.Measurements;
+using BrivaVik.Ranges;
+using BrivaVik.Signals;
+using BrivaVik.Units;
+using Xunit;
+
+namespace BrivaVik.Tests
+{
+    public class CoreTests
+    {
+        [Fact]
+        public void ValuesWithUnitsParseAndFormatWithPrefixes()
+        {
+            Unit mv = StaticUnits.Voltage.Parse("3mV");
+            Assert.IsType<Voltage>(mv);
+            Assert.Equal(0.003, mv.Value, 12);
+            Assert.Equal("3.00mV", mv.ToString());
+            Assert.Equal("3mV", mv.ToString("0"));
+            Assert.Equal(2000.0, StaticUnits.SIUnit.Parse("2kΩ").Value, 9);
+            Assert.IsType<Resistance>(StaticUnits.SIUnit.Parse("2kΩ"));
+            Assert.Equal("12.3kilovolt", StaticUnits.Voltage.ToString(12345, 3, SIUnit.PrefixTypes.Long));
+
+            Unit parsed;
+            Assert.True(StaticUnits.Unit.TryParse("5 s", out parsed));
+            Assert.IsType<Time>(parsed);
+            Assert.False(StaticUnits.Voltage.TryParse("five volts", out parsed));
+
+            Assert.Equal("2kiB", StaticUnits.Byte.ToString(2048.0).Replace(" ", ""));
+            Assert.Equal(3072.0, StaticUnits.Byte.Parse("3kiB").Value, 9);
+            Assert.Equal("25%", new Percentage(0.25).ToString().Replace(" ", ""));
+            Assert.Equal(4700.0, StaticUnits.ComponentValue.Parse("4k7").Value, 9);
+            Assert.Equal(470.0, StaticUnits.ComponentValue.Parse("470").Value, 9);
+            Assert.Equal(0.0000022, StaticUnits.ComponentValue.Parse("2u2").Value, 12);
+            Assert.Throws<ArgumentException>(() => StaticUnits.ComponentValue.Parse("4k7x9"));
+            Assert.Equal("7", StaticUnits.Integer.ToString(7.0).Trim());
+            Assert.Contains("CAD", new CAD(90).ToString());
+            Assert.Equal("1.50 s", new FormattedUnit(StaticUnits.Time, "0.00 ", 1.5).ToString());
+        }
+
+        [Fact]
+        public void UnitArithmeticGivesTheDerivedUnits()
+        {
+            Power p = new Voltage(2) * new Current(3);
+            Assert.Equal(6.0, p.Value);
+            Resistance r = new Voltage(6) / new Current(2);
+            Assert.Equal(3.0, r.Value);
+            Conductance g = ~r;
+            Assert.Equal(1 / 3.0, g.Value, 12);
+            Assert.Equal(3.0, (~g).Value, 12);
+            Frequency f = ~new Time(0.02);
+            Assert.Equal(50.0, f.Value, 9);
+
+            Assert.Equal(-6.0, (-p).Value);
+            Assert.IsType<Power>(-p);
+            Unit shifted = p + 1.0;
+            Assert.Equal("7.00W", shifted.ToString());
+            Assert.Equal("101kPa", (new Pressure(100000) + 1000.0).ToString().Replace(".00", "").Replace(" ", ""));
+
+            PressureBar bar = (PressureBar)new Pressure(250000);
+            Assert.Equal(2.5, bar.Value, 9);
+            PressurePsi psi = (PressurePsi)new Pressure(6894.757);
+            Assert.Equal(1.0, psi.Value, 4);
+            Assert.Equal(212.0, ((TemperatureF)new Temperature(100)).Value, 9);
+
+            SIUnitBase speed = SIDerivedUnits.Create(new SIBaseUnitBase[] { StaticUnits.Length }, new SIBaseUnitBase[] { StaticUnits.Time });
+            Assert.Same(StaticUnits.Velocity, speed);
+            SIUnitBase a = SIDerivedUnits.Create(new SIBaseUnitBase[] { StaticUnits.Length }, new SIBaseUnitBase[] { StaticUnits.Time, StaticUnits.Time });
+            SIUnitBase b = SIDerivedUnits.Create(new SIBaseUnitBase[] { StaticUnits.Length, StaticUnits.Mass }, new SIBaseUnitBase[] { StaticUnits.Time, StaticUnits.Time });
+            Assert.Same(a, SIDerivedUnits.Create(new SIBaseUnitBase[] { StaticUnits.Length, StaticUnits.Time }, new SIBaseUnitBase[] { StaticUnits.Time, StaticUnits.Time, StaticUnits.Time }));
+            Assert.NotSame(a, b);
+            Assert.Same(StaticUnits.Length, SIDerivedUnits.Create(new SIBaseUnitBase[] { StaticUnits.Length, StaticUnits.Time }, new SIBaseUnitBase[] { StaticUnits.Time }));
+        }
+
+        [Fact]
+        public void UnitsSaveAndLoad()
+        {
+            using (MemoryStream ms = new MemoryStream())
+            {
+                BinaryWriter w = new BinaryWriter(ms);
+                StaticUnits.Voltage.Save(w);
+                new Current(0.5).Save(w);
+                w.Write('x');
+                ms.Position = 0;
+                BinaryReader r = new BinaryReader(ms);
+                Assert.Same(StaticUnits.Voltage, UnitBase.Load(r));
+                Unit current = Unit.Load(r);
+                Assert.IsType<Current>(current);
+                Assert.Equal(0.5, current.Value);
+                long at = ms.Position;
+                Assert.ThrowsAny<Exception>(() => UnitBase.Load(r));
+                Assert.Equal(at, ms.Position);
+            }
+        }
+
+        [Fact]
+        public void TypedRangesAndTheirConverters()
+        {
+            RangeD d = RangeD.Parse("[1.5,4]");
+            Assert.Equal(new RangeD(1.5, 4), d);
+            Assert.True(d.Includes(2.0));
+            Assert.True(d.Excludes(5.0));
+            Assert.Equal(4.0, d.Limit(9.0));
+            Assert.True(d.Intersects(new RangeD(3, 8)));
+            Assert.Equal(new RangeD(3, 4), d.Intersection(new RangeD(3, 8)));
+            Assert.Equal(new RangeD(1.5, 8), d.Union(new RangeD(3, 8)));
+            Assert.Equal(d, RangeD.Parse(d.ToString()));
+            Assert.Equal(new RangeI(2, 4), RangeI.Round(d));
+
+            Assert.Equal(new RangeS(-3, 7), RangeS.Parse(new RangeS(7, -3).ToString()));
+            Assert.Equal(new RangeB(2, 9), RangeB.Parse("[2,9]"));
+            Assert.Equal(new RangeSB(-2, 9), RangeSB.Parse("[-2,9]"));
+            Assert.Equal(new RangeUS(2, 60000), RangeUS.Parse("[2,60000]"));
+            Assert.Equal(new RangeUI(2, 4000000000), RangeUI.Parse("[2,4000000000]"));
+            Assert.Equal(new RangeL(-2, 1L << 40), RangeL.Parse("[-2," + (1L << 40) + "]"));
+            Assert.Equal(new RangeF(0.5f, 1.5f), RangeF.Parse("[0.5,1.5]"));
+
+            IRange view = new RangeL(0, 10);
+            IRange cut = view.Intersection(new RangeD(5, 20));
+            Assert.IsType<RangeL>(cut);
+            Assert.Equal(5.0, cut.Low);
+            Assert.IsType<RangeL>(view.Union(new RangeD(5, 20)));
+            Assert.Equal(new RangeUS(3, 7), ((IRange)new RangeUS(3, 7)).Clone());
+            Assert.Throws<ArgumentOutOfRangeException>(() => ((IRange)new RangeS(0, 1)).Intersection(new RangeD(5, 6)));
+
+            using (MemoryStream ms = new MemoryStream())
+            {
+                BinaryWriter w = new BinaryWriter(ms);
+                d.Save(w);
+                w.Write(9); w.Write(-4);
+                ms.Position = 0;
+                BinaryReader r = new BinaryReader(ms);
+                Assert.Equal(d, RangeD.Load(r));
+                Assert.ThrowsAny<Exception>(() => RangeI.Load(r));
+            }
+
+            Assert.True(new IntervalD("[0,1)").Includes(0.5));
+            Assert.False(new IntervalD("[0,1)").Includes(1.0));
+            Assert.Equal("[1mV,2mV]", new UnitRange(StaticUnits.Voltage, 0.001, 0.002).ToString().Replace(".00", "").Replace(" ", ""));
+
+            foreach (object range in new object[] { new RangeD(1, 2), new RangeF(1, 2), new RangeL(1, 2), new RangeS(1, 2), new RangeI(1, 2), new RangeB(1, 2), new RangeSB(1, 2), new RangeUI(1, 2) })
+            {
+                TypeConverter converter = TypeDescriptor.GetConverter(range.GetType());
+                string text = converter.ConvertToString(range);
+                Assert.Equal(range, converter.ConvertFromString(text));
+            }
+        }
+
+        [Fact]
+        public void ArrayMathOnBothBackends()
+        {
+            ArrayTools.ArrayToolsImpl original = ArrayTools.Implemetation;
+            try
+            {
+                foreach (ArrayTools.ArrayToolsImpl backend in new[] { new ArrayTools.ArrayToolsImpl(), original })
+                {
+                    ArrayTools.Implemetation = backend;
+                    double[] a = { 3, -1, 4, 1, 5 };
+                    Assert.Equal(new[] { 4.0, 0, 5, 2, 6 }, ArrayTools.Add(a, 1.0));
+                    Assert.Equal(new[] { 6.0, -2, 8, 2, 10 }, ArrayTools.Multiply(a, 2.0));
+                    Assert.Equal(-1.0, ArrayTools.Min(a));
+                    Assert.Equal(5.0, ArrayTools.Max(a));
+                    Assert.Equal(12.0, ArrayTools.Sum(a));
+                    Assert.Equal(2.4, ArrayTools.Average(a), 12);
+                    Assert.Equal(2.0, ArrayTools.Average(new long[] { 1, 2, 3 }), 12);
+                    Assert.Equal((double)ulong.MaxValue, ArrayTools.Average(new ulong[] { ulong.MaxValue, ulong.MaxValue }), 0);
+                    Assert.Equal(1.0, ArrayTools.Rms(new double[] { 1, 3 }), 12);
+                    Assert.Equal(3.0, ArrayTools.Median(a));
+                    Assert.Equal(new RangeD(-1, 5), ArrayTools.Range(a));
+
+                    sbyte[] bytes = { 1, -2, 3, -4, 5, -6, 7, -8, 9, -10, 11 };
+                    short[] wide = new short[14];
+                    backend.Convert(bytes, 1, wide, 2, 9);
+                    Assert.Equal(new short[] { 0, 0, -2, 3, -4, 5, -6, 7, -8, 9, -10, 0, 0, 0 }, wide);
+                    int[] ints = new int[6];
+                    backend.Convert(new short[] { 1, -2, 3, -4, 5, -6, 7 }, 2, ints, 1, 5);
+                    Assert.Equal(new[] { 0, 3, -4, 5, -6, 7 }, ints);
+
+                    double[] copy = new double[5];
+                    ArrayTools.Copy(a, copy);
+                    Assert.Equal(a, copy);
+                    short[] grown = { 1, 2 };
+                    ArrayTools.ExtendLeft(ref grown, 2, (short)9);
+                    ArrayTools.ExtendRight(ref grown, 1, (short)0);
+                    Assert.Equal(new short[] { 9, 9, 1, 2, 0 }, grown);
+                    ushort[] us = { 1 };
+                    ArrayTools.ExtendLeft(ref us, 1, (ushort)7);
+                    Assert.Equal(new ushort[] { 7, 1 }, us);
+                    ArrayTools.TruncateLeft(ref grown, 2);
+                    Assert.Equal(new short[] { 1, 2, 0 }, grown);
+                    Assert.Equal(2, ArrayTools.Find(a, 4.0));
+                    Assert.Equal(new[] { -1.0, 1, 3, 4, 5 }, ArrayTools.Sort((double[])a.Clone(), (x, y) => x.CompareTo(y)));
+
+                    Assert.Equal(new[] { new RangeI(1, 3) }, ArrayTools.InRange(new byte[] { 9, 1, 2, 9 }, new RangeB(0, 3)));
+                    Assert.Equal(new[] { new RangeI(0, 1), new RangeI(3, 4) }, ArrayTools.OutRange(new double[] { 9, 1, 2, 9 }, new RangeD(0, 3)));
+                    Assert.Equal(new[] { new RangeI(2, 4) }, ArrayTools.OutRange(new short[] { 1, 2, -5, 7 }, new RangeS(0, 3)));
+                    // The crossing is reported midway between the last sample below and the first above.
+                    Assert.Equal(new[] { 2, 5 }, ArrayTools.Crossings(new[] { -1f, 0f, 0f, 0f, 1f, -1f, 2f }, 0f, ArrayTools.CrossingTypes.Positive));
+                    Assert.Equal(new[] { 3.0, -4, 5, -3 }, ArrayTools.Diff(new[] { 1.0, 4, 0, 5, 2 }));
+
+                    int[] order = { 0, 1, 2, 3, 4, 5, 6, 7 };
+                    int[] reversed = new int[8];
+                    backend.Rearrange(order, reversed, 8);
+                    Assert.Equal(new[] { 0, 4, 2, 6, 1, 5, 3, 7 }, reversed);
+                    backend.Rearrange((Array)order, order, 8);
+                    Assert.Equal(new[] { 0, 4, 2, 6, 1, 5, 3, 7 }, order);
+                    Assert.Equal("[1,2,3]", ArrayTools.ToString(new[] { 1, 2, 3 }).Replace(" ", ""));
+                }
+            }
+            finally
+            {
+                ArrayTools.Implemetation = original;
+            }
+        }
+
+        [Fact]
+        public void MeasurementsFindCrossingsPeaksRangesAndCorrelations()
+        {
+            SignalD sine = SignalD.Generate(StandardSignalTypes.SineWave, 2.0, 1.0, 100);
+            double[] crossings = Crossings.Find((Signal)sine, 0.0, CrossingTypes.Negative);
+            Assert.Single(crossings);
+            Assert.Equal(0.5, crossings[0], 1);
+
+            PointD max = TurningPoints.FindMaximum(sine);
+            Assert.Equal(0.25, max.X, 9);
+            Assert.Equal(2.0, max.Y, 9);
+            PointD min = TurningPoints.FindMinimum(sine, sine.RangeX);
+            Assert.Equal(0.75, min.X, 9);
+            RangeS[] spans = { new RangeS(0, 3), new RangeS(-5, 1), new RangeS(2, 9) };
+            short low; int at;
+            TurningPoints.FindMinimum(spans, out low, out at);
+            Assert.Equal(-5, low);
+            IRange<short>[] view = spans.Select(s => (IRange<short>)s).ToArray();
+            short high;
+            TurningPoints.FindMaximum<short>(view, out high, out at);
+            Assert.Equal(9, high);
+            Assert.Equal(2, at);
+
+            RangeD[] inside = RangeFinder.InRange(new SignalD(new[] { 0.0, 5, 6, 0, 7 }), new RangeD(4, 8));
+            Assert.Equal(2, inside.Length);
+            Assert.Equal(1.0, inside[0].Low, 9);
+
+            short[] square = Enumerable.Range(0, 200).Select(i => (short)((i / 20) % 2 == 0 ? 100 : 1000)).ToArray();
+            RangeD levels = SquareWave.GetRange(new SignalS(square));
+            Assert.InRange(levels.Low, 50, 150);
+            Assert.InRange(levels.High, 950, 1050);
+
+            SignalF pulse = new SignalF(new[] { 0f, 1f, 2f, 0f, 0f, 0f, 0f, 0f });
+            SignalF auto = Correlation.AutoCorrelation(pulse);
+            Assert.Equal(new[] { 5f, 2f, 0f, 0f }, auto.Data);
+            Assert.Equal(new[] { 4f, 8f }, Correlation.CrossCorrelation(new[] { 1f, 2f }, new[] { 0f, 2f, 3f, 4f }, 2));
+
+            Signal h = Histogram.Calculate(new SignalD(new[] { 0.1, 0.2, 0.6, 0.7, 0.8 }), new RangeD(0, 1), 2, Histogram.CalculationModes.Normal);
+            Assert.Equal(new[] { 2.0, 3.0 }, Enumerable.Range(0, 2).Select(i => ((Signal1)h).GetValue(i)));
+        }
+
+        [Fact]
+        public void GenericArithmeticAndComplexValues()
+        {
+            ICalculator<short> c = Calculator.Create<short>();
+            Assert.Equal((short)7, c.Add(3, 4));
+            Assert.Equal(2.5, Calculator.Create<double>().Divide(5, 2));
+            Assert.Throws<NotSupportedException>(() => Calculator.Create<decimal>());
+            Number<int> n = 6;
+            Assert.Equal(6.0, (double)n);
+            Number<float> half = (Number<float>)1.5;
+            float back = half;
+            Assert.Equal(1.5f, back);
+
+            ZD z = new ZD(3, 4) * new ZD(0, 1);
+            Assert.Equal(new ZD(-4, 3), z);
+            Assert.Equal(5.0, ArrayTools.Magnitude(new[] { new ZD(3, 4) })[0], 12);
+            ZF f = (ZF)new ZD(1.5, -2);
+            Assert.Equal(-2f, f.Im);
+            Assert.Equal(new ZD(1.5, -2), (ZD)f);
+        }
+    }
+}
