@@ -70,6 +70,26 @@ namespace BrivaVik.Tests
         }
 
         [Fact]
+        public void XmlDescribedSignalReadsItsDataFromTheStream()
+        {
+            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            doc.LoadXml("<signal version='1.0'><text>probe</text>" +
+                "<axis><name>x</name><offset>2</offset><scale>0.5</scale></axis>" +
+                "<axis><name>y</name><offset>0</offset><scale>1</scale></axis><length>3</length>" +
+                "<data type='double'><chunk><fileoffset origin='begin'>0</fileoffset>" +
+                "<compression>none</compression><dataoffset>0</dataoffset></chunk></data></signal>");
+            MemoryStream stream = new MemoryStream();
+            BinaryWriter w = new BinaryWriter(stream);
+            foreach (double v in new[] { 1.5, -2.0, 8.0 }) w.Write(v);
+            SignalD s = new SignalD();
+            s.Load(doc.DocumentElement, stream);
+            Assert.Equal(new[] { 1.5, -2.0, 8.0 }, s.Data);
+            Assert.Equal(2.0, s.OffsetX);
+            Assert.Equal(0.5, s.ScaleX);
+            Assert.Equal("probe", s.Text);
+        }
+
+        [Fact]
         public void LoadingRefusesAFileOfAnotherKind()
         {
             File.WriteAllBytes(PathOf("bad.Signal"), new byte[] { 3, (byte)'F', (byte)'o', (byte)'o', 1, 0 });
