@@ -182,7 +182,9 @@ namespace BrivaVik.Tests
             joined.Concatenate(new SignalD(new[] { 5.0, 6.0 }));
             Assert.Equal(new[] { 1.0, 2.0, 3.0, 4.0, 5.0, 6.0 }, joined.Data);
 
-            Assert.Equal(2.5, ArrayTools.Average(d.Data), 9);
+            Assert.Equal(2.5, Signal.Average(d), 9);
+            Assert.Equal(2.5, Signal.Average(new SignalS(new short[] { 1, 2, 3, 4 })), 9);
+            Assert.Equal(3.5, Signal.Average(new SignalS(new short[] { 1, 2, 3, 4 }), 2.0, 3.0), 9);
             Assert.Equal(new RangeD(1, 4), d.RangeY);
 
             SignalI i = new SignalI(new[] { 1, 2 }) { ScaleY = 2 };
