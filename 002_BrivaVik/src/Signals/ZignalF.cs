@@ -10,9 +10,6 @@ namespace BrivaVik.Signals {
 	public class ZignalF : Zignal, ISignal1<ZF> {
 		protected ZF[] data;
 
-		public ZignalF() : base() {
-		}
-
 		public ZignalF(int numSamples) {
 			dataArray = data = new ZF[numSamples];
 		}
@@ -22,15 +19,6 @@ namespace BrivaVik.Signals {
 				dataArray = this.data = (ZF[])s.data.Clone();
 			} else {
 				this.updated = false;
-			}
-		}
-
-		/// <summary>
-		/// Complex data has no y scale of its own, so this is fixed at 1.
-		/// </summary>
-		public override double ScaleY {
-			get {
-				return 1.0;
 			}
 		}
 

@@ -2,18 +2,10 @@ using System;
 
 namespace BrivaVik.Units {
 	public class Conductance: SIDerivedUnit {
-		public static Conductance operator -(Conductance t) { return new Conductance(-t.Value); }
-
-		public static Conductance operator +(Conductance t0,Conductance t1) { return new Conductance(t0.Value+t1.Value); }
-		public static Conductance operator -(Conductance t0,Conductance t1) { return new Conductance(t0.Value-t1.Value); }
-
 		/// <summary>
 		/// ~ is the reciprocal, as on Resistance: 0.25 S gives 4 Ω.
 		/// </summary>
 		public static Resistance operator ~(Conductance t) { return new Resistance(1/t.Value); }
-
-		public static explicit operator double(Conductance u) { return u.Value; }
-		public static explicit operator Conductance(double value) { return new Conductance(value); }
 
 		protected override UnitBase unitBase { get { return StaticUnits.Conductance; } }
 
@@ -21,7 +13,6 @@ namespace BrivaVik.Units {
 		public Conductance(Conductance unit): base(unit) { }
 		public Conductance(double value): base(value) { }
 
-		public new Conductance Clone() { return (Conductance)clone(); }
 		protected override object clone() { return new Conductance(this); }
 	}
 
