@@ -67,6 +67,11 @@ namespace BrivaVik.Tests
             Signal[] all = Signal.Load(PathOf("all.Signals"));
             Assert.Equal(several.Select(s => s.GetType()), all.Select(s => s.GetType()));
             Assert.Equal(Values(several[6]), Values((Signal1)all[6]));
+
+            Signal.Save(PathOf("gap.Signals"), new List<Signal1> { several[2], null, several[9] });
+            Signal[] gap = Signal.Load(PathOf("gap.Signals"));
+            Assert.Null(gap[1]);
+            Assert.Equal(Values(several[9]), Values((Signal1)gap[2]));
         }
 
         [Fact]
@@ -99,14 +104,15 @@ namespace BrivaVik.Tests
         [Fact]
         public void TextExportAndImport()
         {
-            SignalD a = new SignalD(new[] { 1.0, 2.0, 4.0, 8.0 }) { ScaleX = 0.5, UnitX = StaticUnits.Time, UnitY = StaticUnits.Voltage };
-            SignalD b = new SignalD(new[] { -1.0, 0.0, 1.0, 0.5 }) { ScaleX = 0.5, UnitX = StaticUnits.Time, UnitY = StaticUnits.Current };
+            SignalD a = new SignalD(new[] { 1.0, 2.0, 4.0, 8.0 }) { ScaleX = 0.5, OffsetX = 0.5, UnitX = StaticUnits.Time, UnitY = StaticUnits.Voltage };
+            SignalD b = new SignalD(new[] { -1.0, 0.0, 1.0, 0.5 }) { ScaleX = 0.5, OffsetX = 0.5, UnitX = StaticUnits.Time, UnitY = StaticUnits.Current };
             SignalExport.ToCSV(PathOf("two.csv"), a, b);
             Signal[] back = SignalImport.FromCSV(PathOf("two.csv"));
             Assert.Equal(2, back.Length);
             Assert.Equal(a.Data, ((SignalD)back[0]).Data);
             Assert.Equal(b.Data, ((SignalD)back[1]).Data);
             Assert.Equal(0.5, back[0].ScaleX, 9);
+            Assert.Equal(0.5, back[1].OffsetX, 9);
             Assert.Same(StaticUnits.Time, back[0].UnitX);
             Assert.Same(StaticUnits.Current, back[1].UnitY);
 
@@ -176,7 +182,24 @@ namespace BrivaVik.Tests
             SignalD up = d.Resample(7);
             Assert.Equal(7, up.Data.Length);
             Assert.Equal(1.0, up.Data[0], 9);
-            Assert.Equal(4, ((SignalS)new SignalS(new short[] { 1, 2, 3, 4, 5, 6, 7, 8 }).Resample(4)).Data.Length);
+            Assert.Equal(3.0 / 7, up.ScaleX, 9);
+            SignalD down = new SignalD(new[] { 1.0, 2.0, 3.0, 4.0, 5.0, 6.0 }).Resample(3);
+            Assert.Equal(3, down.Data.Length);
+            Assert.Equal(2.0, down.ScaleX, 9);
+            SignalS downS = new SignalS(new short[] { 1, 2, 3, 4, 5, 6, 7, 8 }).Resample(4);
+            Assert.Equal(4, downS.Data.Length);
+            Assert.Equal(2.0, downS.ScaleX, 9);
+            Assert.Equal(0.5, new SignalS(new short[] { 1, 2, 3 }).Resample(4).ScaleX, 6);
+            Assert.Equal(2.0, new SignalF(new float[8]).Resample(4).ScaleX, 9);
+            Assert.Equal(0.5, new SignalF(new float[3]).Resample(4).ScaleX, 6);
+
+            SignalD ramp = new SignalD(new[] { 0.0, 1.0, 2.0, 3.0, 4.0 });
+            Assert.Equal(new[] { 2.0, 3.0 }, new SignalD(ramp, 2.0, 3.0).Data);
+            Assert.Equal(new[] { 2.0, 3.0, 4.0 }, new SignalD(ramp, 2.0, 4.0).Data);
+            SignalD tail = new SignalD(ramp, 1, 5);
+            Assert.Equal(new[] { 1.0, 2.0, 3.0, 4.0 }, tail.Data);
+            Assert.Equal(1.0, tail.OffsetX);
+            Assert.Equal(3.0, new SignalS(new SignalS(new short[] { 0, 1, 2, 3, 4 }), 3, 5).OffsetX);
 
             SignalD joined = d.Clone();
             joined.Concatenate(new SignalD(new[] { 5.0, 6.0 }));
@@ -214,9 +237,9 @@ namespace BrivaVik.Tests
             Assert.Throws<ArgumentException>(() => SignalD.Generate(StandardSignalTypes.SquareWave, 1, 1, 10));
         }
 
-        static Signal[] Ramps(int n)
+        static Signal[] Ramps(int n, Func<int, int> value = null)
         {
-            int[] ramp = Enumerable.Range(0, n).ToArray();
+            int[] ramp = Enumerable.Range(0, n).Select(value ?? (i => i)).ToArray();
             return new Signal[] {
                 new SignalD(ramp.Select(v => (double)v).ToArray()), new SignalF(ramp.Select(v => (float)v).ToArray()),
                 new SignalS(ramp.Select(v => (short)v).ToArray()), new SignalI(ramp), new SignalB(ramp.Select(v => (byte)v).ToArray()),
@@ -251,6 +274,21 @@ namespace BrivaVik.Tests
                             Assert.True(on >= 50 && off == 0, what);
                         }
 
+            // A zoom onto X 1200..1800 of a step at 1000 shows only the high level.
+            foreach (Signal s in Ramps(2000, i => i < 1000 ? 0 : 100))
+                foreach (DrawingMethods method in new[] { DrawingMethods.MinMax, DrawingMethods.Average })
+                    using (Bitmap bitmap = new Bitmap(61, 61))
+                    using (Graphics g = Graphics.FromImage(bitmap))
+                    {
+                        g.Clear(Color.White);
+                        s.Draw(g, new Rectangle(0, 0, 61, 61), new RangeD(1200, 1800), new RangeD(-100, 100), new Rectangle(0, 0, 61, 61), Pens.Black, method);
+                        int low = 0;
+                        for (int x = 0; x < 61; x++)
+                            for (int y = 3; y < 61; y++)
+                                if (bitmap.GetPixel(x, y).R < 128) low++;
+                        Assert.True(low == 0, s.GetType().Name + " " + method + ": " + low + " pixels below the top");
+                    }
+
             Assert.Throws<BrivaVikException>(() => Ramps(120)[0].Draw(Graphics.FromImage(new Bitmap(61, 61)),
                 new Rectangle(0, 0, 61, 61), new RangeD(0, 119), new RangeD(0, 119), new Rectangle(0, 0, 61, 61), Pens.Black, DrawingMethods.Dots));
         }
@@ -258,10 +296,12 @@ namespace BrivaVik.Tests
         [Fact]
         public void ComplexXYTwoDimensionalAndRangeSignals()
         {
-            ZignalD z = new ZignalD(new[] { new ZD(3, 4), new ZD(0, -2) }) { ScaleX = 0.5 };
+            ZignalD z = new ZignalD(new[] { new ZD(3, 4), new ZD(0, -2) }) { ScaleX = 0.5, OffsetX = 1 };
             Assert.Equal(new[] { 5.0, 2.0 }, ZignalD.Magnitude(z).Data);
             Assert.Equal(-Math.PI / 2, ZignalD.Phase(z).Data[1], 9);
             Assert.Equal(3.0, ZignalD.Real(z).Data[0]);
+            foreach (SignalD part in new[] { ZignalD.Magnitude(z), ZignalD.Phase(z), ZignalD.Real(z), ZignalD.Imaginary(z) })
+                Assert.Equal(new RangeD(1, 1.5), part.RangeX);
             Assert.Equal(4, ((ZignalD)z.CloneEmpty(4)).Length);
 
             XYSignalD xy = new XYSignalD { Data = new[] { new PointD(0, 1), new PointD(1, 3), new PointD(2, 5) }, DataLength = 3 };
@@ -282,6 +322,7 @@ namespace BrivaVik.Tests
             rs.TruncateLeft(1);
             Assert.Equal(2, rs.Data.Length);
             Assert.Equal(new RangeD(0, 1), new SignalRD(new[] { new RangeD(0, 1) }).GetRangeY(0, 0));
+            Assert.Equal(3.5, new SignalRD(new[] { new RangeD(2, 5) }).GetValue(0));
             Assert.Equal(2, new SignalRF(2).Data.Length);
             Assert.Equal(2, new SignalRSB(2).Data.Length);
         }
@@ -303,6 +344,18 @@ namespace BrivaVik.Tests
                 Assert.Same(StaticUnits.Voltage, copy.UnitY);
                 Assert.Equal(d.RangeY, copy.RangeY);
             }
+
+            Signal[] ranges = { new SignalRS(new[] { new RangeS(-2, 4), new RangeS(1, 3) }), new SignalRD(new[] { new RangeD(-2, 4), new RangeD(1, 3) }),
+                new SignalRF(new[] { new RangeF(-2, 4), new RangeF(1, 3) }), new SignalRSB(new[] { new RangeSB(-2, 4), new RangeSB(1, 3) }) };
+            foreach (Signal s in ranges)
+                using (MemoryStream stream = new MemoryStream())
+                {
+                    formatter.Serialize(stream, s);
+                    stream.Position = 0;
+                    Signal copy = (Signal)formatter.Deserialize(stream);
+                    Assert.Equal(2.0, ((Signal1)copy).GetValue(1), 9);
+                    Assert.Equal(new RangeD(-2, 4), copy.RangeY);
+                }
         }
     }
 }

@@ -5,6 +5,7 @@ namespace BrivaVik.Ranges {
 	/// <summary>
 	/// A base for ranges that expose their limits as doubles through getLow and getHigh.
 	/// </summary>
+	[Serializable]
 	public abstract class Range: IRange {
         #region Static Util
         /// <summary>

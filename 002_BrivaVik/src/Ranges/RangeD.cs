@@ -8,6 +8,7 @@ namespace BrivaVik.Ranges {
   /// high limit.
   /// </summary>
   [TypeConverter(typeof(RangeDConverter))]
+  [Serializable]
   public class RangeD : Range, IChangeable {
     /// <summary>
     /// Compares two ranges for equality.

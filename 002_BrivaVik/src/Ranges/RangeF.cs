@@ -8,6 +8,7 @@ namespace BrivaVik.Ranges {
   /// and Length setters store values as given, without that check.
   /// </summary>
   [TypeConverter(typeof(RangeFConverter))]
+  [Serializable]
   public struct RangeF : IRange<float>, IRange, IComparable<RangeF>, IComparable
   {
     #region Operators

@@ -9,6 +9,7 @@ namespace BrivaVik.Ranges {
 	/// high. default(RangeS) is [0,0].
 	/// </summary>
 	[TypeConverter(typeof(RangeSConverter))]
+	[Serializable]
 	public struct RangeS : IRange<short>, IRange, IComparable<RangeS>, IComparable {
         short low;
         short high;

@@ -10,6 +10,7 @@ namespace BrivaVik.Ranges {
 	/// it as "[low,high]" text.
 	/// </summary>
 	[TypeConverter(typeof(RangeSBConverter))]
+	[Serializable]
 	public struct RangeSB : IRange<sbyte>, IRange, IComparable<RangeSB>, IComparable {
 
 		private sbyte low;

@@ -492,8 +492,9 @@ namespace BrivaVik.Signals
 			br.BaseStream.Position = start;
 			string type = br.ReadString();
 			// Rewinds a second time, so the chosen constructor receives the reader at the start of
-			// the record, type name included.
-			br.BaseStream.Position = start;
+			// the record, type name included. A "null" record has no more to read, so it stays read.
+			if (type != "null")
+				br.BaseStream.Position = start;
 
 			switch (type)
 			{

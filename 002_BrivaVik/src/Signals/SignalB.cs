@@ -684,18 +684,18 @@ namespace BrivaVik.Signals
 
 				// With more samples than columns, each pixel column draws a summary of its
 				// samples. Otherwise a line is drawn through every visible sample.
-				if (data.Length > canvas.Width)
+				if (visibleIndex.Length > pixel.Length)
 				{
-					float pointsPerPixel = (float)data.Length / (float)canvas.Width;
+					float pointsPerPixel = (float)visibleIndex.Length / (float)pixel.Length;
 
 					int indexStart, indexEnd;
 					if (drawType == DrawingMethods.MinMax)
 					{
-						indexEnd = Math.Min((int)(Math.Max(0, clip.Left - canvas.Left) * pointsPerPixel), data.Length - 1);
-						for (int pixelX = Math.Max(0, clip.Left - canvas.Left); pixelX <= clip.Right; pixelX++)
+						indexEnd = visibleIndex.Low + (int)((clipX.Low - pixel.Low) * pointsPerPixel);
+						for (int pixelX = clipX.Low - pixel.Low; pixelX <= clipX.High - pixel.Low; pixelX++)
 						{
 							indexStart = indexEnd;
-							indexEnd = Math.Min((int)((pixelX + 1) * pointsPerPixel), data.Length - 1);
+							indexEnd = Math.Min(visibleIndex.Low + (int)((pixelX + 1) * pointsPerPixel), data.Length - 1);
 							RangeD pixelY = offsetY + ArrayTools.Range(data, indexStart, indexEnd) * scaleY;
 							int low = (int)pixelY.Low;
 							int high = (int)pixelY.High;
@@ -704,24 +704,24 @@ namespace BrivaVik.Signals
 							// one-pixel horizontal stub is drawn so the column is not left empty.
 							// Otherwise a vertical bar spans them.
 							if (high - low < 2 && high - low > -1)
-								g.DrawLine(pen, canvas.Left + pixelX, low, canvas.Left + pixelX + 1, low);
+								g.DrawLine(pen, pixel.Low + pixelX, low, pixel.Low + pixelX + 1, low);
 							else
-								g.DrawLine(pen, canvas.Left + pixelX, low, canvas.Left + pixelX, high);
+								g.DrawLine(pen, pixel.Low + pixelX, low, pixel.Low + pixelX, high);
 						}
 					}
 					else if (drawType == DrawingMethods.Average)
 					{
 						// Each column averages a window centred on it. With 4 samples per pixel,
-						// column 1 averages indices 2..6 and the first point uses 0..2.
-						indexEnd = (int)(pointsPerPixel / 2f);
-						int px = (int)(offsetY + ArrayTools.Average(data, 0, indexEnd) * scaleY);
-						for (int pixelX = 1; pixelX <= canvas.Width; pixelX++)
+						// column 1 averages visible indices 2..6 and the first point uses 0..2.
+						indexEnd = visibleIndex.Low + (int)(pointsPerPixel / 2f);
+						int px = (int)(offsetY + ArrayTools.Average(data, visibleIndex.Low, indexEnd) * scaleY);
+						for (int pixelX = 1; pixelX <= pixel.Length; pixelX++)
 						{
 							indexStart = Math.Min(indexEnd, data.Length - 1);
-							indexEnd = Math.Min((int)((pixelX + 0.5f) * pointsPerPixel), data.Length - 1);
+							indexEnd = Math.Min(visibleIndex.Low + (int)((pixelX + 0.5f) * pointsPerPixel), data.Length - 1);
 							int py = px;
 							px = (int)(offsetY + ArrayTools.Average(data, indexStart, indexEnd) * scaleY);
-							g.DrawLine(pen, canvas.Left + pixelX - 1, py, canvas.Left + pixelX, px);
+							g.DrawLine(pen, pixel.Low + pixelX - 1, py, pixel.Low + pixelX, px);
 						}
 					}
 				}

@@ -836,9 +836,9 @@ namespace BrivaVik.Signals
 		{
 			if(s==null) throw new ArgumentNullException("s");
 			if(start<0) throw new ArgumentOutOfRangeException("start","start < 0");
-			if(end>=s.data.Length) throw new ArgumentOutOfRangeException("end","end >= s.length");
+			if(end>s.data.Length) throw new ArgumentOutOfRangeException("end","end > s.length");
 
-			x.Offset=s.x.Offset;
+			x.Offset=s.x.Offset+start*s.x.Scale;
 			x.Scale=s.x.Scale;
 			y.Offset=s.y.Offset;
 			y.Scale=s.y.Scale;
@@ -868,13 +868,11 @@ namespace BrivaVik.Signals
 			x.Scale=s.x.Scale;
 
 			int startIndex=s.ConvertX(start);
-			// The +1 makes the end inclusive. An end that lands exactly one past the last index is
-			// pulled back onto it.
+			// The +1 makes the end inclusive.
 			int endIndex=s.ConvertX(end)+1;
 
 			if(startIndex<0) throw new ArgumentOutOfRangeException("start");
-			else if(endIndex==s.data.Length) endIndex--;
-			else if(endIndex>=s.data.Length) throw new ArgumentOutOfRangeException("end");
+			else if(endIndex>s.data.Length) throw new ArgumentOutOfRangeException("end");
 
 			dataArray = data= new double[endIndex-startIndex];
 
@@ -1140,14 +1138,15 @@ namespace BrivaVik.Signals
 					RangeI yRange=new RangeI(canvas.Top,canvas.Bottom);
 					if(method==DrawingMethods.MinMax)
                     {
-                        xv1 = Math.Min((int)(Math.Max(0, clip.Left) * signalScalePixels), data.Length - 1);
-                        for (int pixel = Math.Max(0, clip.Left); pixel <= clip.Right; pixel++)
+                        xv1 = signalRange.Low + (int)((clipRange.Low - signalCanvasX.Low) * signalScalePixels);
+                        for (int pixel = clipRange.Low; pixel <= clipRange.High; pixel++)
                         {
                             xv0 = xv1;
                             // Each pixel column covers the samples from the previous column's end
-                            // up to (pixel+1) times the samples per pixel. The value is clamped to
-                            // the last index so the final column never reads past the array.
-                            xv1 = Math.Min((int)((pixel + 1) * signalScalePixels), (data.Length - 1));
+                            // up to (pixel+1) times the samples per pixel past the visible start.
+                            // The value is clamped to the last index so the final column never
+                            // reads past the array.
+                            xv1 = Math.Min(signalRange.Low + (int)((pixel + 1 - signalCanvasX.Low) * signalScalePixels), (data.Length - 1));
 
                             RangeD minmax = offsetY + ArrayTools.Range(data, xv0, xv1) * scaleY;
 
@@ -1161,11 +1160,11 @@ namespace BrivaVik.Signals
                             // visible.
                             if (yv1 - yv0 < 2 && yv1 - yv0 > -1)
                             {
-                                g.DrawLine(pen, canvas.Left + pixel, yv0, canvas.Left + pixel + 1, yv0);
+                                g.DrawLine(pen, pixel, yv0, pixel + 1, yv0);
                             }
                             else
                             {
-                                g.DrawLine(pen, canvas.Left + pixel, yv0, canvas.Left + pixel, yv1);
+                                g.DrawLine(pen, pixel, yv0, pixel, yv1);
                             }
                         }
                     }
@@ -1174,22 +1173,22 @@ namespace BrivaVik.Signals
 					else if(method==DrawingMethods.Average)
 					{
 						// The first window covers only half a pixel's worth of samples, starting
-						// at index 0. Each later window runs from (i-0.5) to (i+0.5) times the
-						// samples per pixel.
-						xv1=(int)(signalScalePixels/2f);
-						yv1=(int)(offsetY+ArrayTools.Average(data,0,xv1)*scaleY);
+						// at the first visible index. Each later window runs from (i-0.5) to
+						// (i+0.5) times the samples per pixel past it.
+						xv1=signalRange.Low+(int)(signalScalePixels/2f);
+						yv1=(int)(offsetY+ArrayTools.Average(data,signalRange.Low,xv1)*scaleY);
 
-						for(int i=1;i<=canvas.Width;i++)
+						for(int i=1;i<=signalCanvasX.Length;i++)
 						{
 							xv0=(int)Math.Min(xv1,data.Length-1);
-							xv1=(int)Math.Min((int)((i+0.5f)*signalScalePixels),data.Length-1);
+							xv1=(int)Math.Min(signalRange.Low+(int)((i+0.5f)*signalScalePixels),data.Length-1);
 
 							yv0=yv1;
 							yv1=(int)(offsetY+ArrayTools.Average(data,xv0,xv1)*scaleY);
 
 							// Each segment joins the previous column's average to the current one,
 							// so the trace is continuous.
-							g.DrawLine(pen,canvas.Left+i-1,yv0,canvas.Left+i,yv1);
+							g.DrawLine(pen,signalCanvasX.Low+i-1,yv0,signalCanvasX.Low+i,yv1);
 						}
 					}
 					#endregion
@@ -1491,7 +1490,8 @@ namespace BrivaVik.Signals
                     double scale = (double)data.Length / (double)numPoints;
                     n.data[0] = ArrayTools.Average(data, 0, (int)(scale / 2.0));
                     n.min = n.max = n.data[0];
-                    for (int pixel = 0; pixel < numPoints; pixel++)
+                    n.x.Scale = x.Scale * scale;
+                    for (int pixel = 1; pixel < numPoints; pixel++)
                     {
                         // Each output point averages a window one scale wide, centered on pixel *
                         // scale. For example, going from 1000 to 100 points, output 5 averages
@@ -1505,6 +1505,7 @@ namespace BrivaVik.Signals
                     // that the last old interval ends at numPoints. For example, 5 old points
                     // resampled to 9 gives a scale of 2.25.
                     double scale = (double)numPoints / (double)(data.Length - 1);
+                    n.x.Scale = x.Scale / scale;
                     int newPoint1, newPoint2 = 0;
                     for (int oldPoint = 0; oldPoint < data.Length - 1; oldPoint++)
                     {

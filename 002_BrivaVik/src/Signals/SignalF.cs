@@ -557,20 +557,20 @@ namespace BrivaVik.Signals
 					{
 						// Full mode draws, in each pixel column, a vertical bar from the smallest
 						// to the largest sample in that column's index window.
-						int i0, i1 = (int)Math.Min((Math.Max(0, clip.Left)*spp), data.Length-1);
-						for (int x=Math.Max(0, clip.Left); x<=clip.Right; x++)
+						int i0, i1 = indeces.Low + (int)((clipX.Low - pixels.Low)*spp);
+						for (int x=clipX.Low; x<=clipX.High; x++)
 						{
 							i0 = i1;
-							i1 = (int)Math.Min((((x+1)*spp)), data.Length-1);
+							i1 = (int)Math.Min(indeces.Low + (int)((x+1-pixels.Low)*spp), data.Length-1);
 							RangeF r = offsetY+ArrayTools.Range(data, i0, i1)*scaleY;
 							int y0 = pixelsY.Limit((int)r.Low);
 							int y1 = pixelsY.Limit((int)r.High);
 							// A span under two pixels is drawn as a one-pixel horizontal step so
 							// that flat data stays visible.
 							if (y1-y0 < 2 && y1-y0 > -1)
-								g.DrawLine(pen, canvas.Left+x, y0, canvas.Left+x+1, y0);
+								g.DrawLine(pen, x, y0, x+1, y0);
 							else
-							g.DrawLine(pen, canvas.Left+x, y0, canvas.Left+x, y1);
+							g.DrawLine(pen, x, y0, x, y1);
 						}
 						return;
 					}
@@ -578,15 +578,15 @@ namespace BrivaVik.Signals
 					{
 						// Average mode joins the averages of sample windows centred on each pixel,
 						// (x+0.5)*spp.
-						int i1 = (int)(spp/2);
-						int y1 = (int)(offsetY + ArrayTools.Average(data, 0, i1)*scaleY);
-						for (int x=1; x<=canvas.Width; x++)
+						int i1 = indeces.Low + (int)(spp/2);
+						int y1 = (int)(offsetY + ArrayTools.Average(data, indeces.Low, i1)*scaleY);
+						for (int x=1; x<=pixels.Length; x++)
 						{
 							int i0 = (int)Math.Min(i1, data.Length-1);
-							i1 = (int)Math.Min((((x+0.5f)*spp)), data.Length-1);
+							i1 = (int)Math.Min(indeces.Low + (int)((x+0.5f)*spp), data.Length-1);
 							int y0 = y1;
 							y1 = (int)(offsetY + ArrayTools.Average(data, i0, i1)*scaleY);
-							g.DrawLine(pen, canvas.Left+x-1, y0, canvas.Left+x, y1);
+							g.DrawLine(pen, pixels.Low+x-1, y0, pixels.Low+x, y1);
 						}
 						return;
 					}
@@ -758,6 +758,7 @@ namespace BrivaVik.Signals
 					double delta = ((double)this.data.Length)/((double)numPoints);
 					s.data[0] = (float)ArrayTools.Average(this.data, 0, (int)(delta/2));
 					s.min = s.max = s.data[0];
+					s.x.Scale = this.x.Scale * delta;
 					for (int j = 1; j < numPoints; j++)
 						s.data[j] = (float)ArrayTools.Average(this.data, (int)((j-0.5)*delta), (int)((j+0.5)*delta));
 				}
@@ -766,6 +767,7 @@ namespace BrivaVik.Signals
 					// Linear interpolation between neighbouring samples: 11 samples to 101 points
 					// gives delta 10 new points per old interval.
 					double delta = ((double)numPoints)/((double)(this.data.Length-1));
+					s.x.Scale = this.x.Scale / delta;
 					int jend = 0, jn; // <last old delta, j = be next new delta
 					for (int i = 0; i < this.data.Length-1; i++)
 					{

@@ -374,14 +374,13 @@ namespace BrivaVik.Signals {
 
 				// With more samples than pixels, each column covers a bin of samples. For 1000
 				// samples at 200 pixels, column x covers samples 5x to 5x+5.
-				if(Data.Length>canvas.Width) {
-					float pixel = (float) data.Length/canvas.Width;
+				if(intersectIndexesX.Length>intersectDrawnIndexesX.Length) {
+					float pixel = (float) intersectIndexesX.Length/intersectDrawnIndexesX.Length;
 					if((int) method==(int) DrawingMethods.MinMax) {
-						int next = (int) (Math.Max(0, clip.Left)*pixel);
-						next = Math.Min(next, data.Length-1);
-						for(int x = Math.Max(0, clip.Left); x<=clip.Right; x++) {
+						int next = intersectIndexesX.Low+(int) ((rangeClip.Low-intersectDrawnIndexesX.Low)*pixel);
+						for(int x = rangeClip.Low-intersectDrawnIndexesX.Low; x<=rangeClip.High-intersectDrawnIndexesX.Low; x++) {
 							int current = next;
-							next = (int) ((x+1)*pixel);
+							next = intersectIndexesX.Low+(int) ((x+1)*pixel);
 							next = Math.Min(next, data.Length-1);
 							RangeD r = offset+ArrayTools.Range(data, current, next)*scale;
 							int low = (int) r.Low;
@@ -389,23 +388,23 @@ namespace BrivaVik.Signals {
 							// A column whose span is under 2 pixels gets a one-pixel horizontal
 							// stub, so flat stretches stay visible.
 							if(high-low<2&&high-low>-1)
-								g.DrawLine(pen, canvas.Left+x, low, canvas.Left+x+1, low);
+								g.DrawLine(pen, intersectDrawnIndexesX.Low+x, low, intersectDrawnIndexesX.Low+x+1, low);
 							else
-								g.DrawLine(pen, canvas.Left+x, low, canvas.Left+x, high);
+								g.DrawLine(pen, intersectDrawnIndexesX.Low+x, low, intersectDrawnIndexesX.Low+x, high);
 						}
 						return;
 					} else if(method==DrawingMethods.Average) {
 						// Each column averages the samples centred on it and is joined to the
 						// previous column by a line.
-						int next = (int) (pixel/2f);
-						int val = (int) (offset+ArrayTools.Average(data, 0, next)*scale);
-						for(int x = 1; x<=canvas.Width; x++) {
+						int next = intersectIndexesX.Low+(int) (pixel/2f);
+						int val = (int) (offset+ArrayTools.Average(data, intersectIndexesX.Low, next)*scale);
+						for(int x = 1; x<=intersectDrawnIndexesX.Length; x++) {
 							int current = Math.Min(next, data.Length-1);
-							next = (int) ((x+0.5f)*pixel);
+							next = intersectIndexesX.Low+(int) ((x+0.5f)*pixel);
 							next = Math.Min(next, data.Length-1);
 							int lastVal = val;
 							val = (int) (offset+ArrayTools.Average(data, current, next)*scale);
-							g.DrawLine(pen, canvas.Left+x-1, lastVal, canvas.Left+x, val);
+							g.DrawLine(pen, intersectDrawnIndexesX.Low+x-1, lastVal, intersectDrawnIndexesX.Low+x, val);
 						}
 						return;
 					} else

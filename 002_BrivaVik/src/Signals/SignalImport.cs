@@ -104,6 +104,7 @@ namespace BrivaVik.Signals
                     // Every signal shares the x step. It is expressed in the Base unit by
                     // multiplying by the parsed Value.
                     sigs[i].ScaleX = d0 * unit0.Value;
+                    sigs[i].OffsetX = a[0][0] * unit0.Value;
 
                     var uni = ParseUnit(UnitStrs[i + 1]);
                     sigs[i].UnitY = uni.Base;

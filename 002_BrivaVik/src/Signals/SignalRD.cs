@@ -259,11 +259,11 @@ namespace BrivaVik.Signals
         /// <summary>
         /// The maximum value in this signal.
         /// </summary>
-        protected new double max { get { return base.max.High; } set { base.max = new BrivaVik.Ranges.RangeD(value,value); } }
+        protected new double max { get { return base.max == null ? 0 : base.max.High; } set { base.max = new BrivaVik.Ranges.RangeD(value,value); } }
         /// <summary>
         /// The minimum value in this signal.
         /// </summary>
-        protected new double min { get { return base.min.High; } set { base.min = new BrivaVik.Ranges.RangeD(value, value); } }
+        protected new double min { get { return base.min == null ? 0 : base.min.High; } set { base.min = new BrivaVik.Ranges.RangeD(value, value); } }
 
         /// <summary>
         /// The offset in Y axis.
@@ -412,9 +412,7 @@ namespace BrivaVik.Signals
         {
             try
             {
-                // The midpoint is cut to short before it is returned. Values outside the short
-                // range overflow, and fractions are dropped.
-                return ConvertY((double)((short)((data[x].Low + data[x].High) / 2)));
+                return ConvertY((data[x].Low + data[x].High) / 2);
             }
             catch (Exception ex)
             {

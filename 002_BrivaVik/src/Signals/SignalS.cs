@@ -511,7 +511,7 @@ namespace BrivaVik.Signals
             if (end > s.data.Length)
                 throw new ArgumentOutOfRangeException("end", "end >= s.length");
 
-            x.Offset = s.x.Offset;
+            x.Offset = s.x.Offset + start * s.x.Scale;
             x.Scale = s.x.Scale;
 
             y.Offset = s.y.Offset;
@@ -762,28 +762,28 @@ namespace BrivaVik.Signals
                 if (double.IsNaN(cYOffset) || double.IsInfinity(cYOffset))
                     throw new BrivaVikException("Could not calculate offset.");
 
-                if (data.Length > canvas.Width)
+                if (dataRangeX.Length > rngXCanvas.Length)
                 {
-                    // We have more data points than pixels
+                    // We have more visible data points than pixels
 
-                    float step = (float)(data.Length) / (float)canvas.Width;
+                    float step = (float)(dataRangeX.Length) / (float)rngXCanvas.Length;
 
                     //Draw per pixel the min and max values over the same range
                     if (drawType == DrawingMethods.MinMax)
                     {
                         int start, end;
 
-                        end = Math.Min((int)(Math.Max(0, clip.Left - canvas.Left) * step), data.Length - 1);
+                        end = dataRangeX.Low + (int)((clippedX.Low - rngXCanvas.Low) * step);
                         RangeD r;
                         int y1, y2;
 
-                        for (int i = Math.Max(0, clip.Left - canvas.Left); i <= clip.Right; i++)
+                        for (int i = clippedX.Low - rngXCanvas.Low; i <= clippedX.High - rngXCanvas.Low; i++)
                         {
                             // Each column starts at the sample where the previous one ended, so
                             // neighbouring columns share a sample and no gap appears between them.
                             start = end;                          
 
-                            end = Math.Min((int)((i + 1) * step), data.Length - 1);
+                            end = Math.Min(dataRangeX.Low + (int)((i + 1) * step), data.Length - 1);
 
                             r = cYOffset + ArrayTools.Range(data, start, end) * cYScale;
 
@@ -793,35 +793,35 @@ namespace BrivaVik.Signals
                             //if difference is small draw line
                             if (y2 - y1 < 2 && y2 - y1 > -1)
                             {
-                                g.DrawLine(pen, canvas.Left + i, y1, canvas.Left + i + 1, y1);                              
+                                g.DrawLine(pen, rngXCanvas.Low + i, y1, rngXCanvas.Low + i + 1, y1);                              
                             }
                             else
                             {
-                                g.DrawLine(pen, canvas.Left + i, y1, canvas.Left + i, y2);
+                                g.DrawLine(pen, rngXCanvas.Low + i, y1, rngXCanvas.Low + i, y2);
                             }
                         }
                     }
                     else if (drawType == DrawingMethods.Average)
                     {
                         int start, end;
-                        // Averaging windows are centred on each pixel. The first covers samples 0
-                        // to half a step; later ones run from (i-0.5)*step to (i+0.5)*step, e.g.
-                        // step 20 gives 0..10, then 10..30. Lines join consecutive column
-                        // averages.
-                        end = (int)(step / 2.0f);
+                        // Averaging windows are centred on each pixel. The first covers the first
+                        // visible sample to half a step; later ones run from (i-0.5)*step to
+                        // (i+0.5)*step past it, e.g. step 20 gives 0..10, then 10..30. Lines join
+                        // consecutive column averages.
+                        end = dataRangeX.Low + (int)(step / 2.0f);
 
-                        int y2 = (int)(cYOffset + ArrayTools.Average(data, 0, end) * cYScale);
+                        int y2 = (int)(cYOffset + ArrayTools.Average(data, dataRangeX.Low, end) * cYScale);
                         int y1;
 
-                        for (int i = 1; i <= canvas.Width; i++)
+                        for (int i = 1; i <= rngXCanvas.Length; i++)
                         {
                             start = Math.Min(end, data.Length - 1);
-                            end = Math.Min((int)((i + 0.5f) * step), data.Length - 1);
+                            end = Math.Min(dataRangeX.Low + (int)((i + 0.5f) * step), data.Length - 1);
 
                             y1 = y2;
                             y2 = (int)(cYOffset + ArrayTools.Average(data, start, end) * cYScale);
 
-                            g.DrawLine(pen, canvas.Left + i - 1, y1, canvas.Left + i, y2);
+                            g.DrawLine(pen, rngXCanvas.Low + i - 1, y1, rngXCanvas.Low + i, y2);
                         }
 
                     }
@@ -1004,6 +1004,7 @@ namespace BrivaVik.Signals
 
                 s.data[0] = (short)ArrayTools.Average(data, 0, (int)(step / 2.0f));
                 s.max =s.min= s.data[0];
+                s.x.Scale = x.Scale * step;
 
                 for (int i = 1; i < numPoints; i++)
                 {
@@ -1023,6 +1024,7 @@ namespace BrivaVik.Signals
                 // 0 fills outputs 0..3 and segment 1 fills 3..5; the bound check stops at the last
                 // output.
                 float scale = (float)numPoints / (float)(data.Length -1);
+                s.x.Scale = x.Scale / scale;
                 int ab, xn = 0;
 
                 for (int x0 = 0; x0 < data.Length -1; x0++)

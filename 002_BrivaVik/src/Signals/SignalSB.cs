@@ -636,20 +636,18 @@ namespace BrivaVik.Signals
 				throw new BrivaVikException("Could not calculate scale.");
 			if (double.IsNaN(hOffset) || double.IsInfinity(hOffset))
 				throw new BrivaVikException("Could not calculate offset.");
-			if (this.data.Length > canvas.Width) {	// More data samples than pixels
+			if (signalData.Length > pixelInd.Length) {	// More visible data samples than pixels
 				// The number of samples that fall into one pixel column.
-				float mastersPerPixel = (float)this.data.Length / (float)canvas.Width;
+				float mastersPerPixel = (float)signalData.Length / (float)pixelInd.Length;
 				int i0, i, p0, p1;
 				// Each column draws a vertical line from the lowest to the highest sample in its
 				// slice, so peaks stay visible.
 				if (drawType == DrawingMethods.MinMax) {
-					i = (int)(System.Math.Min(
-						(int)(System.Math.Max(0, clip.Left - canvas.Left) * mastersPerPixel),
-						this.data.Length - 1));
-					for (int p=System.Math.Max(0, clip.Left - canvas.Left); p<=clip.Right; p++) {
+					i = signalData.Low + (int)((ri1.Low - pixelInd.Low) * mastersPerPixel);
+					for (int p=ri1.Low - pixelInd.Low; p<=ri1.High - pixelInd.Low; p++) {
 						i0 = i;
 						i = (int)(System.Math.Min(
-							(int)((p + 1) * mastersPerPixel),
+							signalData.Low + (int)((p + 1) * mastersPerPixel),
 							this.data.Length - 1));
 						RangeD hr = hOffset + ArrayTools.Range(this.data, i0, i) * hScale;
 						p0 = (int)hr.Low;
@@ -657,24 +655,24 @@ namespace BrivaVik.Signals
 						if (p1 - p0 < 2 && p1-p0 > -1) {
 							// A line segment with length=2 should be drawn as one with length=1.
 							// Otherwise it would show a gap in the plot.
-							g.DrawLine(pen, canvas.Left+p, p0, canvas.Left+p+1, p0);
+							g.DrawLine(pen, pixelInd.Low+p, p0, pixelInd.Low+p+1, p0);
 						} else {
-							g.DrawLine(pen, canvas.Left+p, p0, canvas.Left+p, p1);
+							g.DrawLine(pen, pixelInd.Low+p, p0, pixelInd.Low+p, p1);
 						}
 					}
 				} else if (drawType == DrawingMethods.Average) {
 					// Each column is the average of the samples centred on it, and neighbouring
 					// columns are joined by lines.
-					i = (int)(mastersPerPixel / 2);
-					p1 = (int)(hOffset + ArrayTools.Average(this.data, 0, i) * hScale);
-					for (int p=1; p<=canvas.Width; p++) {
+					i = signalData.Low + (int)(mastersPerPixel / 2);
+					p1 = (int)(hOffset + ArrayTools.Average(this.data, signalData.Low, i) * hScale);
+					for (int p=1; p<=pixelInd.Length; p++) {
 						i0 = System.Math.Min(i, this.data.Length - 1);
 						i = (int)(System.Math.Min(
-							(int)((p + 0.5f) * mastersPerPixel),
+							signalData.Low + (int)((p + 0.5f) * mastersPerPixel),
 							this.data.Length - 1));
 						p0 = p1;
 						p1 = (int)(hOffset + ArrayTools.Average(this.data, i0, i) * hScale);
-						g.DrawLine(pen, canvas.Left+p-1, p0, canvas.Left+p, p1);
+						g.DrawLine(pen, pixelInd.Low+p-1, p0, pixelInd.Low+p, p1);
 					}
 				}
 			} else {	// More pixels than data samples

@@ -819,47 +819,47 @@ namespace BrivaVik.Signals
 				if (double.IsNaN(nY) || double.IsInfinity(nY))
 					throw new BrivaVikException("Could not calculate offset.");
 
-				// When there are more samples than canvas pixels, each pixel column covers stride
-				// samples; for example, 10000 samples on 500 pixels gives stride 20.
-				if (data.Length > canvas.Width) {
+				// When there are more visible samples than canvas pixels, each pixel column covers
+				// stride samples; for example, 10000 samples on 500 pixels gives stride 20.
+				if (idx.Length > cX.Length) {
 
-					float stride = (float)data.Length / (float)canvas.Width;
+					float stride = (float)idx.Length / (float)cX.Length;
 
 					if (drawType == DrawingMethods.MinMax) {
 						int startIndex, endIndex, l, ll;
 						// endIndex starts at the first sample under the clip's left edge, and each
 						// column then carries its end forward as the next column's start, so
 						// neighbouring columns share a boundary sample.
-						endIndex = Math.Min((int)(Math.Max(0, clip.Left - canvas.Left) * stride), data.Length - 1);
-						for (int i = Math.Max(0, clip.Left - canvas.Left); i <= clip.Right; i++) {
+						endIndex = idx.Low + (int)((gDraw.Low - cX.Low) * stride);
+						for (int i = gDraw.Low - cX.Low; i <= gDraw.High - cX.Low; i++) {
 							startIndex = endIndex;
-							endIndex = Math.Min((int)((i + 1) * stride), data.Length - 1);
+							endIndex = Math.Min(idx.Low + (int)((i + 1) * stride), data.Length - 1);
 							RangeD r2 = nY + ArrayTools.Range(data, startIndex, endIndex) * mY;
 							l = (int)(r2.Low); ll = (int) (r2.High);
 							// If the column's min and max map to at most one pixel apart, a short
 							// horizontal step is drawn; otherwise a vertical bar spans the
 							// column's value range.
 							if (ll - l < 2 && ll - l > -1)
-                                g.DrawLine(pen, canvas.Left + i, l, canvas.Left + (i + 1), l);
+                                g.DrawLine(pen, cX.Low + i, l, cX.Low + (i + 1), l);
 							else
-								g.DrawLine(pen, canvas.Left + i, l, canvas.Left + i, ll);
+								g.DrawLine(pen, cX.Low + i, l, cX.Low + i, ll);
 						}
 					} else if (drawType == DrawingMethods.Average) {
 
 						int i0, i1, dx;
 
 						// Average mode centres each pixel on its own sample window: the first
-						// point averages samples 0 to stride/2, and each later one averages the
-						// window up to (i+0.5)*stride.
-						i1 = (int)(stride / 2);
-						dx = (int)(nY + ArrayTools.Average(data, 0, i1) * mY);
+						// point averages the first visible sample to stride/2 past it, and each later
+						// one averages the window up to (i+0.5)*stride past it.
+						i1 = idx.Low + (int)(stride / 2);
+						dx = (int)(nY + ArrayTools.Average(data, idx.Low, i1) * mY);
 
-						for (int i = 1; i <= canvas.Width; i++) {
+						for (int i = 1; i <= cX.Length; i++) {
 							i0 = Math.Min(i1, data.Length - 1);
-							i1 = Math.Min((int)((i + 0.5f) * stride), data.Length - 1);
+							i1 = Math.Min(idx.Low + (int)((i + 0.5f) * stride), data.Length - 1);
 							int tmpdY = dx;
 							dx = (int)(nY + ArrayTools.Average(data, i0, i1) * mY);
-							g.DrawLine(pen, canvas.Left + i - 1, tmpdY, canvas.Left + i, dx);
+							g.DrawLine(pen, cX.Low + i - 1, tmpdY, cX.Low + i, dx);
 						}
 					}
 				} else {

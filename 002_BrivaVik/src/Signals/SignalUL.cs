@@ -889,22 +889,22 @@ namespace BrivaVik.Signals
 
 				// When there are more samples than pixels, each pixel column is drawn as the min
 				// to max span, or the average, of its group of samples.
-				if( data.Length > canvas.Width )
+				if( drawIndicies.Length > drawX.Length )
 				{
-					// More samples than pixels.
-					float pixlesPerSample = ( float )data.Length / ( float )canvas.Width;
+					// More visible samples than pixels.
+					float pixlesPerSample = ( float )drawIndicies.Length / ( float )drawX.Length;
 					int i, k, l, n;
 
 					if( drawType == DrawingMethods.MinMax )
 					{
-						// The first sample index is the clip start in pixels times the samples per
-						// pixel, capped at the last sample.
-						k = Math.Min( ( int )( Math.Max( 0, clip.Left - canvas.Left ) * pixlesPerSample ), data.Length - 1 );
+						// The first sample index is the first visible one plus the clip start in
+						// pixels times the samples per pixel.
+						k = drawIndicies.Low + ( int )( ( clipX.Low - drawX.Low ) * pixlesPerSample );
 
-						for( int s = Math.Max( 0, clip.Left - canvas.Left ); s <= clip.Right; s++ )
+						for( int s = clipX.Low - drawX.Low; s <= clipX.High - drawX.Low; s++ )
 						{
 							i = k;
-							k = Math.Min( ( int )( ( s + 1 ) * pixlesPerSample ), data.Length - 1 );
+							k = Math.Min( drawIndicies.Low + ( int )( ( s + 1 ) * pixlesPerSample ), data.Length - 1 );
 
 							RangeD minMax = canvasOffsetY + ( ArrayTools.Range( data, i, k ) * canvasScaleY );
 							l = ( int )minMax.Low;
@@ -915,11 +915,11 @@ namespace BrivaVik.Signals
 							if( n - l < 2 && n - l > -1 )
 							{
 								// Less than one pixel between.
-								g.DrawLine( pen, canvas.Left + s, l, canvas.Left + s + 1, l );
+								g.DrawLine( pen, drawX.Low + s, l, drawX.Low + s + 1, l );
 							}
 							else
 							{
-								g.DrawLine( pen, canvas.Left + s, l, canvas.Left + s, n );
+								g.DrawLine( pen, drawX.Low + s, l, drawX.Low + s, n );
 							}
 						}
 					}
@@ -927,18 +927,18 @@ namespace BrivaVik.Signals
 					{
 						// The average method draws one point per pixel from samples centred on
 						// half-pixel positions, joining each point to the one before.
-						k = ( int )( pixlesPerSample / 2 );
-						n = ( int )( canvasOffsetY + ArrayTools.Average( data, 0, k ) * canvasScaleY );
+						k = drawIndicies.Low + ( int )( pixlesPerSample / 2 );
+						n = ( int )( canvasOffsetY + ArrayTools.Average( data, drawIndicies.Low, k ) * canvasScaleY );
 
-						for( int s = 1; s <= canvas.Width; s++ )
+						for( int s = 1; s <= drawX.Length; s++ )
 						{
 							i = Math.Min( k, data.Length - 1 );
-							k = Math.Min( ( int )( ( s + 0.5f ) * pixlesPerSample ), data.Length - 1 );
+							k = Math.Min( drawIndicies.Low + ( int )( ( s + 0.5f ) * pixlesPerSample ), data.Length - 1 );
 
 							l = n;
 							n = ( int )( canvasOffsetY + ArrayTools.Average( data, i, k ) * canvasScaleY );
 
-							g.DrawLine( pen, canvas.Left + s - 1, l, canvas.Left + s, n );
+							g.DrawLine( pen, drawX.Low + s - 1, l, drawX.Low + s, n );
 						}
 					}
 				}

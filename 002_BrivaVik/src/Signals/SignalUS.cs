@@ -616,39 +616,39 @@ namespace BrivaVik.Signals
 					throw new BrivaVikException("Could not calculate offset.");
 
 				//================ Draw Signal
-				if(data.Length > canvas.Width) //Mehr Punkte als Platz
+				if(sRange.Length > canvasRange.Length) //Mehr Punkte als Platz
 				{
-					float dataStep = (float)data.Length/(float)canvas.Width;
+					float dataStep = (float)sRange.Length/(float)canvasRange.Length;
 					if(drawType == DrawingMethods.MinMax) 
 					{
-						int secondDataIndex = Math.Min((int)(Math.Max(0, clip.Left-canvas.Left)*dataStep), data.Length-1);
+						int secondDataIndex = sRange.Low + (int)((clipRange.Low-canvasRange.Low)*dataStep);
 						int firstDataIndex;
-						for(int i=Math.Max(0, clip.Left-canvas.Left); i<=clip.Right; i++)
+						for(int i=clipRange.Low-canvasRange.Low; i<=clipRange.High-canvasRange.Low; i++)
 						{
 							firstDataIndex = secondDataIndex;
-							secondDataIndex = Math.Min((int)((i+1)*dataStep), data.Length-1);
+							secondDataIndex = Math.Min(sRange.Low + (int)((i+1)*dataStep), data.Length-1);
 							RangeD xRange = Yoffs + ArrayTools.Range(data, firstDataIndex, secondDataIndex) * Ystep;
 							int high = (int)xRange.Low;
 							int low = (int)xRange.High;
 							if(low-high < 2 && low-high > -1)
-								g.DrawLine(pen, canvas.Left + i, high, canvas.Left + i+1, high);
+								g.DrawLine(pen, canvasRange.Low + i, high, canvasRange.Low + i+1, high);
 							else
-								g.DrawLine(pen, canvas.Left + i, high, canvas.Left + i, low);
+								g.DrawLine(pen, canvasRange.Low + i, high, canvasRange.Low + i, low);
 						}
 					}
 					else if(drawType == DrawingMethods.Average) 
 					{
 						// The windows are centred on each column, and the averages of neighbouring
 						// columns are joined by lines.
-						int secondDataIndex = (int)(dataStep/2);
-						int lastDataValue = (int)(Yoffs + ArrayTools.Average(data, 0, secondDataIndex)*Ystep);
-						for(int i=1; i<=canvas.Width; i++)
+						int secondDataIndex = sRange.Low + (int)(dataStep/2);
+						int lastDataValue = (int)(Yoffs + ArrayTools.Average(data, sRange.Low, secondDataIndex)*Ystep);
+						for(int i=1; i<=canvasRange.Length; i++)
 						{
 							int firstDataIndex = Math.Min(secondDataIndex, data.Length-1);
-							secondDataIndex = Math.Min((int)((i+.5f)*dataStep), data.Length-1);
+							secondDataIndex = Math.Min(sRange.Low + (int)((i+.5f)*dataStep), data.Length-1);
 							int oldValue = lastDataValue;
 							lastDataValue = (int)(Yoffs + ArrayTools.Average(data, firstDataIndex, secondDataIndex)*Ystep);
-							g.DrawLine(pen, canvas.Left+i-1, oldValue, canvas.Left+i, lastDataValue);
+							g.DrawLine(pen, canvasRange.Low+i-1, oldValue, canvasRange.Low+i, lastDataValue);
 						}
 					}
 				}

@@ -114,16 +114,15 @@ namespace BrivaVik.Signals {
 		}
 
 		public static SignalD Magnitude(ZignalD s) {
-			// This takes the axis from ScaleX, while Phase, Real and Imaginary build theirs from
-			// RangeX.
-			SignalD sd = new SignalD(s.data.Length, s.ScaleX, ArrayTools.Magnitude(s.data));
+			// The parts keep this signal's ScaleX and OffsetX.
+			SignalD sd = new SignalD(s.data.Length, s.ScaleX, ArrayTools.Magnitude(s.data)) { OffsetX = s.OffsetX };
 			// The result is invalidated so that its value range is recomputed from the new data.
 			sd.Invalidate();
 			return sd;
 		}
 
 		public static SignalD Phase(ZignalD s) {
-			SignalD sd = new SignalD(s.data.Length, s.RangeX);
+			SignalD sd = new SignalD(s.data.Length, s.ScaleX) { OffsetX = s.OffsetX };
 			for(int n = 0; n<s.data.Length; n++) {
 				// Atan2 returns radians in (-π, π] and gives 0 for a zero sample.
 				sd.Data[n] = Math.Atan2(s.Data[n].Im, s.Data[n].Re);
@@ -133,7 +132,7 @@ namespace BrivaVik.Signals {
 		}
 
 		public static SignalD Real(ZignalD s) {
-			SignalD sd = new SignalD(s.data.Length, s.RangeX);
+			SignalD sd = new SignalD(s.data.Length, s.ScaleX) { OffsetX = s.OffsetX };
 			for(int n = 0; n<s.data.Length; n++) {
 				sd.Data[n] = s.data[n].Re;
 			}
@@ -142,7 +141,7 @@ namespace BrivaVik.Signals {
 		}
 
 		public static SignalD Imaginary(ZignalD s) {
-			SignalD sd = new SignalD(s.data.Length, s.RangeX);
+			SignalD sd = new SignalD(s.data.Length, s.ScaleX) { OffsetX = s.OffsetX };
 			for(int n = 0; n<s.data.Length; n++) {
 				sd.Data[n] = s.data[n].Im;
 			}
