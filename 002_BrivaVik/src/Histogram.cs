@@ -283,14 +283,14 @@ namespace BrivaVik
 			{
 				if (ycalc.Includes(Data[i]))
 				{
-					// Unlike the short version, the index is rounded rather than truncated. Bins
-					// are (Length + 1) / bins data units wide, matching ScaleX below.
-					pos = (int)Math.Round((Data[i] - min) * bins / (ycalc.Length + 1));
+					// Bins are Length / bins data units wide, matching ScaleX below; the high limit
+					// falls in the last bin.
+					pos = Math.Min((int)((Data[i] - min) * bins / ycalc.Length), bins - 1);
 					result[pos]++;
 				}
 			}
 			SignalI res = new SignalI(result);
-			res.ScaleX = s.ScaleY * (ycalc.Length + 1) / bins;
+			res.ScaleX = s.ScaleY * ycalc.Length / bins;
 			// The first bin starts at the range's low limit. No unit conversion is needed for
 			// float samples.
 			res.OffsetX = s.OffsetY + min;
@@ -310,12 +310,12 @@ namespace BrivaVik
 			{
 				if (ycalc.Includes(Data[i]))
 				{
-					pos = (int)Math.Round((Data[i] - min) * bins / (ycalc.Length + 1));
+					pos = Math.Min((int)((Data[i] - min) * bins / ycalc.Length), bins - 1);
 					result[pos]++;
 				}
 			}
 			SignalI res = new SignalI(result);
-			res.ScaleX = s.ScaleY * (ycalc.Length + 1) / bins;
+			res.ScaleX = s.ScaleY * ycalc.Length / bins;
 			res.OffsetX = s.OffsetY + min;
 			res.ScaleY = 1;
 			res.OffsetY = 0;

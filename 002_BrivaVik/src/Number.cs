@@ -241,19 +241,19 @@ namespace BrivaVik
         #region comparisons
         // Nummber<T> comparisons -------------------------------------
         /// <summary>
-        /// Compares two <c>Number<T></c>s by calling the underlying <c>ICalculator</c>.
+        /// Compares two <c>Number<T></c>s for equality by T's own Equals.
         /// </summary>
         /// <param name="a"></param>
         /// <param name="b"></param>
         /// <returns></returns>
-        public static bool operator ==(Number<T> a, Number<T> b) { return calculator.Compare(a.value, b.value) == 0; }
+        public static bool operator ==(Number<T> a, Number<T> b) { return a.Equals(b); }
         /// <summary>
-        /// Compares two <c>Number<T></c>s by calling the underlying <c>ICalculator</c>.
+        /// Compares two <c>Number<T></c>s for equality by T's own Equals.
         /// </summary>
         /// <param name="a"></param>
         /// <param name="b"></param>
         /// <returns></returns>
-        public static bool operator !=(Number<T> a, Number<T> b) { return !(calculator.Compare(a.value, b.value) == 0); }
+        public static bool operator !=(Number<T> a, Number<T> b) { return !a.Equals(b); }
         /// <summary>
         /// Compares two <c>Number<T></c>s by calling the underlying <c>ICalculator</c>.
         /// </summary>
@@ -648,9 +648,9 @@ namespace BrivaVik
         /// <returns></returns>
         public bool Equals(Number<T> other)
         {
-            // Equality is Compare == 0, the same test operator == uses, so Equals and == always
-            // agree.
-            return calculator.Compare((T)this, (T)other) == 0;
+            // Equality is T's own, the same test operator == uses, so Equals and == always agree.
+            // Compare orders complex values by magnitude, so it cannot tell 3+4i from 4+3i.
+            return value.Equals(other.value);
         }
         #endregion
         //----------------------------------------------------------------------
@@ -665,7 +665,7 @@ namespace BrivaVik
         /// <returns></returns>
         public override bool Equals(object obj)
         {
-            // A raw T is compared through the calculator as well. Any other object, including
+            // A raw T is compared the same way. Any other object, including
             // null, goes to ValueType.Equals, which returns false when the runtime types differ.
             if (obj is Number<T>)
                 return Equals((Number<T>)obj);
@@ -680,9 +680,8 @@ namespace BrivaVik
         /// <returns></returns>
         public override int GetHashCode()
         {
-            // The hash comes from T's own GetHashCode, while equality comes from the calculator's
-            // Compare. Hash-based collections behave correctly only where values the calculator
-            // treats as equal also have equal T hash codes. For a reference type T, the default
+            // The hash comes from T's own GetHashCode, as equality comes from T's Equals. For a
+            // reference type T, the default
             // instance holds null, and this call then throws a NullReferenceException.
             return ((T)value).GetHashCode();
         }

@@ -121,7 +121,7 @@ namespace BrivaVik {
 		/// <summary>
 		/// Uses the current culture: (3,-4) prints as 3-4i.
 		/// </summary>
-		public override string ToString() { return string.Format("{0}{1}i{2}",Re,Im<0 ? "-" : "+",Math.Abs(Im)); }
+		public override string ToString() { return string.Format("{0}{1}{2}i",Re,Im<0 ? "-" : "+",Math.Abs(Im)); }
 
 		float IComplex<float>.Re { get { return Re; } set { Re=value; } }
 		float IComplex<float>.Im { get { return Im; } set { Im=value; } }

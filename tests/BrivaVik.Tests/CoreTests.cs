@@ -31,13 +31,17 @@ namespace BrivaVik.Tests
 
             Assert.Equal("2kiB", StaticUnits.Byte.ToString(2048.0).Replace(" ", ""));
             Assert.Equal(3072.0, StaticUnits.Byte.Parse("3kiB").Value, 9);
+            Unit kib = StaticUnits.Byte.Parse("4 KiB");
+            Assert.IsType<Bytes>(kib);
+            Assert.Equal(4096.0, kib.Value, 9);
             Assert.Equal("25%", new Percentage(0.25).ToString().Replace(" ", ""));
             Assert.Equal(4700.0, StaticUnits.ComponentValue.Parse("4k7").Value, 9);
             Assert.Equal(470.0, StaticUnits.ComponentValue.Parse("470").Value, 9);
             Assert.Equal(0.0000022, StaticUnits.ComponentValue.Parse("2u2").Value, 12);
             Assert.Throws<ArgumentException>(() => StaticUnits.ComponentValue.Parse("4k7x9"));
             Assert.Equal("7", StaticUnits.Integer.ToString(7.0).Trim());
-            Assert.Contains("CAD", new CAD(90).ToString());
+            Assert.Equal("90CAD", new CAD(90).ToString());
+            Assert.IsType<CAD>(StaticUnits.CAD.Parse("90CAD"));
             Assert.Equal("1.50 s", new FormattedUnit(StaticUnits.Time, "0.00 ", 1.5).ToString());
         }
 
@@ -73,6 +77,10 @@ namespace BrivaVik.Tests
             Assert.Same(a, SIDerivedUnits.Create(new SIBaseUnitBase[] { StaticUnits.Length, StaticUnits.Time }, new SIBaseUnitBase[] { StaticUnits.Time, StaticUnits.Time, StaticUnits.Time }));
             Assert.NotSame(a, b);
             Assert.Same(StaticUnits.Length, SIDerivedUnits.Create(new SIBaseUnitBase[] { StaticUnits.Length, StaticUnits.Time }, new SIBaseUnitBase[] { StaticUnits.Time }));
+            Assert.IsType<Resistance>(SIDerivedUnit.Divide((SIDerivedUnit)new Voltage(6), (SIBaseUnit)new Current(2)));
+            Assert.Same(StaticUnits.Velocity, SIDerivedUnits.Create(new SIBaseUnitBase[] { StaticUnits.Length, StaticUnits.Mass }, new SIBaseUnitBase[] { StaticUnits.Mass, StaticUnits.Time }));
+            Assert.Same(StaticUnits.Voltage, SIDerivedUnits.Create(new SIBaseUnitBase[] { StaticUnits.Mass, StaticUnits.Length, StaticUnits.Length },
+                new SIBaseUnitBase[] { StaticUnits.Current, StaticUnits.Time, StaticUnits.Time, StaticUnits.Time }));
         }
 
         [Fact]
@@ -139,6 +147,7 @@ namespace BrivaVik.Tests
 
             Assert.True(new IntervalD("[0,1)").Includes(0.5));
             Assert.False(new IntervalD("[0,1)").Includes(1.0));
+            Assert.True(new IntervalD("[0.1,0.3)").Includes(0.1));
             Assert.Equal("[1mV,2mV]", new UnitRange(StaticUnits.Voltage, 0.001, 0.002).ToString().Replace(".00", "").Replace(" ", ""));
 
             foreach (object range in new object[] { new RangeD(1, 2), new RangeF(1, 2), new RangeL(1, 2), new RangeS(1, 2), new RangeI(1, 2), new RangeB(1, 2), new RangeSB(1, 2), new RangeUI(1, 2) })
@@ -229,6 +238,9 @@ namespace BrivaVik.Tests
             Assert.Equal(2.0, max.Y, 9);
             PointD min = TurningPoints.FindMinimum(sine, sine.RangeX);
             Assert.Equal(0.75, min.X, 9);
+            Signal bytes = new SignalB(new byte[] { 4, 9, 1, 7 });
+            Assert.Equal(new PointD(1, 9), TurningPoints.FindMaximum(bytes));
+            Assert.Equal(new PointD(2, 1), TurningPoints.FindMinimum(bytes));
             RangeS[] spans = { new RangeS(0, 3), new RangeS(-5, 1), new RangeS(2, 9) };
             short low; int at;
             TurningPoints.FindMinimum(spans, out low, out at);
@@ -250,11 +262,21 @@ namespace BrivaVik.Tests
 
             SignalF pulse = new SignalF(new[] { 0f, 1f, 2f, 0f, 0f, 0f, 0f, 0f });
             SignalF auto = Correlation.AutoCorrelation(pulse);
-            Assert.Equal(new[] { 5f, 2f, 0f, 0f }, auto.Data);
-            Assert.Equal(new[] { 4f, 8f }, Correlation.CrossCorrelation(new[] { 1f, 2f }, new[] { 0f, 2f, 3f, 4f }, 2));
+            Assert.Equal(new[] { 5f, 2f, 0f, 0f, 0f }, auto.Data);
+            Assert.Equal(new[] { 4f, 8f, 11f }, Correlation.CrossCorrelation(new[] { 1f, 2f }, new[] { 0f, 2f, 3f, 4f }, 2));
+
+            // Hysteresis: a rise counts once the signal has been below -0.2, and rises at least 3 s apart.
+            double[] noisy = { -1, 0.1, -0.1, 1, -0.1, 0.1, -1, -1, 1, 1 };
+            foreach (Signal s in new Signal[] { new SignalD(noisy), new SignalF(noisy.Select(v => (float)v).ToArray()) })
+                Assert.Equal(new[] { 1.0, 8.0 }, Crossings.Find(s, 0.0, 3.0, 0.2, CrossingTypes.Positive));
 
             Signal h = Histogram.Calculate(new SignalD(new[] { 0.1, 0.2, 0.6, 0.7, 0.8 }), new RangeD(0, 1), 2, Histogram.CalculationModes.Normal);
             Assert.Equal(new[] { 2.0, 3.0 }, Enumerable.Range(0, 2).Select(i => ((Signal1)h).GetValue(i)));
+            Signal tenths = Histogram.Calculate(new SignalF(Enumerable.Range(0, 10).Select(i => 0.05f + i / 10f).ToArray()), new RangeD(0, 1), 10, Histogram.CalculationModes.Normal);
+            Assert.Equal(Enumerable.Repeat(1.0, 10), Enumerable.Range(0, 10).Select(i => ((Signal1)tenths).GetValue(i)));
+            Assert.Equal(0.1, tenths.ScaleX, 6);
+            Signal wide = Histogram.Calculate(new SignalD(new[] { 0.0, 50, 100 }), new RangeD(0, 100), 4, Histogram.CalculationModes.Normal);
+            Assert.Equal(new[] { 1.0, 0, 1, 1 }, Enumerable.Range(0, 4).Select(i => ((Signal1)wide).GetValue(i)));
         }
 
         [Fact]
@@ -276,6 +298,12 @@ namespace BrivaVik.Tests
             ZF f = (ZF)new ZD(1.5, -2);
             Assert.Equal(-2f, f.Im);
             Assert.Equal(new ZD(1.5, -2), (ZD)f);
+            Assert.Equal("1-2i", new ZF(1, -2).ToString());
+            Assert.Equal(new ZD(1, -2).ToString(), new ZF(1, -2).ToString());
+            Number<ZD> z34 = new ZD(3, 4), z43 = new ZD(4, 3);
+            Assert.False(z34 == z43);
+            Assert.False(z34.Equals(z43));
+            Assert.True(z34 == new ZD(3, 4));
         }
     }
 }

@@ -359,15 +359,15 @@ namespace BrivaVik.Measurements {
 		
 		public static double[] Find( Signal s, double value, double thresholdX, double thresholdY, CrossingTypes type ) {
 			if ( s is SignalS ) {
-				return Find( ( SignalS ) s, value, thresholdX, thresholdY, type );
+				return Find( ( SignalS ) s, value, thresholdY, thresholdX, type );
 			} else if ( s is SignalI ) {
-				return Find( SignalF.Convert( s ), value, thresholdX, thresholdY, type );
+				return Find( SignalF.Convert( s ), value, thresholdY, thresholdX, type );
 			} else if ( s is SignalF ) {
-				return Find( ( SignalF ) s, value, thresholdX, thresholdY, type );
+				return Find( ( SignalF ) s, value, thresholdY, thresholdX, type );
 			} else if ( s is SignalD ) {
 				return Find( ( SignalD ) s, value, thresholdX, thresholdY, type );
 			} else {
-				return Find( SignalF.Convert( s ), value, thresholdX, thresholdY, type );
+				return Find( SignalF.Convert( s ), value, thresholdY, thresholdX, type );
 			}
 		}
 		
@@ -491,7 +491,7 @@ namespace BrivaVik.Measurements {
 		}
 		
 		public static double[] Find( SignalD s, double value, double thresholdX, double thresholdY, CrossingTypes type ) {
-			int[] indecies = Find( s.Data, value, ( s.ScaleY < 0 ) ? invertType( type ) : type );
+			int[] indecies = Find( s.Data, value, thresholdY, ( int ) ( thresholdX / s.ScaleX ), ( s.ScaleY < 0 ) ? invertType( type ) : type );
 			double[] res = new double[indecies.Length];
 			
 			for ( int i = 0; i < res.Length; i++ ) {

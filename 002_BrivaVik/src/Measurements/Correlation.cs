@@ -11,7 +11,7 @@ namespace BrivaVik.Measurements
     {
         /// <summary>
         /// The window is half the length of s0. With 8 samples each, the window is 4 and the result
-        /// holds 4 values for lags 0 to 3.
+        /// holds 5 values for lags 0 to 4.
         /// </summary>
         public static SignalF CrossCorrelation(SignalF s0, SignalF s1)
         {
@@ -22,12 +22,12 @@ namespace BrivaVik.Measurements
         }
 
         /// <summary>
-        /// Output i is the sum of a0[k]*a1[i+k] for k from 0 to length-1. a0 needs at least length
-        /// samples, and a1 more than length.
+        /// Output i is the sum of a0[k]*a1[i+k] for k from 0 to length-1. a0 and a1 need at least
+        /// length samples.
         /// </summary>
         public static float[] CrossCorrelation(float[] a0, float[] a1, int length)
         {
-            float[] result = new float[a1.Length - length];
+            float[] result = new float[a1.Length - length + 1];
             for (int i = 0; i < result.Length; i++)
             {
                 try

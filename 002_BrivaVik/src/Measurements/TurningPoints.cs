@@ -26,13 +26,13 @@ namespace BrivaVik.Measurements
 			// Dispatches on the runtime sample type. Any type not listed is converted to SignalD
 			// first.
 			if (s is SignalSB)
-				return FindMaximum((Signal)(SignalSB)s, start, end);
+				return FindMaximum(SignalD.Convert(s), start, end);
 			else if (s is SignalB)
-				return FindMaximum((Signal)(SignalB)s, start, end);
+				return FindMaximum(SignalD.Convert(s), start, end);
 			else if (s is SignalS)
 				return FindMaximum((SignalS)s, start, end);
 			else if (s is SignalUS)
-				return FindMaximum((Signal)(SignalUS)s, start, end);
+				return FindMaximum(SignalD.Convert(s), start, end);
 			else if (s is SignalI)
 				return FindMaximum((SignalI)s, start, end);
 			else if (s is SignalF)
@@ -225,13 +225,13 @@ namespace BrivaVik.Measurements
 		public static PointD FindMinimum(Signal s, double start, double end)
 		{
 			if (s is SignalSB)
-				return FindMinimum((Signal)(SignalSB)s, start, end);
+				return FindMinimum(SignalD.Convert(s), start, end);
 			else if (s is SignalB)
-				return FindMinimum((Signal)(SignalB)s, start, end);
+				return FindMinimum(SignalD.Convert(s), start, end);
 			else if (s is SignalS)
 				return FindMinimum((SignalS)s, start, end);
 			else if (s is SignalUS)
-				return FindMinimum((Signal)(SignalUS)s, start, end);
+				return FindMinimum(SignalD.Convert(s), start, end);
 			else if (s is SignalI)
 				return FindMinimum((SignalI)s, start, end);
 			else if (s is SignalF)

@@ -152,9 +152,8 @@ namespace BrivaVik.Ranges {
 
     #region Constructors
     /// <summary>
-    /// The first and last characters set the endpoint types and may differ, as in "[0,1)". Values
-    /// go through float.Parse, so "0.1" is stored as 0.10000000149011612. Parts after the second
-    /// are ignored, and any failure becomes ArgumentException.
+    /// The first and last characters set the endpoint types and may differ, as in "[0,1)". Parts
+    /// after the second are ignored, and any failure becomes ArgumentException.
     /// </summary>
     public IntervalD(string str)
     {
@@ -167,8 +166,8 @@ namespace BrivaVik.Ranges {
         highType = convEndpointType(str[str.Length-1]);
         str = str.Substring(1, str.Length - 2);
         string[] values = str.Split(',');
-        double low  = float.Parse(values[0]);
-        double high = float.Parse(values[1]);
+        double low  = double.Parse(values[0]);
+        double high = double.Parse(values[1]);
         this.low = low;
         this.high = high;
       }

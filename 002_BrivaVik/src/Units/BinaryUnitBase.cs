@@ -95,9 +95,11 @@ namespace BrivaVik.Units
         /// <returns></returns>
         public Unit Create(ulong value)
         {
-            // This overload takes a ulong and always builds a plain BinaryUnit, whatever the
-            // concrete type of this base is.
-            return new BinaryUnit(value);
+            // A plain BinaryUnit for this class; a derived base builds its own type through its
+            // Create() override.
+            Unit unit = Create();
+            unit.Value = value;
+            return unit;
         }
         /// <summary>
         /// Tries to convert the string into an Unit.

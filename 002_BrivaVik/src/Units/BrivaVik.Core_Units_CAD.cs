@@ -36,7 +36,7 @@ namespace BrivaVik.Units {
 		public CAD( Style style ) {
 			this.style = style;
 		}
-		public CAD( double value ) : base( value ) { }
+		public CAD( double value ) : this( value, Style.CAD720 ) { }
 		public CAD( double value, Style style ) : base( value ) { this.style = style; }
 		public CAD( CAD unit ) : base( unit ) { style = unit.style; }
 		#endregion
@@ -65,6 +65,14 @@ namespace BrivaVik.Units {
 	[Serializable]
 	public class CADBase : UnitBase {
 		public CADBase( ) : base( 'g', "Crank Angle Degrees", "CAD", "crank angle degrees" ) { }
+		
+		public override Unit Create( ) {
+			return new CAD( );
+		}
+		
+		public override Unit Create( double value ) {
+			return new CAD( value );
+		}
 		
 		/// <summary>
 		/// Tick values exist only for ranges starting at exactly 0 and ending at exactly 720 or

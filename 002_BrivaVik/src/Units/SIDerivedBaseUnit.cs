@@ -54,8 +54,8 @@ namespace BrivaVik.Units
 		public override Unit Create(double value) { return new SIDerivedUnit(this, value); }
 
 		/// <summary>
-		/// Two derived units are equal when both arrays hold the same base-unit instances in the
-		/// same order, so {m, s} and {s, m} differ.
+		/// Two derived units are equal when both arrays hold the same base-unit instances, in any
+		/// order, so {m, s} and {s, m} are equal.
 		/// </summary>
 		public override bool Equals(object obj)
 		{
@@ -115,9 +115,12 @@ namespace BrivaVik.Units
 		private bool equals(SIBaseUnitBase[] b0, SIBaseUnitBase[] b1)
 		{
 			if (b0.Length != b1.Length) return false;
+			System.Collections.Generic.List<SIBaseUnitBase> rest = new System.Collections.Generic.List<SIBaseUnitBase>(b1);
 			for (int a = 0; a < b0.Length; a++)
 			{
-				if (!object.ReferenceEquals(b0[a], b1[a])) return false;
+				int i = rest.FindIndex(u => object.ReferenceEquals(u, b0[a]));
+				if (i < 0) return false;
+				rest.RemoveAt(i);
 			}
 			return true;
 		}
