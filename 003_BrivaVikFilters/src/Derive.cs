@@ -38,11 +38,11 @@ namespace BrivaVik.Filters
 
 			//left
 			int i;
-			for (i = start; i < hR; i++)
+			for (i = start; i < start + hR; i++)
 				rSum += a[i];
 
 			//left
-			for (i = start; i < hR; i++)
+			for (i = start; i < start + hR; i++)
 			{
 				// Edge samples are averaged over a shorter window that grows by one each step.
 				rSum += a[i + hR];
@@ -53,7 +53,7 @@ namespace BrivaVik.Filters
 			int iMax = end - hR + 1;
 			// Interior samples keep a running sum of exactly count values, one dropped and one
 			// added per step.
-			for (i = hR; i < iMax; i++)
+			for (i = start + hR; i < iMax; i++)
 			{
 				rSum -= a[i - hR];
 				rSum += a[i + hR];
@@ -72,10 +72,10 @@ namespace BrivaVik.Filters
 
 			float[] d = new float[a.Length];
 
-			// Keeps i + hR within the array, so only points with a full half-window on both sides
-			// get a slope; the rest stay zero.
-			iMax = Math.Min(end, a.Length - hR - 1);
-			for (i = Math.Max(start, hR); i <= iMax; i++)
+			// Keeps i - hR and i + hR within start..end, so only points with a full half-window on
+			// both sides get a slope; the rest stay zero.
+			iMax = end - hR;
+			for (i = start + hR; i <= iMax; i++)
 				try
 				{
 					// Difference of smoothed values count samples apart, divided by count, gives a

@@ -96,10 +96,11 @@ namespace BrivaVik.Filters
 
 		public void Apply(SignalF s, RangeD rangeX)
 		{
-			// Turns the x range into sample indices before the weights are applied.
+			// Turns the x range into sample indices before the weights are applied. Both ends are
+			// included, so the count is one more than the index range's Length.
 			RangeI ri = s.ConvertX(rangeX);
 
-			Apply(s.Data, ri.Low, (int)ri.Length);
+			Apply(s.Data, ri.Low, (int)ri.Length + 1);
 		}
 
 		public void Apply(SignalD s)
@@ -111,7 +112,7 @@ namespace BrivaVik.Filters
 		{
 			RangeI ri = s.ConvertX(rangeX);
 
-			Apply(s.Data, ri.Low, (int)ri.Length);
+			Apply(s.Data, ri.Low, (int)ri.Length + 1);
 		}
 
 		public void Apply(Signal s)

@@ -36,10 +36,11 @@ namespace BrivaVik.Tests
             Assert.Equal(8, MaxIndex(magnitudes.Select(v => (double)v).ToArray()));
 
             SignalF f = new SignalF(samples) { ScaleX = 0.001, UnitX = StaticUnits.Time };
-            SignalF packed = FFT.RDFTF(64).Run(f);
-            int peak = MaxIndex(packed.Data.Select(v => (double)Math.Abs(v)).ToArray());
-            Assert.Equal(125.0, packed.ConvertX(peak - peak % 2), 3);
-            Assert.Same(StaticUnits.Frequency, packed.UnitX);
+            SignalF spectrumF = FFT.RDFTF(64).Run(f);
+            Assert.Equal(magnitudes, spectrumF.Data);
+            Assert.Equal(32.0, spectrumF.Data[8], 3);
+            Assert.Equal(125.0, spectrumF.ConvertX(8), 3);
+            Assert.Same(StaticUnits.Frequency, spectrumF.UnitX);
 
             ZignalF z = FFT.RDFTF(64).Forward(f);
             Assert.Equal(32, z.Data.Length);
@@ -53,7 +54,7 @@ namespace BrivaVik.Tests
             Assert.Equal(64 * Sine()[5], backF[5], 3);
 
             SignalD inverse = FFT.RDFTD(64).Inverse(new ZignalD(forward) { UnitX = StaticUnits.Frequency });
-            Assert.Equal(64 * Math.Abs(Sine()[5]), inverse.Data[5], 6);
+            Assert.Equal(64 * Sine()[5], inverse.Data[5], 6);
             Assert.Same(StaticUnits.Time, inverse.UnitX);
         }
 
@@ -107,7 +108,7 @@ namespace BrivaVik.Tests
 
             SignalD d = new SignalD(Enumerable.Repeat(1.0, 9).ToArray());
             Window.Apply(WindowTypes.Hann, (Signal)d);
-            Assert.Equal(0, d.Data[0], 4);
+            Assert.Equal(new[] { 0, 0.1464, 0.5, 0.8536, 1, 0.8536, 0.5, 0.1464, 0 }, d.Data.Select(v => Math.Round(v, 4)));
 
             float[] part = Enumerable.Repeat(1f, 9).ToArray();
             Window.Apply(WindowTypes.Hann, part, 4, 5);
@@ -136,6 +137,10 @@ namespace BrivaVik.Tests
             float[] derived = Derive.Run(a, 0, a.Length - 1, Derive.Mode.Average, 4);
             Assert.Equal(2f, derived[10], 4);
             Assert.Throws<ArgumentOutOfRangeException>(() => Derive.Run(a, 0, a.Length - 1, Derive.Mode.Average, 3));
+            // A part is derived as if it were the whole array.
+            float[] longer = Enumerable.Range(0, 40).Select(i => 2f * i).ToArray();
+            Assert.Equal(Derive.Run(longer.Skip(10).Take(20).ToArray(), 0, 19, Derive.Mode.Average, 4),
+                Derive.Run(longer, 10, 29, Derive.Mode.Average, 4).Skip(10).Take(20));
 
             SignalF f = new SignalF(a) { ScaleX = 0.5 };
             SignalF filtered = new DeriveFilter(1.0).Run(f);

@@ -80,8 +80,8 @@ namespace BrivaVik.Filters.Exocortex
 
 			global::Exocortex.DSP.Fourier.FFT(f.Data, f.Length, global::Exocortex.DSP.FourierDirection.Backward);
 
-			// Returns magnitudes, so phase is lost in the inverse.
-			SignalD v = ZignalD.Magnitude(f);
+			// The real part, as Inverse(ZD[]) gives it.
+			SignalD v = ZignalD.Real(f);
 
 			if (s.UnitX == StaticUnits.Frequency)
 				v.UnitX = StaticUnits.Time;

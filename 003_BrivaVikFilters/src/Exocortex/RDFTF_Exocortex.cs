@@ -37,11 +37,10 @@ namespace BrivaVik.Filters.Exocortex
 			if (s.Data.Length != Math.Pow(2, order))
 				throw new ArgumentException("s.Data.Length");
 
-			SignalF r = s.Clone();
+			// The magnitudes of the lower half of the bins, as Run(float[]) gives them.
+			SignalF r = new SignalF(Run(s.Data));
 
-			global::Exocortex.DSP.Fourier.RFFT(r.Data, global::Exocortex.DSP.FourierDirection.Forward);
-
-			// Bin spacing; for ScaleX 0.001 and 1024 samples it is about 0.49.
+			// Bin spacing; for ScaleX 0.001 and 1024 samples, 512 bins are about 0.98 apart.
 			r.ScaleX = 0.5 / (s.ScaleX * r.Data.Length);
 
 			// Compares unit types only, so any time-type unit becomes frequency.
