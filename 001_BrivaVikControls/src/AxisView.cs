@@ -74,7 +74,7 @@ namespace BrivaVik.Controls
                     if (lastPreferredSizeSet.Area.Size.Height != Size.Height)
                     {
                         s = new Size(Size.Width - Padding.Horizontal, Size.Height - Padding.Vertical);
-                        lastPreferredSizeSet = FitNumbers(new Rectangle(new Point(0, 0), s), range);
+                        lastPreferredSizeSet = FitNumbers(new Rectangle(new Point(0, 0), s), TickRange(s));
                     }
                     s = lastPreferredSizeSet.ItemMaxSize;
                     // A zero width means nothing was fitted, so the current width is kept rather
@@ -189,7 +189,7 @@ namespace BrivaVik.Controls
                 // Below one text line of height no labels can fit, and the width stays 0.
                 if (height >= Font.Height)
                 {
-                    maxWidth = (int)Math.Round(GetMaxWidth(CreateGraphics(), height, range, GetMaxCountVertical(height)));
+                    maxWidth = (int)Math.Round(GetMaxWidth(CreateGraphics(), height, TickRange(new Size(0, height)), GetMaxCountVertical(height)));
                 }
 
                 preferredSize = new Size(maxWidth + markerLength + Border.Horizontal + Padding.Horizontal, proposedSize.Height);
@@ -238,22 +238,26 @@ namespace BrivaVik.Controls
                 return;
             }
 
-            RangeD range2 = range;
-            // Widens the range by one pixel's worth of value at each end so ticks lying exactly on
-            // the bounds stay included despite rounding. For example, 0..100 over 200 px becomes
-            // -0.5..100.5.
-            if (!double.IsInfinity(range.Length))
-            {
-                double pxperval = range.Length / (orientation == AxisOrientation.Horizontal ? contentRectangle.Width : contentRectangle.Height);
-                range2 = new RangeD(range.Low - pxperval, range.High + pxperval);
-            }
-
-            numberSet = FitNumbers(contentRectangle, range2);
+            numberSet = FitNumbers(contentRectangle, TickRange(contentRectangle.Size));
             Invalidate();
 
             OnValuesChanged(this, null);
         }
         
+        /// <summary>
+        /// The range the ticks are chosen from, so that the drawn labels and the measured width
+        /// agree. It widens the range by one pixel's worth of value at each end so ticks lying
+        /// exactly on the bounds stay included despite rounding. For example, 0..100 over 200 px
+        /// becomes -0.5..100.5.
+        /// </summary>
+        private RangeD TickRange(Size area)
+        {
+            if (double.IsInfinity(range.Length))
+                return range;
+            double pxperval = range.Length / (orientation == AxisOrientation.Horizontal ? area.Width : area.Height);
+            return new RangeD(range.Low - pxperval, range.High + pxperval);
+        }
+
         private float GetMaxWidth(Graphics g, int height, RangeD range, int maxCount)
         {
             float maxWidth = 0;
@@ -847,7 +851,7 @@ namespace BrivaVik.Controls
             }
             else
             {
-                numberSet = FitNumbers(ClientRectangle, range);
+                numberSet = FitNumbers(ClientRectangle, TickRange(ClientRectangle.Size));
                 Parent.InvalidateLayout();
                 Invalidate();
                 OnValuesChanged(this, null);

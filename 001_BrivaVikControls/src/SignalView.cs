@@ -242,6 +242,7 @@ namespace BrivaVik.Controls
           for (int i = 0; i < channel.Count; i++)
             ((List<ISignalViewChannel>)readonlyChannel).Add(channel[i]);
 
+          DoLayout();
           Invalidate();
         }
       }

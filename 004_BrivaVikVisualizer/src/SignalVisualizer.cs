@@ -145,12 +145,14 @@ namespace BrivaVik.Visualizer
 
 					// Channel 0 always keeps the inspected signal, so loaded signals fill channels
 					// 1 to n. Setting the count replaces any signals loaded earlier; loading 3
-					// signals gives 4 channels.
+					// signals gives 4 channels. As channel 0, they are read on axis 0 and scaled to fit.
 					signalView.ChannelCount = signals.Length + 1;
 					for (int i = 0; i < signals.Length; i++)
 					{
 						signalView.Channel[i + 1].Signal = signals[i];
+						signalView.Channel[i + 1].AxisYIndex = 0;
 					}
+					signalView.AutoScale = true;
 				}
 			}
 			catch (Exception ex)

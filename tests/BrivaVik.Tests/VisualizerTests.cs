@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using BrivaVik.Controls;
+using BrivaVik.Ranges;
 using BrivaVik.Signals;
 using BrivaVik.Visualizer;
 using Microsoft.VisualStudio.DebuggerVisualizers;
@@ -50,7 +54,7 @@ namespace BrivaVik.Tests
         [Fact]
         public void ShowsTheInspectedSignalInChannelZero()
         {
-            SignalD sine = SignalD.Generate(StandardSignalTypes.SineWave, 2.0, 50.0, 1000);
+            SignalD sine = SignalD.Generate(StandardSignalTypes.SineWave, 1.0, 50.0, 1000);
             WithShownForm(sine, (form, view) =>
             {
                 Signal shown = view.Channel[0].Signal;
@@ -59,7 +63,65 @@ namespace BrivaVik.Tests
                 Assert.Equal(sine.Data, ((SignalD)shown).Data);
                 Assert.Equal(sine.RangeX.Low, view.RangeX.Low, 9);
                 Assert.Equal(sine.RangeX.High, view.RangeX.High, 9);
+
+                // Every Y label is drawn whole inside its axis.
+                BindingFlags inside = BindingFlags.NonPublic | BindingFlags.Instance;
+                object axis = view.AxesY[0].GetType().GetField("control", inside).GetValue(view.AxesY[0]);
+                object numberSet = axis.GetType().GetField("numberSet", inside).GetValue(axis);
+                Array labels = (Array)numberSet.GetType().GetField("Number").GetValue(numberSet);
+                Assert.NotEmpty(labels);
+                foreach (object label in labels)
+                    Assert.True((int)label.GetType().GetField("x").GetValue(label) >= 0, (string)label.GetType().GetField("String").GetValue(label));
             });
+        }
+
+        [Fact]
+        public void OpenShowsTheFilesSignalsAtOnceOnTheLeftAxisScaledToFit()
+        {
+            // The file's signals lie within the shown one's ranges, so opening them moves no axis.
+            SignalD sine = SignalD.Generate(StandardSignalTypes.SineWave, 2.0, 50.0, 1000);
+            string file = Path.Combine(Path.GetTempPath(), "brivavik-" + Guid.NewGuid().ToString("N") + ".Signals");
+            Signal.Save(file, new List<Signal1> { SignalD.Generate(StandardSignalTypes.SineWave, 1.0, 50.0, 1000), new SignalD(Enumerable.Repeat(1.5, 1000).ToArray()) { ScaleX = sine.ScaleX } });
+            try
+            {
+                WithShownForm(sine, (form, view) =>
+                {
+                    // Answers the open dialog with the file, as a user would, and closes any
+                    // message box that follows.
+                    bool answered = false;
+                    Timer answer = new Timer { Interval = 200 };
+                    answer.Tick += delegate
+                    {
+                        Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form);
+                        if (dialog == null) return;
+                        if (answered) { dialog.Close(); return; }
+                        answered = true;
+                        dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                        dialog.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                    };
+                    answer.Start();
+                    Button(form, "buttonOpen").PerformClick();
+                    answer.Dispose();
+
+                    Assert.Equal(3, view.ChannelCount);
+                    for (int i = 1; i < 3; i++)
+                    {
+                        Assert.Equal(0, view.Channel[i].AxisYIndex);
+                        Assert.True(view.Channel[i].RangeY.Includes(new RangeD(-2, 2)));
+                    }
+                    // The view paints itself as laid out: the flat 1.5 V line runs across the channel.
+                    using (Bitmap bitmap = new Bitmap(view.Width, view.Height))
+                    {
+                        view.DrawToBitmap(bitmap, new Rectangle(Point.Empty, view.Size));
+                        Rectangle r = view.ChannelRectangle;
+                        int row = view.SignalToScreen(2, 0, 1.5).Y, dark = 0;
+                        for (int x = r.Left + 2; x < r.Right - 2; x++)
+                            if (Enumerable.Range(-1, 3).Any(d => bitmap.GetPixel(x, row + d).GetBrightness() < 0.5f)) dark++;
+                        Assert.True(dark > r.Width * 0.9, dark + " of " + r.Width + " columns");
+                    }
+                });
+            }
+            finally { File.Delete(file); }
         }
 
         [Fact]
