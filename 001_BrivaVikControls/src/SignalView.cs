@@ -2041,15 +2041,15 @@ namespace BrivaVik.Controls
         {
           return yAxis;
         }
-        // A value of null reaches value.signalView and throws. Only axes that belong to this view
+        // Null detaches the channel from its axis. Otherwise only axes that belong to this view
         // and are still in its list are accepted.
         set
         {
           if (yAxis != value)
           {
-            if (value.signalView != signalView)
+            if (value != null && value.signalView != signalView)
               throw new Exception("The axis does not belong to this " + signalView.GetType().Name);
-            if (!signalView.yAxis.Contains(value))
+            if (value != null && !signalView.yAxis.Contains(value))
               throw new Exception("Axis has been removed from this " + signalView.GetType().Name);
             yAxis = value;
             OnAxisYChanged(null);

@@ -299,7 +299,7 @@ namespace BrivaVik.Controls
       {
         get
         {
-          return marker;
+          return markerCollection;
         }
       }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -91,6 +92,10 @@ namespace BrivaVik.Tests
                 Assert.True(dark(pixels[1]));
                 Assert.False(dark(pixels[2]));
             }
+
+            view.AxesY.RemoveAt(0);
+            Assert.Equal(0, view.AxesY.Count);
+            Assert.Equal(-1, view.Channel[0].AxisYIndex);
         }
 
         [Fact]
@@ -146,18 +151,24 @@ namespace BrivaVik.Tests
             bool moved = false;
             view.CursorMoved += delegate { moved = true; };
             view.MouseMode = SignalView.MouseModes.Zoom;
-            VerticalLine cursor = new VerticalLine(0.5) { CanMove = true };
-            view.Channel[0].Marker.Add(cursor);
-            Application.DoEvents();
+            // One on the channel's marker list, one on the X axis's.
+            foreach (IList<Marker> markers in new[] { view.Channel[0].Marker, view.XAxis.Marker })
+            {
+                moved = false;
+                VerticalLine cursor = new VerticalLine(0.5) { CanMove = true };
+                markers.Add(cursor);
+                Application.DoEvents();
 
-            Point on = new Point(view.SignalToScreen(0, 0.5, 0.5).X, Inside(0.5, 0.5).Y);
-            Point to = Inside(0.8, 0.5);
-            double target = view.ScreenToSignal(0, to).X;
-            view.Drag(on, to);
+                Point on = new Point(view.SignalToScreen(0, 0.5, 0.5).X, Inside(0.5, 0.5).Y);
+                Point to = Inside(0.8, 0.5);
+                double target = view.ScreenToSignal(0, to).X;
+                view.Drag(on, to);
 
-            Assert.True(moved);
-            Assert.Equal(target, cursor.X, 2);
-            Assert.Equal(SignalView.MouseModes.Zoom, view.MouseMode);
+                Assert.True(moved);
+                Assert.Equal(target, cursor.X, 2);
+                Assert.Equal(SignalView.MouseModes.Zoom, view.MouseMode);
+                markers.Remove(cursor);
+            }
         }
 
         [Fact]
