@@ -38,42 +38,6 @@ namespace Exocortex.DSP
 				data[i] = new ZF((float)z[i].Real, (float)z[i].Imaginary);
 		}
 
-		/// <summary>
-		/// Real transform of an even number of samples, in place. The spectrum is packed as
-		/// [Re 0, Re n/2, Re 1, Im 1, Re 2, Im 2, ...]; Backward takes that layout back to samples.
-		/// </summary>
-		public static void RFFT(float[] data, FourierDirection direction)
-		{
-			int n = data.Length;
-			Complex[] z = new Complex[n];
-			if (direction == FourierDirection.Forward)
-			{
-				for (int i = 0; i < n; i++)
-					z[i] = data[i];
-				Transform(z, direction);
-				data[0] = (float)z[0].Real;
-				data[1] = (float)z[n / 2].Real;
-				for (int k = 1; k < n / 2; k++)
-				{
-					data[2 * k] = (float)z[k].Real;
-					data[2 * k + 1] = (float)z[k].Imaginary;
-				}
-			}
-			else
-			{
-				z[0] = data[0];
-				z[n / 2] = data[1];
-				for (int k = 1; k < n / 2; k++)
-				{
-					z[k] = new Complex(data[2 * k], data[2 * k + 1]);
-					z[n - k] = Complex.Conjugate(z[k]);
-				}
-				Transform(z, direction);
-				for (int i = 0; i < n; i++)
-					data[i] = (float)z[i].Real;
-			}
-		}
-
 		private static void Transform(Complex[] z, FourierDirection direction)
 		{
 			if (direction == FourierDirection.Forward)
