@@ -236,7 +236,10 @@ namespace BrivaVik.Controls
           }
 
           while (channel.Count > value)
+          {
+            controls.Remove(channel[channel.Count - 1]);
             channel.RemoveAt(channel.Count - 1);
+          }
 
           ((List<ISignalViewChannel>)readonlyChannel).Clear();
           for (int i = 0; i < channel.Count; i++)
@@ -2866,7 +2869,7 @@ namespace BrivaVik.Controls
             high1 = visibleSignalRangeX.Low + (int)(visibleSignalScreenRatio / 2);
             int minNew, minOld = (int)(offset + ArrayTools.Average(s.Data, visibleSignalRangeX.Low, high1) * scale);
 
-            for (int x = visibleScreenRangeX.Low + 1; x <= visibleScreenRangeX.High; x++)
+            for (int x = 1; x <= visibleScreenRangeX.Length; x++)
             {
               low0 = Math.Min(high1, s.Data.Length - 1);
               high1 = Math.Min(visibleSignalRangeX.Low + (int)((x + 0.5f) * visibleSignalScreenRatio), s.Data.Length - 1);
@@ -3030,7 +3033,7 @@ namespace BrivaVik.Controls
             high1 = visibleSignalRangeX.Low + (int)(visibleSignalScreenRatio / 2);
             int minNew, minOld = (int)(offset + ArrayTools.Average(s.Data, visibleSignalRangeX.Low, high1) * scale);
 
-            for (int x = visibleScreenRangeX2.Low + 1; x <= visibleScreenRangeX2.High; x++)
+            for (int x = 1; x <= visibleScreenRangeX2.Length; x++)
             {
               low0 = Math.Min(high1, s.Data.Length - 1);
               high1 = Math.Min(visibleSignalRangeX.Low + (int)((x + 0.5f) * visibleSignalScreenRatio), s.Data.Length - 1);
@@ -3254,7 +3257,7 @@ namespace BrivaVik.Controls
             high1 = visibleSignalRangeX.Low + (int)(visibleSignalScreenRatio / 2);
             int minNew, minOld = (int)(offset + ArrayTools.Average(s.Data, visibleSignalRangeX.Low, high1) * scale);
 
-            for (int x = visibleScreenRangeX2.Low + 1; x <= visibleScreenRangeX2.High; x++)
+            for (int x = 1; x <= visibleScreenRangeX2.Length; x++)
             {
               low0 = Math.Min(high1, s.Data.Length - 1);
               high1 = Math.Min(visibleSignalRangeX.Low + (int)((x + 0.5f) * visibleSignalScreenRatio), s.Data.Length - 1);
@@ -3395,7 +3398,7 @@ namespace BrivaVik.Controls
             high1 = visibleSignalRangeX.Low + (int)(visibleSignalScreenRatio / 2);
             int minNew, minOld = (int)(offset + ArrayTools.Average(s.Data, visibleSignalRangeX.Low, high1) * scale);
 
-            for (int x = visibleScreenRangeX2.Low + 1; x <= visibleScreenRangeX2.High; x++)
+            for (int x = 1; x <= visibleScreenRangeX2.Length; x++)
             {
               low0 = Math.Min(high1, s.Data.Length - 1);
               high1 = Math.Min(visibleSignalRangeX.Low + (int)((x + 0.5f) * visibleSignalScreenRatio), s.Data.Length - 1);
@@ -3537,7 +3540,7 @@ namespace BrivaVik.Controls
               high1 = visibleSignalRangeX.Low + (int)(visibleSignalScreenRatio / 2);
               int minNew, minOld = (int)(offset + ArrayTools.Average(s.Data, visibleSignalRangeX.Low, high1) * scale);
 
-              for (int x = visibleScreenRangeX2.Low + 1; x <= visibleScreenRangeX2.High; x++)
+              for (int x = 1; x <= visibleScreenRangeX2.Length; x++)
               {
                 low0 = Math.Min(high1, s.Data.Length - 1);
                 high1 = Math.Min(visibleSignalRangeX.Low + (int)((x + 0.5f) * visibleSignalScreenRatio), s.Data.Length - 1);
@@ -3675,7 +3678,7 @@ namespace BrivaVik.Controls
               high1 = visibleSignalRangeX.Low + (int)(visibleSignalScreenRatio / 2);
               int minNew, minOld = (int)(offset + ArrayTools.Average(s.Data, visibleSignalRangeX.Low, high1) * scale);
 
-              for (int x = visibleScreenRangeX2.Low + 1; x <= visibleScreenRangeX2.High; x++)
+              for (int x = 1; x <= visibleScreenRangeX2.Length; x++)
               {
                 low0 = Math.Min(high1, s.Data.Length - 1);
                 high1 = Math.Min(visibleSignalRangeX.Low + (int)((x + 0.5f) * visibleSignalScreenRatio), s.Data.Length - 1);

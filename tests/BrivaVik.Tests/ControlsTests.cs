@@ -93,6 +93,31 @@ namespace BrivaVik.Tests
                 Assert.False(dark(pixels[2]));
             }
 
+            // A step from -1 to +1 at X 1000, drawn by averages, lies where its samples are at any zoom.
+            view.ChannelCount = 1;
+            view.Channel[0].DrawingMethod = DrawingMethods.Average;
+            int[] step = Enumerable.Range(0, 2000).Select(i => i < 1000 ? -1 : 1).ToArray();
+            foreach (Signal s in new Signal[] { new SignalD(step.Select(v => (double)v).ToArray()), new SignalF(step.Select(v => (float)v).ToArray()),
+                new SignalS(step.Select(v => (short)v).ToArray()), new SignalSB(step.Select(v => (sbyte)v).ToArray()),
+                new SignalUS(step.Select(v => (ushort)(v + 1)).ToArray()) { OffsetY = -1 }, new SignalI(step),
+                new SignalL(step.Select(v => v * 1000L).ToArray()) { ScaleY = 0.001 } })
+            {
+                view.Channel[0].Signal = s;
+                view.Channel[0].RangeY = new RangeD(-1.5, 1.5);
+                foreach (double[] xs in new[] { new double[] { -2000, 2000, 250, 750, 1250, 1750 }, new double[] { 1200, 1800, 1210, 1790 } })
+                    using (Bitmap bitmap = new Bitmap(400, 300))
+                    using (Graphics g = Graphics.FromImage(bitmap))
+                    {
+                        view.RangeX = new RangeD(xs[0], xs[1]);
+                        g.Clear(Color.White);
+                        PointD[] points = xs.Skip(2).SelectMany(x => new[] { new PointD(x, x < 1000 ? -1 : 1), new PointD(x, x < 1000 ? 1 : -1) }).ToArray();
+                        Point[] pixels = view.Print(g, new Rectangle(0, 0, 400, 300), points);
+                        for (int i = 0; i < pixels.Length; i++)
+                            Assert.True(Enumerable.Range(-2, 5).Any(d => bitmap.GetPixel(pixels[i].X, pixels[i].Y + d).GetBrightness() < 0.5f) == (i % 2 == 0),
+                                s.GetType().Name + " at " + points[i]);
+                    }
+            }
+
             view.AxesY.RemoveAt(0);
             Assert.Equal(0, view.AxesY.Count);
             Assert.Equal(-1, view.Channel[0].AxisYIndex);

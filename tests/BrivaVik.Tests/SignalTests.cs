@@ -192,6 +192,24 @@ namespace BrivaVik.Tests
             Assert.Equal(0.5, new SignalS(new short[] { 1, 2, 3 }).Resample(4).ScaleX, 6);
             Assert.Equal(2.0, new SignalF(new float[8]).Resample(4).ScaleX, 9);
             Assert.Equal(0.5, new SignalF(new float[3]).Resample(4).ScaleX, 6);
+            // Each integer type keeps X 10..~12 and the Y offset, and downsamples 1000 to 100.
+            foreach (Signal r in new Signal[] { new SignalS(new short[] { 0, 100, 200, 300, 400 }) { ScaleY = 0.01 },
+                new SignalB(new byte[] { 0, 50, 100, 150, 200 }) { ScaleY = 0.02 }, new SignalI(new[] { 0, 100, 200, 300, 400 }) { ScaleY = 0.01 },
+                new SignalL(new long[] { 0, 100, 200, 300, 400 }) { ScaleY = 0.01 }, new SignalSB(new sbyte[] { 0, 25, 50, 75, 100 }) { ScaleY = 0.04 },
+                new SignalUS(new ushort[] { 0, 100, 200, 300, 400 }) { ScaleY = 0.01 } })
+            {
+                r.ScaleX = 0.5;
+                r.OffsetX = 10;
+                r.OffsetY = 5;
+                foreach (Signal n in new[] { r.Resample(3), r.Resample(9) })
+                {
+                    Assert.Equal(10.0, n.RangeX.Low, 9);
+                    Assert.InRange(n.RangeX.High, 11.6, 12.0);
+                    Assert.Equal(5.0, n.RangeY.Low, 6);
+                }
+                r.Resize(1000);
+                Assert.Equal(100, r.Resample(100).Length);
+            }
 
             SignalD ramp = new SignalD(new[] { 0.0, 1.0, 2.0, 3.0, 4.0 });
             Assert.Equal(new[] { 2.0, 3.0 }, new SignalD(ramp, 2.0, 3.0).Data);

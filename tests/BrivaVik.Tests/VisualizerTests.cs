@@ -81,27 +81,44 @@ namespace BrivaVik.Tests
             // The file's signals lie within the shown one's ranges, so opening them moves no axis.
             SignalD sine = SignalD.Generate(StandardSignalTypes.SineWave, 2.0, 50.0, 1000);
             string file = Path.Combine(Path.GetTempPath(), "brivavik-" + Guid.NewGuid().ToString("N") + ".Signals");
+            string one = Path.ChangeExtension(file, ".Signal");
             Signal.Save(file, new List<Signal1> { SignalD.Generate(StandardSignalTypes.SineWave, 1.0, 50.0, 1000), new SignalD(Enumerable.Repeat(1.5, 1000).ToArray()) { ScaleX = sine.ScaleX } });
+            Signal.Save(one, new SignalD(Enumerable.Repeat(-1.5, 1000).ToArray()) { ScaleX = sine.ScaleX });
             try
             {
                 WithShownForm(sine, (form, view) =>
                 {
-                    // Answers the open dialog with the file, as a user would, and closes any
+                    // Answers the open dialog with the path, as a user would, and closes any
                     // message box that follows.
-                    bool answered = false;
-                    Timer answer = new Timer { Interval = 200 };
-                    answer.Tick += delegate
+                    Action<string> open = path =>
                     {
-                        Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form);
-                        if (dialog == null) return;
-                        if (answered) { dialog.Close(); return; }
-                        answered = true;
-                        dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
-                        dialog.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                        bool answered = false;
+                        Timer answer = new Timer { Interval = 200 };
+                        answer.Tick += delegate
+                        {
+                            Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form);
+                            if (dialog == null) return;
+                            if (answered) { dialog.Close(); return; }
+                            answered = true;
+                            dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                            dialog.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                        };
+                        answer.Start();
+                        Button(form, "buttonOpen").PerformClick();
+                        answer.Dispose();
                     };
-                    answer.Start();
-                    Button(form, "buttonOpen").PerformClick();
-                    answer.Dispose();
+                    // Counts the channel's columns with a dark pixel on the row of level.
+                    Func<double, int> darkColumns = level =>
+                    {
+                        using (Bitmap bitmap = new Bitmap(view.Width, view.Height))
+                        {
+                            view.DrawToBitmap(bitmap, new Rectangle(Point.Empty, view.Size));
+                            Rectangle r = view.ChannelRectangle;
+                            int row = view.SignalToScreen(0, 0, level).Y;
+                            return Enumerable.Range(r.Left + 2, r.Width - 4).Count(x => Enumerable.Range(-1, 3).Any(d => bitmap.GetPixel(x, row + d).GetBrightness() < 0.5f));
+                        }
+                    };
+                    open(file);
 
                     Assert.Equal(3, view.ChannelCount);
                     for (int i = 1; i < 3; i++)
@@ -110,18 +127,16 @@ namespace BrivaVik.Tests
                         Assert.True(view.Channel[i].RangeY.Includes(new RangeD(-2, 2)));
                     }
                     // The view paints itself as laid out: the flat 1.5 V line runs across the channel.
-                    using (Bitmap bitmap = new Bitmap(view.Width, view.Height))
-                    {
-                        view.DrawToBitmap(bitmap, new Rectangle(Point.Empty, view.Size));
-                        Rectangle r = view.ChannelRectangle;
-                        int row = view.SignalToScreen(2, 0, 1.5).Y, dark = 0;
-                        for (int x = r.Left + 2; x < r.Right - 2; x++)
-                            if (Enumerable.Range(-1, 3).Any(d => bitmap.GetPixel(x, row + d).GetBrightness() < 0.5f)) dark++;
-                        Assert.True(dark > r.Width * 0.9, dark + " of " + r.Width + " columns");
-                    }
+                    Assert.True(darkColumns(1.5) > view.ChannelRectangle.Width * 0.9, darkColumns(1.5) + " of " + view.ChannelRectangle.Width + " columns");
+
+                    // A later Open with one signal replaces both, and the 1.5 V line is gone.
+                    open(one);
+                    Assert.Equal(2, view.ChannelCount);
+                    Assert.True(darkColumns(-1.5) > view.ChannelRectangle.Width * 0.9);
+                    Assert.True(darkColumns(1.5) < view.ChannelRectangle.Width * 0.5, darkColumns(1.5) + " of " + view.ChannelRectangle.Width + " columns");
                 });
             }
-            finally { File.Delete(file); }
+            finally { File.Delete(file); File.Delete(one); }
         }
 
         [Fact]

@@ -854,6 +854,8 @@ namespace BrivaVik.Signals
 		{
 			if (numPoints < 1) throw new ArgumentOutOfRangeException();
 			SignalB result = new SignalB(numPoints, x.Scale, y.Scale);
+			result.x.Offset = x.Offset;
+			result.y.Offset = y.Offset;
 			if (numPoints != data.Length)
 			{
 				if (numPoints < data.Length)
@@ -863,6 +865,7 @@ namespace BrivaVik.Signals
 					// samples reduced to 100 points, point 3 averages indices 25..35.
 					result.data[0] = (byte)ArrayTools.Average(data, 0, (int)(pointsPerPixel / 2f));
 					result.min = result.max = result.data[0];
+					result.x.Scale = x.Scale * pointsPerPixel;
 					for (int i = 1; i < numPoints; i++)
 					{
 						result.data[i] = (byte)ArrayTools.Average(data, (int)((i - 0.5f)*pointsPerPixel), (int)((i + 0.5f) * pointsPerPixel));
@@ -879,6 +882,7 @@ namespace BrivaVik.Signals
 					// For 3 samples stretched to 5 points, step is 2.5, and each source interval
 					// fills the output indices from start up to (int)(step * (j + 1)).
 					float step = (float)numPoints / (float)(data.Length - 1);
+					result.x.Scale = x.Scale / step;
 					int end = 0, start;
 					for (int j = 0; j < data.Length - 1; j++)
 					{

@@ -485,6 +485,8 @@ namespace BrivaVik.Signals {
 			if(newNs<1)
 				throw new ArgumentOutOfRangeException();
 			SignalI newSignalI = new SignalI(newNs, x.Scale, y.Scale);
+			newSignalI.x.Offset = x.Offset;
+			newSignalI.y.Offset = y.Offset;
 			if(newNs==data.Length) {
 				data.CopyTo(newSignalI.data, 0);
 				return newSignalI;
@@ -496,6 +498,7 @@ namespace BrivaVik.Signals {
 				float sourcePerNew = (float) data.Length/newNs;
 				newSignalI.data[0] = (Int32) Math.Round(ArrayTools.Average(data, 0, (int) (sourcePerNew/2f)));
 				newSignalI.min = newSignalI.max = newSignalI.data[0];
+				newSignalI.x.Scale = x.Scale*sourcePerNew;
 				for(int index = 1; index<newNs; index++) {
 					newSignalI.data[index] = (Int32) Math.Round(ArrayTools.Average(data, (int) ((index-0.5f)*sourcePerNew), (int) ((index+0.5f)*sourcePerNew)));
 				}
@@ -503,6 +506,7 @@ namespace BrivaVik.Signals {
 				// For upsampling, values are interpolated linearly between each pair of
 				// neighbouring source samples.
 				float newPerSource = (float) newNs/(data.Length-1);
+				newSignalI.x.Scale = x.Scale/newPerSource;
 				int newLast = 0;
 				for(int source = 0; source<data.Length-1; source++) {
 					int oldLast = newLast;

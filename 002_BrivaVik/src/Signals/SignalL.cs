@@ -515,7 +515,7 @@ namespace BrivaVik.Signals {
 
 				// Senario: signal is larger than available drawing-buffer (signal is sampled at higher frequency than screen resolution)
 				if ( rX.Length > canvas.Width ) {
-					float thisSamples = ( (float)rX.Length / canvas.Width );
+					float thisSamples = ( (float)rX.Length / rXc.Length );
 
 					switch ( method ) {
 						case DrawingMethods.MinMax :
@@ -555,7 +555,7 @@ namespace BrivaVik.Signals {
 								// Indices are clamped to the last sample so the final columns do
 								// not read past the data.
 								num0 = (int)Math.Min(numS, Data.Length - 1);
-								numS = Math.Min( (int)rX.Low + (int)( ( p + 0.5f ) * thisSamples ), Data.Length - 1 );
+								numS = Math.Min( (int)rX.Low + (int)( ( p - rXc.Low + 0.5f ) * thisSamples ), Data.Length - 1 );
 								int top1 = top0;
 								top0 = (int)(sma + ArrayTools.Average( Data, (int)num0, (int)numS ) * smp);
 								g.DrawLine( pen, p - 1, top1, p, top0 );
@@ -639,6 +639,8 @@ namespace BrivaVik.Signals {
 			if ( newNs < 1 ) { throw new ArgumentOutOfRangeException(); }
 
 			SignalL newSignal = new SignalL( (int)newNs, x.Scale, y.Scale );
+			newSignal.x.Offset = x.Offset;
+			newSignal.y.Offset = y.Offset;
 
 			// An equal point count leaves the newly created signal cleared.
 			if ( newNs != data.Length ) {
@@ -649,13 +651,15 @@ namespace BrivaVik.Signals {
 
 					newSignal.data[0] = (long)Math.Round( ArrayTools.Average( data, 0, (int)( sF / 2 ) ) );
 					newSignal.min = newSignal.max = newSignal.data[0];
+					newSignal.x.Scale = x.Scale * sF;
 
-					for ( int i = 0; i < newNs; i++ ) {
+					for ( int i = 1; i < newNs; i++ ) {
 						newSignal.data[i] = (long)Math.Round( ArrayTools.Average( data, (int)( (float)( i - 0.5f ) * sF ), (int)( (float)( i + 0.5f ) * sF ) ) );
 					}
 				} else {
 					// Up-sampling
 					float sF = ( (float)newNs / (float)( data.Length - 1 ) );
+					newSignal.x.Scale = x.Scale / sF;
 				
 					int iN, pN = 0;
 					for ( long i = 0; i < data.Length - 1; i++ ) {

@@ -987,6 +987,8 @@ namespace BrivaVik.Signals
                 throw new ArgumentOutOfRangeException();
 
             SignalS s = new SignalS(numPoints, x.Scale, y.Scale);
+            s.x.Offset = x.Offset;
+            s.y.Offset = y.Offset;
             
             if (numPoints == data.Length)
             {

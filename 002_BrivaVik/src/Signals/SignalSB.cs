@@ -813,6 +813,8 @@ namespace BrivaVik.Signals
 			if (numPoints<1)
 				throw new System.ArgumentOutOfRangeException();
 			SignalSB s = new SignalSB(numPoints, this.x.Scale, this.y.Scale);
+			s.x.Offset = this.x.Offset;
+			s.y.Offset = this.y.Offset;
 			if (numPoints == this.data.Length) {
 				;
 			} else if (numPoints < data.Length) {
@@ -821,7 +823,8 @@ namespace BrivaVik.Signals
 				float mastersPerPixel = (float)data.Length / (float)numPoints;
 				s.data[0] = (sbyte)ArrayTools.Average(data, 0, (int)(mastersPerPixel/2));
 				s.min = s.max = s.data[0];
-				for (int i=0; i<numPoints; i++) {
+				s.x.Scale = this.x.Scale * mastersPerPixel;
+				for (int i=1; i<numPoints; i++) {
 					s.data[i] = (sbyte)ArrayTools.Average(data, (int)((i-0.5f)*mastersPerPixel), (int)((i+0.5f)*mastersPerPixel));
 					s.max = System.Math.Max(s.max, s.data[i]);
 					s.min = System.Math.Min(s.min, s.data[i]);
@@ -832,6 +835,7 @@ namespace BrivaVik.Signals
 				// Upsampling interpolates linearly between neighbours, and the value is the number
 				// of output points per input interval. Resampling 5 samples to 9 gives 9/4 = 2.25.
 				float mastersPerPixel = (float)numPoints / (float)(data.Length-1);
+				s.x.Scale = this.x.Scale / mastersPerPixel;
 				int i1 = 0;
 				for (int i0=0; i0<data.Length-1; i0++) {
 					int iStart = i1;

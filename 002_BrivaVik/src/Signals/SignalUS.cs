@@ -763,6 +763,8 @@ namespace BrivaVik.Signals
 				throw new ArgumentOutOfRangeException();
 		
 			SignalUS ret = new SignalUS(numPoints, x.Scale, y.Scale);
+			ret.x.Offset = x.Offset;
+			ret.y.Offset = y.Offset;
 			if(numPoints != data.Length)
 			{
 				if(numPoints < data.Length)
@@ -770,7 +772,8 @@ namespace BrivaVik.Signals
 					float posIPoint = (float)data.Length/(float)numPoints;
 					ret.data[0] = (ushort)(ArrayTools.Average(data, 0, (int)(posIPoint/2)));
 					ret.min = ret.max = ret.data[0];
-					for(int i=0; i<numPoints; i++)
+					ret.x.Scale = x.Scale * posIPoint;
+					for(int i=1; i<numPoints; i++)
 					{
 						ret.data[i] = (ushort)(ArrayTools.Average(data, (int)((i-.5f)*posIPoint), (int)((i+.5f)*posIPoint)));
 						ret.max = Math.Max(ret.max, ret.data[i]);
@@ -784,6 +787,7 @@ namespace BrivaVik.Signals
 					ret.min = this.min;
 					ret.max = this.max;
 					float step = (float)numPoints / (float)(data.Length-1);
+					ret.x.Scale = x.Scale / step;
 					int lastPoint = 0;
 					for(int i=0; i<data.Length-1; i++)
 					{
