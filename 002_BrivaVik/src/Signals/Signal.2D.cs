@@ -219,7 +219,25 @@ namespace BrivaVik.Signals {
 			throw new System.NotSupportedException();
 		}
 
+		/// <summary>
+		/// Cuts the columns as TruncateY cuts the rows, and moves the X offset to match.
+		/// </summary>
 		public void TruncateX(double low, double high) {
+			Ranges.RangeD limitsX = RangeX;
+			Ranges.RangeD limitedX = new Ranges.RangeD(limitsX.Limit(low), limitsX.Limit(high));
+			int begin = 0;
+			if(limitedX.Low != limitsX.Low) {
+				begin = (int)((limitedX.Low-limitsX.Low) / x.Scale);
+			}
+			int end = (int)(limitedX.Length / x.Scale);
+			double[,] newData = new double[end, data.GetLength(1)];
+			for(int x = 0; x<newData.GetLength(0); x++) {
+				for(int y = 0; y<newData.GetLength(1); y++) {
+					newData[x, y] = data[begin+x, y];
+				}
+			}
+			x.Offset = limitedX.Low;
+			Data = newData;
 		}
 
 		public void TruncateY(double low, double high) {

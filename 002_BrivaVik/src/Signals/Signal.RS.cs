@@ -148,7 +148,7 @@ namespace BrivaVik.Signals
 			if (end > s.data.Length)
 				throw new ArgumentOutOfRangeException("end", "end >= s.length");
 
-			x.Offset = s.x.Offset;
+			x.Offset = s.x.Offset + start * s.x.Scale;
 			x.Scale = s.x.Scale;
 			y.Offset = s.y.Offset;
 			y.Scale = s.y.Scale;
@@ -618,11 +618,12 @@ namespace BrivaVik.Signals
 		}
 
 		/// <summary>
-		/// Only the scale changes, so y.Offset is not multiplied.
+		/// The scale and y.Offset are multiplied; the samples stay as they are.
 		/// </summary>
 		public override void Scale(double scale)
 		{
 			y.Scale *= scale;
+			y.Offset *= scale;
 		}
 
 		public override void Stretch(double scale, double center)

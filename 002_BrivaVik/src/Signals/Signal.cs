@@ -315,10 +315,10 @@ namespace BrivaVik.Signals
 			string s = GetType().ToString();
 			if (Data==null)
 				s+=" Data=<null>";
-			else if (Data.Length==0)
+			else if (Length==0)
 				s+=" Data.Length=0";
 			else
-				s+= " X["+x.Unit.ToString(ConvertX(0))+","+x.Unit.ToString(ConvertX(Data.Length-1))+","+Data.Length+"points] "+
+				s+= " X["+x.Unit.ToString(ConvertX(0))+","+x.Unit.ToString(ConvertX(Length-1))+","+Length+"points] "+
 					"Y["+y.Unit.ToString(RangeY.Low)+","+y.Unit.ToString(RangeY.High)+"]";
 			return s;
 		}

@@ -327,11 +327,14 @@ namespace BrivaVik.Signals
 		public SignalB(SignalS s)
 			: base(s)
 		{
-			y.Offset = s.OffsetY - 32767 * s.ScaleY;
+			// The samples are raised by 32768 into 0..65535 and keep their upper 8 bits, so
+			// OffsetY is lowered by the 32768 steps and ScaleY grows by 2^8.
+			y.Offset = s.OffsetY - 32768 * s.ScaleY;
+			y.Scale = s.ScaleY * 256;
 			this.dataArray = this.data = new byte[s.Data.Length];
 			for (int i = 0; i < s.Data.Length; i++)
 			{
-				this.data[i] = (byte)(s.Data[i] + 32767);
+				this.data[i] = (byte)((s.Data[i] + 32768) >> 8);
 			}
 			updated = false;
 		}
@@ -351,23 +354,24 @@ namespace BrivaVik.Signals
 		public SignalB(SignalI s)
 			: base(s)
 		{
-			y.Scale = s.ScaleY * 18;
+			// Only the upper 8 bits of each int are kept, so ScaleY grows by 2^24.
+			y.Scale = s.ScaleY * Math.Pow(2, 24);
 			this.dataArray = this.data = new byte[s.Data.Length];
 			for (int i = 0; i < s.Data.Length; i++)
 			{
-				this.data[i] = (byte)((s.Data[i]) >> 16);
+				this.data[i] = (byte)((s.Data[i]) >> 24);
 			}
 			updated = false;
 		}
 		/// <summary>
-		/// Creates a new SignalB with ScaleY = Max(abs(RangeY.High),abs(RangeY.Low)) / 32767.
+		/// Creates a new SignalB with ScaleY = Max(abs(RangeY.High),abs(RangeY.Low)) / 255.
 		/// </summary>
 		/// <param name="s"></param>
 		public SignalB(SignalF s)
 			: base(s)
 		{
 			double range = Math.Max(Math.Abs(s.RangeY.High), Math.Abs(s.RangeY.Low));
-			y.Scale = range / 32767;
+			y.Scale = range / byte.MaxValue;
 			this.dataArray = this.data = new byte[s.Data.Length];
 			for (int i = 0; i < s.Data.Length; i++)
 			{
@@ -376,14 +380,14 @@ namespace BrivaVik.Signals
 			updated = false;
 		}
 		/// <summary>
-		/// Creates a new SignalB with ScaleY = Max(abs(RangeY.High),abs(RangeY.Low)) / 32767.
+		/// Creates a new SignalB with ScaleY = Max(abs(RangeY.High),abs(RangeY.Low)) / 255.
 		/// </summary>
 		/// <param name="s"></param>
 		public SignalB(SignalD s)
 			: base(s)
 		{
 			double range = Math.Max(Math.Abs(s.RangeY.High), Math.Abs(s.RangeY.Low));
-			y.Scale = range / 32767;
+			y.Scale = range / byte.MaxValue;
 			if (s.Data != null)
 			{
 				this.dataArray = this.data = new byte[s.Data.Length];
@@ -463,7 +467,7 @@ namespace BrivaVik.Signals
 			if (s == null) throw new ArgumentNullException("s");
 			if (start < 0) throw new ArgumentOutOfRangeException("start", "start < 0");
 			if (end > s.data.Length) throw new ArgumentOutOfRangeException("end", "end >= s.length");
-			this.x.Offset = s.x.Offset;
+			this.x.Offset = s.x.Offset + start * s.x.Scale;
 			this.x.Scale = s.x.Scale;
 			this.y.Offset = s.y.Offset;
 			this.y.Scale = s.y.Scale;
@@ -834,9 +838,10 @@ namespace BrivaVik.Signals
 		/// </summary>
 		public override void Scale(double scale)
 		{
-			// Only ScaleY changes. The stored bytes stay as they are, so scaling never clips
-			// samples.
+			// Only ScaleY and OffsetY change. The stored bytes stay as they are, so scaling never
+			// clips samples.
 			y.Scale *= scale;
+			y.Offset *= scale;
 		}
 		/// <summary>
 		/// Stretching is not supported for SignalB.
@@ -877,6 +882,8 @@ namespace BrivaVik.Signals
 				{
 					// Linear interpolation never leaves the span between neighbouring samples, so
 					// the source min and max also bound the result.
+					if (!updated)
+						Update();
 					result.min = this.min;
 					result.max = this.max;
 					// For 3 samples stretched to 5 points, step is 2.5, and each source interval

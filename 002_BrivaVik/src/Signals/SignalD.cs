@@ -542,14 +542,14 @@ namespace BrivaVik.Signals
 		/// </summary>
 		protected SignalD(SignalD s, bool copyData): base(s)
 		{
-			// A copy takes its own array and the cached range, so it is marked up to date. An
+			// A copy takes its own array and the cached range, which is as current as the source's. An
 			// empty clone is marked stale so the range is recomputed on first read.
 			if(copyData)
 			{
 				Data=(double[])s.Data.Clone();
 				max=s.max;
 				min=s.min;
-				updated=true;
+				updated=s.updated;
 			}
 			else
 			{
@@ -562,6 +562,9 @@ namespace BrivaVik.Signals
 		/// <param name="s"><see cref="SignalSB"/> to convert.</param>
 		public SignalD(SignalSB s) : base(s)
 		{
+			// The samples are converted to physical values, so the axis copied from s is reset to
+			// OffsetY 0 and ScaleY 1, which ConvertY and the conversions back read.
+			y.Offset = 0; y.Scale = 1;
             if (s.Data != null)
             {
                 Allocate(s.Data.Length);
@@ -588,6 +591,7 @@ namespace BrivaVik.Signals
 		/// <param name="s"><see cref="SignalB"/> to convert.</param>
 		public SignalD(SignalB s) : base(s)
 		{
+			y.Offset = 0; y.Scale = 1;
             if (s.Data != null)
             {
                 Allocate(s.Data.Length);
@@ -609,6 +613,7 @@ namespace BrivaVik.Signals
 		/// <param name="s"><see cref="SignalS"/> to convert.</param>
 		public SignalD(SignalS s) : base(s)
 		{
+			y.Offset = 0; y.Scale = 1;
 			if(s.Data!=null)
 			{
 				Allocate(s.Data.Length);
@@ -630,6 +635,7 @@ namespace BrivaVik.Signals
 		/// <param name="s"><see cref="SignalUS"/> to convert.</param>
 		public SignalD(SignalUS s) : base(s)
 		{
+			y.Offset = 0; y.Scale = 1;
 			if(s.Data!=null)
 			{
 				Allocate(s.Data.Length);
@@ -671,6 +677,7 @@ namespace BrivaVik.Signals
 		/// <param name="s"><see cref="SignalI"/> to convert.</param>
 		public SignalD(SignalI s) : base(s)
 		{
+			y.Offset = 0; y.Scale = 1;
 			if(s.Data!=null)
 			{
 				Allocate(s.Data.Length);
@@ -694,6 +701,7 @@ namespace BrivaVik.Signals
 		/// <param name="s"><see cref="SignalUI"/> to convert.</param>
 		public SignalD(SignalUI s) : base(s)
 		{
+			y.Offset = 0; y.Scale = 1;
 			if(s.Data!=null)
 			{
 				Allocate(s.Data.Length);
@@ -716,6 +724,7 @@ namespace BrivaVik.Signals
 		/// <param name="s"><see cref="SignalL"/> to convert.</param>
 		public SignalD(SignalL s) : base(s)
 		{
+			y.Offset = 0; y.Scale = 1;
 			if(s.Data!=null)
 			{
 				Allocate(s.Data.Length);
@@ -738,6 +747,7 @@ namespace BrivaVik.Signals
 		/// <param name="s"><see cref="SignalUL"/> to convert.</param>
 		public SignalD(SignalUL s) : base(s)
 		{
+			y.Offset = 0; y.Scale = 1;
 			if(s.Data!=null)
 			{
 				Allocate(s.Data.Length);

@@ -212,20 +212,23 @@ namespace BrivaVik.Signals
 		public SignalF(SignalF s) : this(s, true) {}
 		protected SignalF(SignalF s, bool copyData) : base(s)
 		{
-			// A full copy takes over the cached extremes and is marked current; an empty clone is
+			// A full copy takes over the cached extremes, as current as the source's; an empty clone is
 			// marked stale so its range is recomputed.
 			if (copyData)
 			{
 				Data = (float[])s.Data.Clone();
 				max = s.max;
 				min = s.min;
-				updated = true;
+				updated = s.updated;
 			}
 			else
 				updated = false;
 		}
 		public SignalF(SignalSB s) : base(s)
 		{
+			// The samples are converted to physical values, so the axis copied from s is reset to
+			// OffsetY 0 and ScaleY 1, which ConvertY and the conversions back read.
+			y.Offset = 0; y.Scale = 1;
 			if (s.Data != null)
 			{
 				Allocate(s.Data.Length);
@@ -241,6 +244,7 @@ namespace BrivaVik.Signals
 		}
 		public SignalF(SignalB s) : base(s)
 		{
+			y.Offset = 0; y.Scale = 1;
 			if (s.Data != null)
 			{
 				Allocate(s.Data.Length);
@@ -256,6 +260,7 @@ namespace BrivaVik.Signals
 		}
 		public SignalF(SignalS s) : base(s)
 		{
+			y.Offset = 0; y.Scale = 1;
 			if (s.Data != null)
 			{
 				Allocate(s.Data.Length);
@@ -271,6 +276,7 @@ namespace BrivaVik.Signals
 		}
 		public SignalF(SignalUS s) : base(s)
 		{
+			y.Offset = 0; y.Scale = 1;
 			if (s.Data != null)
 			{
 				Allocate(s.Data.Length);
@@ -298,6 +304,7 @@ namespace BrivaVik.Signals
 		}
 		public SignalF(SignalI s) : base(s)
 		{
+			y.Offset = 0; y.Scale = 1;
 			if (s.Data != null)
 			{
 				Allocate(s.Data.Length);
@@ -317,6 +324,7 @@ namespace BrivaVik.Signals
 		}
 		public SignalF(SignalUI s) : base(s)
 		{
+			y.Offset = 0; y.Scale = 1;
 			if (s.Data != null)
 			{
 				Allocate(s.Data.Length);
@@ -333,6 +341,7 @@ namespace BrivaVik.Signals
 		}
 		public SignalF(SignalL s) : base(s)
 		{
+			y.Offset = 0; y.Scale = 1;
 			if (s.Data != null)
 			{
 				Allocate(s.Data.Length);
@@ -349,6 +358,7 @@ namespace BrivaVik.Signals
 		}
 		public SignalF(SignalUL s) : base(s)
 		{
+			y.Offset = 0; y.Scale = 1;
 			if (s.Data != null)
 			{
 				Allocate(s.Data.Length);
@@ -407,10 +417,10 @@ namespace BrivaVik.Signals
 				throw new ArgumentNullException("s");
 			if (start < 0)
 				throw new ArgumentOutOfRangeException("start", "start < 0");
-			if (end >= s.data.Length)
-				throw new ArgumentOutOfRangeException("end", "end >= s.length");
+			if (end > s.data.Length)
+				throw new ArgumentOutOfRangeException("end", "end > s.length");
 
-			this.x.Offset = s.x.Offset;
+			this.x.Offset = s.x.Offset + start * s.x.Scale;
 			this.x.Scale = s.x.Scale;
 			this.y.Offset = s.y.Offset;
 			this.y.Scale = s.y.Scale;

@@ -233,8 +233,8 @@ namespace BrivaVik.Signals {
 		public SignalI(SignalI s, int start, int end):this() {
 			if(s==null) throw new ArgumentNullException("s");
 			if(start<0) throw new ArgumentOutOfRangeException("start", "start < 0");
-			if(end >= s.data.Length) throw new ArgumentOutOfRangeException("end", "end >= s.length");
-			x.Offset = s.x.Offset;
+			if(end > s.data.Length) throw new ArgumentOutOfRangeException("end", "end > s.length");
+			x.Offset = s.x.Offset + start * s.x.Scale;
 			x.Scale = s.x.Scale;
 			y.Offset = s.y.Offset;
 			y.Scale = s.y.Scale;
@@ -442,6 +442,7 @@ namespace BrivaVik.Signals {
 			int maxTemp = max;
 			max = -min;
 			min = -maxTemp;
+			y.Offset = -y.Offset;
 			ArrayTools.InvertI(data);
 		}
 
@@ -465,18 +466,22 @@ namespace BrivaVik.Signals {
 		}
 		public void Add(SignalI s) {
 			ArrayTools.AddI(data, s.data);
+			Invalidate();
 		}
 		public void Subtract(SignalI s) {
 			ArrayTools.SubtractI(data, s.data);
+			Invalidate();
 		}
 		public override void Add(double s) {
 			// The offset is added in raw units and truncated toward zero. With ScaleY 0.1, adding
 			// 0.25 adds 2 raw (0.2).
 			ArrayTools.AddI(data, (int) (s / ScaleY));
+			Invalidate();
 		}
 		public override void Scale(double scale) {
-			// Only the factor changes; raw samples and y.Offset stay as they are.
+			// Only the factor and the offset change; raw samples stay as they are.
 			y.Scale *= scale;
+			y.Offset *= scale;
 		}
 		public override void Stretch(double scale, double center) {
 			throw new NotSupportedException();
@@ -487,6 +492,11 @@ namespace BrivaVik.Signals {
 			SignalI newSignalI = new SignalI(newNs, x.Scale, y.Scale);
 			newSignalI.x.Offset = x.Offset;
 			newSignalI.y.Offset = y.Offset;
+			// The copy and the interpolation stay within the source's extremes.
+			if(!updated)
+				Update();
+			newSignalI.min = min;
+			newSignalI.max = max;
 			if(newNs==data.Length) {
 				data.CopyTo(newSignalI.data, 0);
 				return newSignalI;
@@ -501,6 +511,8 @@ namespace BrivaVik.Signals {
 				newSignalI.x.Scale = x.Scale*sourcePerNew;
 				for(int index = 1; index<newNs; index++) {
 					newSignalI.data[index] = (Int32) Math.Round(ArrayTools.Average(data, (int) ((index-0.5f)*sourcePerNew), (int) ((index+0.5f)*sourcePerNew)));
+					newSignalI.max = Math.Max(newSignalI.max, newSignalI.data[index]);
+					newSignalI.min = Math.Min(newSignalI.min, newSignalI.data[index]);
 				}
 			} else {
 				// For upsampling, values are interpolated linearly between each pair of

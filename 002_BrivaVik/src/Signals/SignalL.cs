@@ -251,11 +251,12 @@ namespace BrivaVik.Signals {
 			this.updated = false;
 		}
 		public SignalL ( SignalF s ) : base ( s ) {
-			// Scale y so the largest magnitude of the source range maps to long.MaxValue. For a
-			// source range of -2 to 5, y.Scale is 5 / long.MaxValue, so 5 becomes long.MaxValue
-			// and -2 about -0.4 of it. y.Offset is not used in the mapping.
+			// Scale y so the largest magnitude of the source range maps to 2^62, half of
+			// long.MaxValue, because long.MaxValue as a double is 2^63, one past the largest long.
+			// For a source range of -2 to 5, y.Scale is 5 / 2^62, so 5 becomes 2^62 and -2 about
+			// -0.4 of it. y.Offset is not used in the mapping.
 			double scalePos = Math.Max( Math.Abs( s.RangeY.High ), Math.Abs( s.RangeY.Low ) );
-			y.Scale = scalePos / long.MaxValue;
+			y.Scale = scalePos / ( long.MaxValue / 2 );
 			dataArray = data = new long[s.Data.Length];
 			for ( long l = 0; l < s.Data.Length; l++ ) {
 				data[l] = (long)( s.Data[l] / ScaleY );
@@ -263,10 +264,10 @@ namespace BrivaVik.Signals {
 			this.updated = false;
 		}
 		public SignalL ( SignalD s ) : base ( s ) {
-			// Same full-range mapping as the SignalF conversion: the larger of |High| and |Low|
-			// lands on long.MaxValue. Data is only allocated when the source has data.
+			// Same mapping as the SignalF conversion: the larger of |High| and |Low| lands on
+			// 2^62. Data is only allocated when the source has data.
 			double scalePos = Math.Max( Math.Abs( s.RangeY.High ), Math.Abs( s.RangeY.Low ) );
-			y.Scale = scalePos / long.MaxValue;
+			y.Scale = scalePos / ( long.MaxValue / 2 );
 			if ( s.Data != null ) {
 				dataArray = data = new long[s.Data.Length];
 				for ( long l = 0; l < s.Data.Length; l++ ) {
@@ -339,9 +340,9 @@ namespace BrivaVik.Signals {
 		public SignalL ( SignalL s, long start, long end ) : this () {
 			if ( s == null ) { throw new ArgumentNullException( "s" ); }
 			if ( start < 0 ) { throw new ArgumentOutOfRangeException( "start", "start < 0" ); }
-			if ( end >= s.data.Length ) { throw new ArgumentOutOfRangeException( "end", "end >= s.length" ); }
+			if ( end > s.data.Length ) { throw new ArgumentOutOfRangeException( "end", "end > s.length" ); }
 
-			x.Offset = s.x.Offset;
+			x.Offset = s.x.Offset + start * s.x.Scale;
 			x.Scale  = s.x.Scale;
 			y.Offset = s.y.Offset;
 			y.Scale  = s.y.Scale;
@@ -604,6 +605,7 @@ namespace BrivaVik.Signals {
 			long m = this.max;
 			this.max = - this.min;
 			this.min = - m;
+			y.Offset = - y.Offset;
 			ArrayTools.InvertI( data );
 		}
 		public void Concatenate ( SignalL s ) {
@@ -623,12 +625,12 @@ namespace BrivaVik.Signals {
 			Array.Copy( s.data, 0, data, oldLength, s.data.Length );
 			this.updated = false;
 		}
-		public void Subtract ( SignalL s ) { ArrayTools.SubtractI( data, s.data ); }
+		public void Subtract ( SignalL s ) { ArrayTools.SubtractI( data, s.data ); Invalidate(); }
 		/// <summary>
-		/// Only the y scale changes. Raw samples and cached min and max stay as they are, and
-		/// RangeY follows through ConvertY.
+		/// Only the y scale and offset change. Raw samples and cached min and max stay as they are,
+		/// and RangeY follows through ConvertY.
 		/// </summary>
-		public override void Scale ( double scale ) { y.Scale *= scale; }
+		public override void Scale ( double scale ) { y.Scale *= scale; y.Offset *= scale; }
 		public override void Stretch ( double scale, double center ) { throw new NotSupportedException(); }
 		/// <summary>
 		/// Creates a resampled copy of the <see cref="SignalL"/>.
@@ -655,9 +657,13 @@ namespace BrivaVik.Signals {
 
 					for ( int i = 1; i < newNs; i++ ) {
 						newSignal.data[i] = (long)Math.Round( ArrayTools.Average( data, (int)( (float)( i - 0.5f ) * sF ), (int)( (float)( i + 0.5f ) * sF ) ) );
+						newSignal.max = Math.Max( newSignal.max, newSignal.data[i] );
+						newSignal.min = Math.Min( newSignal.min, newSignal.data[i] );
 					}
 				} else {
-					// Up-sampling
+					// Up-sampling stays within the source's extremes.
+					if ( !updated ) { Update(); }
+					newSignal.min = min; newSignal.max = max;
 					float sF = ( (float)newNs / (float)( data.Length - 1 ) );
 					newSignal.x.Scale = x.Scale / sF;
 				

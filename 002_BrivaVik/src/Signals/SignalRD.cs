@@ -154,13 +154,15 @@ namespace BrivaVik.Signals
 		public SignalRD(int numPoints, double scaleX, BrivaVik.Ranges.RangeD[] data) : this(numPoints)
         {
             x.Scale = scaleX;
-            // Seeds min and max from data[0]. Only the first numPoints entries are copied, so data
-            // must hold at least numPoints entries, and at least one.
+            // Seeds min and max from data[0] and widens them over the copy. Only the first numPoints
+            // entries are copied, so data must hold at least numPoints entries, and at least one.
             min = data[0].Low;
             max = data[0].High;
             for (int i = 0; i < numPoints; i++)
             {
                 this.data[i] = data[i];
+                min = Math.Min(min, data[i].Low);
+                max = Math.Max(max, data[i].High);
             }
         }
         /// <summary>
@@ -185,7 +187,7 @@ namespace BrivaVik.Signals
             if (end > s.data.Length)
                 throw new ArgumentOutOfRangeException("end", "end >= s.length");
 
-            x.Offset = s.x.Offset;
+            x.Offset = s.x.Offset + start * s.x.Scale;
             x.Scale = s.x.Scale;
             y.Offset = s.y.Offset;
             y.Scale = s.y.Scale;

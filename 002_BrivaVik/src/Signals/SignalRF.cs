@@ -66,6 +66,8 @@ namespace BrivaVik.Signals {
 			this.max = data[0].High;
 			for (int i = 0; i < numPoints; i++) {
 				this.data[i] = data[i];
+				this.min = Math.Min(this.min, data[i].Low);
+				this.max = Math.Max(this.max, data[i].High);
 			}
 		}
 
@@ -75,7 +77,7 @@ namespace BrivaVik.Signals {
 			if (s == null) throw new ArgumentNullException("s");
 			if (start < 0) throw new ArgumentOutOfRangeException("start", "start < 0");
 			if (end > s.data.Length) throw new ArgumentOutOfRangeException("end", "end >= s.length");
-			x.Offset = s.x.Offset;
+			x.Offset = s.x.Offset + start * s.x.Scale;
 			x.Scale = s.x.Scale;
 			y.Offset = s.y.Offset;
 			y.Scale = s.y.Scale;
@@ -148,9 +150,9 @@ namespace BrivaVik.Signals {
 			get {
 				if (!updated) Update();
 				if (y.Scale > 0)
-					return new RangeD(ConvertY(min), ConvertY(max));
+					return new RangeD(y.Offset + min * y.Scale, y.Offset + max * y.Scale);
 				else
-					return new RangeD(ConvertY(max), ConvertY(min));
+					return new RangeD(y.Offset + max * y.Scale, y.Offset + min * y.Scale);
 			}
 		}
 

@@ -223,7 +223,7 @@ namespace BrivaVik.Signals
 			if(start < 0) throw new ArgumentOutOfRangeException("start", "start < 0");
 			if(end > s.data.Length) throw new ArgumentOutOfRangeException("end", "end >= s.length");
 			
-			x.Offset = s.x.Offset;
+			x.Offset = s.x.Offset + start * s.x.Scale;
 			x.Scale = s.x.Scale;
 			y.Offset = s.y.Offset;
 			y.Scale = s.y.Scale;
@@ -692,6 +692,7 @@ namespace BrivaVik.Signals
 		public override void Scale(double scale)
 		{
 			y.Scale *= scale;
+			y.Offset *= scale;
 		}
 
 		public override void Stretch(double scale, double center)

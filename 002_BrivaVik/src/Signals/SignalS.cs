@@ -391,7 +391,7 @@ namespace BrivaVik.Signals
 
         public SignalS(SignalI s) : base((Signal1)s)
         {
-            y.Scale = s.ScaleY * 18.0;
+            y.Scale = s.ScaleY * Math.Pow(2, 16);
 
             dataArray = data = new short[s.Data.Length];
 
@@ -943,6 +943,7 @@ namespace BrivaVik.Signals
             if (y.Scale == s.y.Scale) //if same scale use faster Int32
             {
                 ArrayTools.AddI(data, s.data);
+                Invalidate();
                 return;
             }
 
@@ -960,14 +961,16 @@ namespace BrivaVik.Signals
         public void Subtract(SignalS s)
         {
             ArrayTools.SubtractI(data, s.data);
+            Invalidate();
         }
         
         /// <summary>
-        /// Only ScaleY changes; raw samples are untouched.
+        /// ScaleY and OffsetY change; raw samples are untouched.
         /// </summary>
         public override void Scale(double scale)
         {
             y.Scale *= scale;
+            y.Offset *= scale;
         }
 
         public override void Stretch(double scale, double center)
@@ -989,6 +992,8 @@ namespace BrivaVik.Signals
             SignalS s = new SignalS(numPoints, x.Scale, y.Scale);
             s.x.Offset = x.Offset;
             s.y.Offset = y.Offset;
+            if (!updated)
+                Update();
             
             if (numPoints == data.Length)
             {

@@ -394,11 +394,12 @@ namespace BrivaVik.Signals
 		}
 		public SignalSB(SignalI s) : base(s)
 		{
-			// Each sample is shifted right by 16 bits, so ScaleY grows by 2^16 to match the shift.
-			y.Scale = s.ScaleY * System.Math.Pow(2, 16);
+			// Each sample is shifted right by 24 bits to keep its upper 8, so ScaleY grows by 2^24
+			// to match the shift.
+			y.Scale = s.ScaleY * System.Math.Pow(2, 24);
 			this.dataArray = this.data = new sbyte[s.Data.Length];
 			for (int i=0; i<s.Data.Length; i++)
-				this.data[i] = (sbyte)(s.Data[i] >> 16);
+				this.data[i] = (sbyte)(s.Data[i] >> 24);
 			this.updated = false;
 		}
 		public SignalSB(SignalF s) : base(s)
@@ -475,7 +476,7 @@ namespace BrivaVik.Signals
 			// end is exclusive and may equal the sample count.
 			if (end > s.data.Length)
 				throw new System.ArgumentOutOfRangeException("end", "end >= s.length");
-			this.x.Offset = s.x.Offset;
+			this.x.Offset = s.x.Offset + start * s.x.Scale;
 			this.x.Scale = s.x.Scale;
 			this.y.Offset = s.y.Offset;
 			this.y.Scale = s.y.Scale;
@@ -722,7 +723,7 @@ namespace BrivaVik.Signals
 		}
 		public override void Add(double offset)
 		{
-			ArrayTools.AddI(this.data, ConvertY(offset));
+			ArrayTools.AddI(this.data, (sbyte)System.Math.Round(offset / y.Scale));
 			Invalidate();
 		}
 		public override void Subtract(Signal s)
@@ -736,7 +737,7 @@ namespace BrivaVik.Signals
 		}
 		public override void Subtract(double term)
 		{
-			ArrayTools.SubtractI(this.data, ConvertY(term));
+			ArrayTools.SubtractI(this.data, (sbyte)System.Math.Round(term / y.Scale));
 			Invalidate();
 		}
 		public override void Multiply(Signal s)
@@ -794,11 +795,12 @@ namespace BrivaVik.Signals
 			updated = false;
 		}
 		/// <summary>
-		/// Only ScaleY changes. OffsetY and the samples are kept.
+		/// ScaleY and OffsetY change. The samples are kept.
 		/// </summary>
 		public override void Scale(double scale)
 		{
 			y.Scale *= scale;
+			y.Offset *= scale;
 		}
 		public override void Stretch(double scale, double center)
 		{
@@ -830,6 +832,8 @@ namespace BrivaVik.Signals
 					s.min = System.Math.Min(s.min, s.data[i]);
 				}
 			} else {
+				if (!updated)
+					Update();
 				s.min = this.min;
 				s.max = this.max;
 				// Upsampling interpolates linearly between neighbours, and the value is the number

@@ -398,8 +398,8 @@ namespace BrivaVik.Signals
 			: base((Signal1)s)
 		{
 			// The 32767 added to each raw value is balanced by lowering OffsetY by 32767*ScaleY,
-			// so physical values stay the same. This also changes the source signal's OffsetY.
-			y.Offset = s.OffsetY = s.OffsetY - 32767 * s.ScaleY;
+			// so physical values stay the same.
+			y.Offset = s.OffsetY - 32767 * s.ScaleY;
 			dataArray = data = new UInt32[s.Data.Length];
 			for (int i = 0; i < s.Data.Length; i++) {
 				// The addition is done in a signed type before the cast, so values below -32767
@@ -415,7 +415,7 @@ namespace BrivaVik.Signals
 		public SignalUI(SignalUS s)
 			: base((Signal1)s)
 		{
-			y.Offset = s.OffsetY = s.OffsetY - 32767 * s.ScaleY;
+			y.Offset = s.OffsetY - 32767 * s.ScaleY;
 			dataArray = data = new UInt32[s.Data.Length];
 			for (int i = 0; i < s.Data.Length; i++) {
 				data[i] = s.Data[i] + 32767u;
@@ -429,9 +429,8 @@ namespace BrivaVik.Signals
 		public SignalUI(SignalI s)
 			: base((Signal1)s)
 		{
-			// Dropping the low 16 bits of each sample would call for multiplying the scale by
-			// 65536, but 18 is the factor used here.
-			y.Scale = s.ScaleY * 18;
+			// Dropping the low 16 bits of each sample multiplies the scale by 65536.
+			y.Scale = s.ScaleY * Math.Pow(2, 16);
 			dataArray = data = new UInt32[s.Data.Length];
 			for (int i = 0; i < s.Data.Length; i++) {
 				data[i] = (UInt32)(s.Data[i] >> 16);
@@ -584,7 +583,7 @@ namespace BrivaVik.Signals
 			if (end > s.data.Length)
 				throw new ArgumentOutOfRangeException("end", "end >= s.length");
 
-			x.Offset = s.x.Offset;
+			x.Offset = s.x.Offset + start * s.x.Scale;
 			x.Scale = s.x.Scale;
 			y.Offset = s.y.Offset;
 			y.Scale = s.y.Scale;
@@ -972,9 +971,10 @@ namespace BrivaVik.Signals
 		/// <param name="scale"></param>
 		public override void Scale(double scale)
 		{
-			// Scaling only changes ScaleY, so no raw sample can overflow. Dividing by zero in
-			// operator / makes the scale infinite.
+			// Scaling only changes ScaleY and OffsetY, so no raw sample can overflow. Dividing by
+			// zero in operator / makes the scale infinite.
 			y.Scale *= scale;
+			y.Offset *= scale;
 		}
 		/// <summary>
 		/// Stretches the signal around a center point. The signal's length, ScaleX and OffsetX remain constant.

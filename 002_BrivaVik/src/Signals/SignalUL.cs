@@ -317,6 +317,22 @@ namespace BrivaVik.Signals
 
 			return ( SignalUL )sigD;
 		}
+
+		/// <summary>
+		/// Averages the raw samples from index 0 through the last and maps the result to real units.
+		/// </summary>
+		public static double Average( SignalUL s )
+		{
+			return ArrayTools.Average( s.Data, 0, s.Data.Length - 1 ) * s.y.Scale + s.y.Offset;
+		}
+		public static double Average( SignalUL s, RangeD range )
+		{
+			return ArrayTools.Average( s.Data, s.ConvertX( range.Low ), s.ConvertX( range.High ) ) * s.y.Scale + s.y.Offset;
+		}
+		public static double Average( SignalUL s, double start, double end )
+		{
+			return ArrayTools.Average( s.Data, s.ConvertX( start ), s.ConvertX( end ) ) * s.y.Scale + s.y.Offset;
+		}
 		#endregion
 
 		#region Constructors
@@ -414,7 +430,7 @@ namespace BrivaVik.Signals
 		/// <param name="s">SignalI-object to convert.</param>
 		public SignalUL( SignalI s ) : base( s )
 		{
-			y.Scale = s.ScaleY * 18.0;
+			y.Scale = s.ScaleY * Math.Pow( 2, 16 );
 
 			dataArray = data = new ulong[ s.Data.Length ];
 			for( int i = 0; i < s.Data.Length; i++ )
@@ -568,7 +584,7 @@ namespace BrivaVik.Signals
 				throw new ArgumentOutOfRangeException( "end", "end >= s.length" );
 			}
 
-			this.x.Offset = s.x.Offset;
+			this.x.Offset = s.x.Offset + start * s.x.Scale;
 			this.x.Scale = s.x.Scale;
 			this.y.Offset = s.y.Offset;
 			this.y.Scale = s.y.Scale;
@@ -1108,6 +1124,7 @@ namespace BrivaVik.Signals
 		public override void Scale( double scale )
 		{
 			y.Scale *= scale;
+			y.Offset *= scale;
 		}
 		public override void Stretch( double scale, double center )
 		{

@@ -300,8 +300,9 @@ namespace BrivaVik.Signals
 
 		public SignalUS(SignalI s): base(s)
 		{
-			y.Scale = s.ScaleY*18;
+			y.Scale = s.ScaleY*Math.Pow(2, 16);
 			int offset = 32767;
+			y.Offset = s.OffsetY - offset*y.Scale;
 			dataArray = data = new ushort[s.Data.Length];
 			for(int i=0; i<s.Data.Length; i++)
 			{
@@ -314,11 +315,12 @@ namespace BrivaVik.Signals
 		{
 			double Yrange = s.RangeY.Length;
 			double Ystep = y.Scale = Yrange/65535;
+			y.Offset = s.RangeY.Low;
 			if(s.Data != null)
 			{
 				dataArray = data = new ushort[s.Data.Length];
 				for(int i=0; i<s.Data.Length; i++)
-					data[i] = (ushort)((s.Data[i] + s.RangeY.Low)/Ystep);
+					data[i] = (ushort)((s.Data[i] - s.RangeY.Low)/Ystep);
 			}
 			updated = false;
 		}
@@ -327,11 +329,12 @@ namespace BrivaVik.Signals
 		{
 			double Yrange = s.RangeY.Length;
 			double Ystep = y.Scale = Yrange/65535;
+			y.Offset = s.RangeY.Low;
 			if(s.Data != null)
 			{
 				dataArray = data = new ushort[s.Data.Length];
 				for(int i=0; i<s.Data.Length; i++)
-					data[i] = (ushort)((s.Data[i] + s.RangeY.Low)/Ystep);
+					data[i] = (ushort)((s.Data[i] - s.RangeY.Low)/Ystep);
 			}
 			updated = false;
 		}
@@ -400,7 +403,7 @@ namespace BrivaVik.Signals
 			if(end > s.data.Length)
 				throw new ArgumentOutOfRangeException("end", "end >= s.length");
 		
-			x.Offset = s.x.Offset;
+			x.Offset = s.x.Offset + start * s.x.Scale;
 			x.Scale = s.x.Scale;
 			y.Offset = s.y.Offset;
 			y.Scale = s.y.Scale;
@@ -735,6 +738,7 @@ namespace BrivaVik.Signals
 		public void Add(SignalUS s)
 		{
 			ArrayTools.AddI(data, s.data);
+			Invalidate();
 		}
 
 		public override void Add(double offset)
@@ -745,11 +749,13 @@ namespace BrivaVik.Signals
 		public void Subtract(SignalUS s)
 		{
 			ArrayTools.SubtractI(data, s.data);
+			Invalidate();
 		}
 
 		public override void Scale(double scale)
 		{
 			y.Scale *= scale;
+			y.Offset *= scale;
 		}
 
 		public override void Stretch(double scale, double center)
@@ -784,6 +790,8 @@ namespace BrivaVik.Signals
 				{
 					// Linear interpolation never leaves the source extremes, so the source min/max
 					// remain valid.
+					if(!updated)
+						Update();
 					ret.min = this.min;
 					ret.max = this.max;
 					float step = (float)numPoints / (float)(data.Length-1);

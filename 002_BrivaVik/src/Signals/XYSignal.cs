@@ -21,6 +21,13 @@ namespace BrivaVik.Signals {
 			set { throw new NotSupportedException(); }
 		}
 
+		/// <summary>
+		/// The number of samples in use, as DataLength.
+		/// </summary>
+		public override int Length {
+			get { return dataLength; }
+		}
+
 		public override double ScaleX { 
 			get { return Double.NaN; }
 			set { throw new System.NotSupportedException(); }
@@ -65,6 +72,7 @@ namespace BrivaVik.Signals {
 					dataLength = value;
 					if (dataLength > data.Length)
 						Array.Resize(ref data, dataLength + 100);
+					updated = false;
 					this.OnChanged(this, new EventArgs());
 				}
 			}
@@ -153,11 +161,13 @@ namespace BrivaVik.Signals {
 		}
 
 		/// <summary>
-		/// dataArray must keep pointing at the same array as data.
+		/// dataArray must keep pointing at the same array as data, and samples cut off are no
+		/// longer in use.
 		/// </summary>
 		public override void Resize(int newSize) {
 			Array.Resize<PointD>(ref data, newSize);
 			dataArray = (Array)data;
+			dataLength = Math.Min(dataLength, newSize);
 		}
 
 		/// <summary>
@@ -165,7 +175,11 @@ namespace BrivaVik.Signals {
 		/// axis offset and scale.
 		/// </summary>
 		public override RangeD GetRangeY(double start, double end) {
-			return this.y.Offset + this.GetRangeY(this.ConvertX(start), this.ConvertX(end)) * this.y.Scale;
+			// ConvertX gives the left sample of a pair, so a sample that lies exactly at end is
+			// taken in as well.
+			int endIndex = this.ConvertX(end);
+			if (endIndex + 1 < dataLength && data[endIndex + 1].X <= end) endIndex++;
+			return this.y.Offset + this.GetRangeY(this.ConvertX(start), endIndex) * this.y.Scale;
 		}
 
 		private RangeD GetRangeY(int startIndex, int endIndex) {

@@ -193,8 +193,9 @@ namespace BrivaVik.Signals {
 		public override void TruncateLeft(int numSamples) {
 			ArrayTools.TruncateLeft<ZD>(ref data, numSamples);
 			// Truncation replaces the array through ref, so dataArray must be pointed at the new
-			// array as well.
+			// array as well. The new first sample keeps its X.
 			dataArray = data;
+			x.Offset += numSamples * x.Scale;
 			updated = false;
 		}
 
@@ -226,8 +227,7 @@ namespace BrivaVik.Signals {
 		}
 		protected override Signal cloneEmpty(int capacity) {
 			ZignalD s = new ZignalD(this, false);
-			s.data = new ZD[capacity];
-			s.dataLength = capacity;
+			s.dataArray = s.data = new ZD[capacity];
 			return s;
 		}
 		protected override Signal resample(int numSamples) {

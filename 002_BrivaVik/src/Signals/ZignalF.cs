@@ -51,6 +51,7 @@ namespace BrivaVik.Signals {
 		public override void TruncateLeft(int numSamples) {
 			ArrayTools.TruncateLeft<ZF>(ref data, numSamples);
 			dataArray = data;
+			x.Offset += numSamples * x.Scale;
 		}
 
 		/// <summary>
