@@ -12,22 +12,22 @@ namespace BrivaVik
             /// </summary>
             public virtual void Abs(System.Array src0, int offset0, System.Array dest1, int offset1, int count)
             {
-                if (src0 is sbyte[])
+                if (src0.GetType() == typeof(sbyte[]))
                 {
                     Abs((sbyte[])src0, offset0, (sbyte[])dest1, offset1, count);
                     return;
                 }
-                if (src0 is short[])
+                if (src0.GetType() == typeof(short[]))
                 {
                     Abs((short[])src0, offset0, (short[])dest1, offset1, count);
                     return;
                 }
-                if (src0 is int[])
+                if (src0.GetType() == typeof(int[]))
                 {
                     Abs((int[])src0, offset0, (int[])dest1, offset1, count);
                     return;
                 }
-                if (src0 is long[])
+                if (src0.GetType() == typeof(long[]))
                 {
                     Abs((long[])src0, offset0, (long[])dest1, offset1, count);
                     return;
@@ -42,8 +42,8 @@ namespace BrivaVik
                     Abs((double[])src0, offset0, (double[])dest1, offset1, count);
                     return;
                 }
-                // A null src0 fails every type test above and reaches this line, where GetType
-                // throws NullReferenceException instead of NotSupportedException.
+                // The signed types are matched exactly, as the runtime lets a byte[] pass as an
+                // sbyte[]. A null src0 throws NullReferenceException from the first GetType.
                 throw new System.NotSupportedException("Array type \"" + src0.GetType().Name + "\" is not supported");
             }
 
@@ -397,7 +397,7 @@ namespace BrivaVik
             /// </summary>
             public virtual void Add(System.Array src0, int offset0, object src1, System.Array dest2, int offset2, int count)
             {
-                if (src0 is sbyte[])
+                if (src0.GetType() == typeof(sbyte[]))
                 {
                     Add((sbyte[])src0, offset0, (sbyte)src1, (sbyte[])dest2, offset2, count);
                     return;
@@ -407,7 +407,7 @@ namespace BrivaVik
                     Add((byte[])src0, offset0, (byte)src1, (byte[])dest2, offset2, count);
                     return;
                 }
-                if (src0 is short[])
+                if (src0.GetType() == typeof(short[]))
                 {
                     Add((short[])src0, offset0, (short)src1, (short[])dest2, offset2, count);
                     return;
@@ -417,7 +417,7 @@ namespace BrivaVik
                     Add((ushort[])src0, offset0, (ushort)src1, (ushort[])dest2, offset2, count);
                     return;
                 }
-                if (src0 is int[])
+                if (src0.GetType() == typeof(int[]))
                 {
                     Add((int[])src0, offset0, (int)src1, (int[])dest2, offset2, count);
                     return;
@@ -427,7 +427,7 @@ namespace BrivaVik
                     Add((uint[])src0, offset0, (uint)src1, (uint[])dest2, offset2, count);
                     return;
                 }
-                if (src0 is long[])
+                if (src0.GetType() == typeof(long[]))
                 {
                     Add((long[])src0, offset0, (long)src1, (long[])dest2, offset2, count);
                     return;
@@ -448,8 +448,7 @@ namespace BrivaVik
                     return;
                 }
                 // Types without a branch above, including arrays of any other element type, end
-                // here. A null src0 reaches this line as well and throws NullReferenceException
-                // from GetType.
+                // here. A null src0 throws NullReferenceException from the first GetType.
                 throw new System.NotSupportedException("Array type \"" + src0.GetType().Name + "\" is not supported");
             }
 
@@ -459,7 +458,7 @@ namespace BrivaVik
             /// </summary>
             public virtual void Add(System.Array src0, int offset0, System.Array src1, int offset1, System.Array dest2, int offset2, int count)
             {
-                if (src0 is sbyte[])
+                if (src0.GetType() == typeof(sbyte[]))
                 {
                     Add((sbyte[])src0, offset0, (sbyte[])src1, offset1, (sbyte[])dest2, offset2, count);
                     return;
@@ -469,7 +468,7 @@ namespace BrivaVik
                     Add((byte[])src0, offset0, (byte[])src1, offset1, (byte[])dest2, offset2, count);
                     return;
                 }
-                if (src0 is short[])
+                if (src0.GetType() == typeof(short[]))
                 {
                     Add((short[])src0, offset0, (short[])src1, offset1, (short[])dest2, offset2, count);
                     return;
@@ -479,7 +478,7 @@ namespace BrivaVik
                     Add((ushort[])src0, offset0, (ushort[])src1, offset1, (ushort[])dest2, offset2, count);
                     return;
                 }
-                if (src0 is int[])
+                if (src0.GetType() == typeof(int[]))
                 {
                     Add((int[])src0, offset0, (int[])src1, offset1, (int[])dest2, offset2, count);
                     return;
@@ -489,7 +488,7 @@ namespace BrivaVik
                     Add((uint[])src0, offset0, (uint[])src1, offset1, (uint[])dest2, offset2, count);
                     return;
                 }
-                if (src0 is long[])
+                if (src0.GetType() == typeof(long[]))
                 {
                     Add((long[])src0, offset0, (long[])src1, offset1, (long[])dest2, offset2, count);
                     return;
@@ -869,7 +868,7 @@ namespace BrivaVik
             /// </summary>
             public virtual void Subtract(System.Array src0, int offset0, object src1, System.Array dest2, int offset2, int count)
             {
-                if (src0 is sbyte[])
+                if (src0.GetType() == typeof(sbyte[]))
                 {
                     Subtract((sbyte[])src0, offset0, (sbyte)src1, (sbyte[])dest2, offset2, count);
                     return;
@@ -879,7 +878,7 @@ namespace BrivaVik
                     Subtract((byte[])src0, offset0, (byte)src1, (byte[])dest2, offset2, count);
                     return;
                 }
-                if (src0 is short[])
+                if (src0.GetType() == typeof(short[]))
                 {
                     Subtract((short[])src0, offset0, (short)src1, (short[])dest2, offset2, count);
                     return;
@@ -889,7 +888,7 @@ namespace BrivaVik
                     Subtract((ushort[])src0, offset0, (ushort)src1, (ushort[])dest2, offset2, count);
                     return;
                 }
-                if (src0 is int[])
+                if (src0.GetType() == typeof(int[]))
                 {
                     Subtract((int[])src0, offset0, (int)src1, (int[])dest2, offset2, count);
                     return;
@@ -899,7 +898,7 @@ namespace BrivaVik
                     Subtract((uint[])src0, offset0, (uint)src1, (uint[])dest2, offset2, count);
                     return;
                 }
-                if (src0 is long[])
+                if (src0.GetType() == typeof(long[]))
                 {
                     Subtract((long[])src0, offset0, (long)src1, (long[])dest2, offset2, count);
                     return;
@@ -919,8 +918,7 @@ namespace BrivaVik
                     Subtract((double[])src0, offset0, (double)src1, (double[])dest2, offset2, count);
                     return;
                 }
-                // A null src0 also reaches this line and throws NullReferenceException from
-                // GetType.
+                // A null src0 throws NullReferenceException from the first GetType.
                 throw new System.NotSupportedException("Array type \"" + src0.GetType().Name + "\" is not supported");
             }
         }

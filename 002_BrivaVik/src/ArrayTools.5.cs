@@ -18,13 +18,13 @@ namespace BrivaVik {
 			/// listed throw NotSupportedException.
 			/// </summary>
 			public virtual void Divide(Array src0, int offset0, Array src1, int offset1, Array dest2, int offset2, int count) {
-				if(src0 is sbyte[]) { this.Divide((sbyte[])src0, offset0, (sbyte[])src1, offset1, (sbyte[])dest2, offset2, count); return; }
+				if(src0.GetType() == typeof(sbyte[])) { this.Divide((sbyte[])src0, offset0, (sbyte[])src1, offset1, (sbyte[])dest2, offset2, count); return; }
 				if(src0 is byte[]) { this.Divide((byte[])src0, offset0, (byte[])src1, offset1, (byte[])dest2, offset2, count); return; }
-				if(src0 is short[]) { this.Divide((short[])src0, offset0, (short[])src1, offset1, (short[])dest2, offset2, count); return; }
+				if(src0.GetType() == typeof(short[])) { this.Divide((short[])src0, offset0, (short[])src1, offset1, (short[])dest2, offset2, count); return; }
 				if(src0 is ushort[]) { this.Divide((ushort[])src0, offset0, (ushort[])src1, offset1, (ushort[])dest2, offset2, count); return; }
-				if(src0 is int[]) { this.Divide((int[])src0, offset0, (int[])src1, offset1, (int[])dest2, offset2, count); return; }
+				if(src0.GetType() == typeof(int[])) { this.Divide((int[])src0, offset0, (int[])src1, offset1, (int[])dest2, offset2, count); return; }
 				if(src0 is uint[]) { this.Divide((uint[])src0, offset0, (uint[])src1, offset1, (uint[])dest2, offset2, count); return; }
-				if(src0 is long[]) { this.Divide((long[])src0, offset0, (long[])src1, offset1, (long[])dest2, offset2, count); return; }
+				if(src0.GetType() == typeof(long[])) { this.Divide((long[])src0, offset0, (long[])src1, offset1, (long[])dest2, offset2, count); return; }
 				if(src0 is ulong[]) { this.Divide((ulong[])src0, offset0, (ulong[])src1, offset1, (ulong[])dest2, offset2, count); return; }
 				if(src0 is float[]) { this.Divide((float[])src0, offset0, (float[])src1, offset1, (float[])dest2, offset2, count); return; }
 				if(src0 is double[]) { this.Divide((double[])src0, offset0, (double[])src1, offset1, (double[])dest2, offset2, count); return; }
@@ -75,8 +75,8 @@ namespace BrivaVik {
 			public virtual void Copy(ulong[] src0, int offset0, ulong[] dst1, int offset1, int count) { Copy((Array)src0, offset0, (Array)dst1, offset1, count); }
 			public virtual void Copy(float[] src0, int offset0, float[] dst1, int offset1, int count) { Copy((Array)src0, offset0, (Array)dst1, offset1, count); }
 			public virtual void Copy(double[] src0, int offset0, double[] dst1, int offset1, int count) { Copy((Array)src0, offset0, (Array)dst1, offset1, count); }
-			public virtual void Copy(ZF[] src0, int offset0, ZF[] dst1, int offset1, int count) { Copy((Array)src0, offset0, (Array)dst1, offset1, count); }
-			public virtual void Copy(ZD[] src0, int offset0, ZD[] dst1, int offset1, int count) { Copy((Array)src0, offset0, (Array)dst1, offset1, count); }
+			public virtual void Copy(ZF[] src0, int offset0, ZF[] dst1, int offset1, int count) { Array.Copy(src0, offset0, dst1, offset1, count); }
+			public virtual void Copy(ZD[] src0, int offset0, ZD[] dst1, int offset1, int count) { Array.Copy(src0, offset0, dst1, offset1, count); }
 			public virtual void Copy<T>(T[] src0, int offset0, T[] dst1, int offset1, int count) { Copy((Array)src0, offset0, (Array)dst1, offset1, count); }
 			/// <summary>
 			/// Offsets and count are in elements and are scaled to bytes by the element size.
@@ -803,11 +803,12 @@ namespace BrivaVik {
 
 			public virtual void Convert(Array src, int srcOffset, Array dest, int destOffset, int count) {
 				if(src.GetType() == dest.GetType()) {
-					Buffer.BlockCopy(src, 0, dest, 0, src.Length * Marshal.SizeOf(src.GetType().GetElementType()));
+					int size = Marshal.SizeOf(src.GetType().GetElementType());
+					Buffer.BlockCopy(src, srcOffset * size, dest, destOffset * size, count * size);
 				} else {
 					if(src is sbyte[]) {
 						if(dest is short[]) {
-							this.Convert((sbyte[])src, (short[])dest);
+							this.Convert((sbyte[])src, srcOffset, (short[])dest, destOffset, count);
 							return;
 						}
 					}

@@ -685,8 +685,8 @@ namespace BrivaVik
 				// Dispatches on the runtime element type; the cast to short or int truncates
 				// toward zero, so 2.9 becomes 2. Other element types throw
 				// NotImplementedException.
-				if(a is short[]){SetValue((short[])a,(short)value);return;}
-				if(a is int[]){SetValue((int[])a,(int)value);return;}
+				if(a.GetType() == typeof(short[])){SetValue((short[])a,(short)value);return;}
+				if(a.GetType() == typeof(int[])){SetValue((int[])a,(int)value);return;}
 				if(a is float[]){SetValue((float[])a,(float)value);return;}
 				if(a is double[]){SetValue((double[])a,(double)value);return;}
 				throw new  NotImplementedException("Array type \""+a.GetType().Name + "\" is not implemented");
@@ -694,8 +694,8 @@ namespace BrivaVik
 
 			public virtual void SetValue(Array a, int start, int end, double value)
 			{
-				if(a is short[]){SetValue((short[])a, start,end,(short)value);return;}
-				if(a is int[]){SetValue((int[])a, start,end,(int)value);return;}
+				if(a.GetType() == typeof(short[])){SetValue((short[])a, start,end,(short)value);return;}
+				if(a.GetType() == typeof(int[])){SetValue((int[])a, start,end,(int)value);return;}
 				if(a is float[]){SetValue((float[])a, start,end,(float)value);return;}
 				if(a is double[]){SetValue((double[])a, start,end,(double)value);return;}
 				throw new  NotImplementedException("Array type \""+a.GetType().Name + "\" is not implemented");

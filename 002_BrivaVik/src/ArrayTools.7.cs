@@ -36,9 +36,8 @@ namespace BrivaVik
                 }
                 else if(n==2)
                 {
-                    // Both values are converted to float before adding, and float holds integers
-                    // exactly only up to 2^24.
-                    return (((float)a[x0]) + ((float)a[x1]))/2;
+                    // Both values are added in double, which holds the sum of two uints exactly.
+                    return (((double)a[x0]) + ((double)a[x1]))/2;
                 }
                 else if (n < 10000)
                 {

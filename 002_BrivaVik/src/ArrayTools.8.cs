@@ -371,20 +371,21 @@ namespace BrivaVik
 
 			/// <summary>
 			/// Known primitive element types are routed to their typed overloads through object
-			/// casts. Any other T goes to the Number&lt;T&gt; comparison path.
+			/// casts, and their typed range is turned into a Range&lt;T&gt;. Any other T goes to the
+			/// Number&lt;T&gt; comparison path.
 			/// </summary>
 			public virtual Range<T> Range<T>(T[] a, int start, int end) where T : IComparable, IComparable<T>, IEquatable<T>
 			{
-				if (typeof(T) == typeof(sbyte)) { return (Range<T>)(object)Range(((object)a as sbyte[]), start, end); }
-				if (typeof(T) == typeof(byte)) { return (Range<T>)(object)Range(((object)a as byte[]), start, end); }
-				if (typeof(T) == typeof(short)) { return (Range<T>)(object)Range(((object)a as short[]), start, end); }
-				if (typeof(T) == typeof(ushort)) { return (Range<T>)(object)Range(((object)a as ushort[]), start, end); }
-				if (typeof(T) == typeof(int)) { return (Range<T>)(object)Range(((object)a as int[]), start, end); }
-				if (typeof(T) == typeof(uint)) { return (Range<T>)(object)Range(((object)a as uint[]), start, end); }
-				if (typeof(T) == typeof(long)) { return (Range<T>)(object)Range(((object)a as long[]), start, end); }
-				if (typeof(T) == typeof(ulong)) { return (Range<T>)(object)Range(((object)a as ulong[]), start, end); }
-				if (typeof(T) == typeof(float)) { return (Range<T>)(object)Range(((object)a as float[]), start, end); }
-				if (typeof(T) == typeof(double)) { return (Range<T>)(object)Range(((object)a as double[]), start, end); }
+				if (typeof(T) == typeof(sbyte)) { RangeSB r = Range(((object)a as sbyte[]), start, end); return new Range<T>((T)(object)r.Low, (T)(object)r.High); }
+				if (typeof(T) == typeof(byte)) { RangeB r = Range(((object)a as byte[]), start, end); return new Range<T>((T)(object)r.Low, (T)(object)r.High); }
+				if (typeof(T) == typeof(short)) { RangeS r = Range(((object)a as short[]), start, end); return new Range<T>((T)(object)r.Low, (T)(object)r.High); }
+				if (typeof(T) == typeof(ushort)) { RangeUS r = Range(((object)a as ushort[]), start, end); return new Range<T>((T)(object)r.Low, (T)(object)r.High); }
+				if (typeof(T) == typeof(int)) { RangeI r = Range(((object)a as int[]), start, end); return new Range<T>((T)(object)r.Low, (T)(object)r.High); }
+				if (typeof(T) == typeof(uint)) { RangeUI r = Range(((object)a as uint[]), start, end); return new Range<T>((T)(object)r.Low, (T)(object)r.High); }
+				if (typeof(T) == typeof(long)) { RangeL r = Range(((object)a as long[]), start, end); return new Range<T>((T)(object)r.Low, (T)(object)r.High); }
+				if (typeof(T) == typeof(ulong)) { RangeUL r = Range(((object)a as ulong[]), start, end); return new Range<T>((T)(object)r.Low, (T)(object)r.High); }
+				if (typeof(T) == typeof(float)) { RangeF r = Range(((object)a as float[]), start, end); return new Range<T>((T)(object)r.Low, (T)(object)r.High); }
+				if (typeof(T) == typeof(double)) { RangeD r = Range(((object)a as double[]), start, end); return new Range<T>((T)(object)r.Low, (T)(object)r.High); }
 				return Range_NumberImpl(a, start, end);
 			}
 
@@ -499,8 +500,8 @@ namespace BrivaVik
 			/// </summary>
 			public virtual void NormaliseI(Array a, double min, double max)
 			{
-				if (a is short[]) { NormaliseI((short[])a, (short)min, (short)max); }
-				else if (a is int[]) { NormaliseI((int[])a, (int)min, (int)max); }
+				if (a.GetType() == typeof(short[])) { NormaliseI((short[])a, (short)min, (short)max); }
+				else if (a.GetType() == typeof(int[])) { NormaliseI((int[])a, (int)min, (int)max); }
 				else if (a is float[]) { NormaliseI((float[])a, (float)min, (float)max); }
 				else if (a is double[]) { NormaliseI((double[])a, min, max); }
 				else { throw new NotSupportedException(); }

@@ -417,14 +417,14 @@ namespace BrivaVik
         }
         public static T[] InvertI<T>(T[] srcdest)
         {
-            // (object) 0 is a boxed Int32 whatever T is, so the backend gets an int zero alongside
-            // elements of type T. The Array overload below passes the same boxed int.
-            implemetation.Subtract((object) 0, (Array) srcdest, 0, (Array) srcdest, 0, srcdest.Length);
+            // The backend unboxes the zero as the element type, so it is boxed as a T. The Array
+            // overload below boxes a zero of the array's element type.
+            implemetation.Subtract((object) default(T), (Array) srcdest, 0, (Array) srcdest, 0, srcdest.Length);
             return srcdest;
         }
         public static Array InvertI(Array srcdest)
         {
-            implemetation.Subtract((object) 0, srcdest, 0, srcdest, 0, srcdest.Length);
+            implemetation.Subtract(Activator.CreateInstance(srcdest.GetType().GetElementType()), srcdest, 0, srcdest, 0, srcdest.Length);
             return srcdest;
         }
 

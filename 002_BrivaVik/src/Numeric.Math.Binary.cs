@@ -22,28 +22,28 @@ namespace BrivaVik
                 object src0, Array src1, int offset1, Array dest2, int offset2, int count)
             {
                 // 配列の型によって振り分ける
-                if(src1 is sbyte[])
+                if(src1.GetType() == typeof(sbyte[]))
                     Subtract((sbyte)src0, (sbyte[])src1, offset1, (sbyte[])dest2, offset2, count);
                 else
                 if(src1 is Byte[])
                     Subtract((Byte)src0, (Byte[])src1, offset1, (Byte[])dest2, offset2, count);
 
                 else
-                if(src1 is Int16[])
+                if(src1.GetType() == typeof(Int16[]))
                     Subtract((Int16)src0, (Int16[])src1, offset1, (Int16[])dest2, offset2, count);
                 else
                 if(src1 is UInt16[])
                     Subtract((UInt16)src0, (UInt16[])src1, offset1, (UInt16[])dest2, offset2, count);
 
                 else
-                if(src1 is Int32[])
+                if(src1.GetType() == typeof(Int32[]))
                     Subtract((Int32)src0, (Int32[])src1, offset1, (Int32[])dest2, offset2, count);
                 else
                 if(src1 is UInt32[])
                     Subtract((UInt32)src0, (UInt32[])src1, offset1, (UInt32[])dest2, offset2, count);
 
                 else
-                if(src1 is Int64[])
+                if(src1.GetType() == typeof(Int64[]))
                     Subtract((Int64)src0, (Int64[])src1, offset1, (Int64[])dest2, offset2, count);
                 else
                 if(src1 is UInt64[])
@@ -65,35 +65,35 @@ namespace BrivaVik
             /// <summary>
             /// Dispatches array-minus-array by the type of src0 alone. src1 and dest2 are cast to
             /// that same array type, so mixing element types throws InvalidCastException instead of
-            /// converting. A null src0 matches no branch, and the final GetType call then throws
+            /// converting. A null src0 makes the first GetType call throw
             /// NullReferenceException rather than NotSupportedException.
             /// </summary>
             public virtual void Subtract(
                 Array src0, int offset0, Array src1, int offset1, Array dest2, int offset2, int count)
             {
                 // 配列の型によって振り分ける
-                if(src0 is sbyte[])
+                if(src0.GetType() == typeof(sbyte[]))
                     Subtract((sbyte[])src0, offset0, (sbyte[])src1, offset1, (sbyte[])dest2, offset2, count);
                 else
                 if(src0 is Byte[])
                     Subtract((Byte[])src0, offset0, (Byte[])src1, offset1, (Byte[])dest2, offset2, count);
 
                 else
-                if(src0 is Int16[])
+                if(src0.GetType() == typeof(Int16[]))
                     Subtract((Int16[])src0, offset0, (Int16[])src1, offset1, (Int16[])dest2, offset2, count);
                 else
                 if(src0 is UInt16[])
                     Subtract((UInt16[])src0, offset0, (UInt16[])src1, offset1, (UInt16[])dest2, offset2, count);
 
                 else
-                if(src0 is Int32[])
+                if(src0.GetType() == typeof(Int32[]))
                     Subtract((Int32[])src0, offset0, (Int32[])src1, offset1, (Int32[])dest2, offset2, count);
                 else
                 if(src0 is UInt32[])
                     Subtract((UInt32[])src0, offset0, (UInt32[])src1, offset1, (UInt32[])dest2, offset2, count);
 
                 else
-                if(src0 is Int64[])
+                if(src0.GetType() == typeof(Int64[]))
                     Subtract((Int64[])src0, offset0, (Int64[])src1, offset1, (Int64[])dest2, offset2, count);
                 else
                 if(src0 is UInt64[])
@@ -126,28 +126,28 @@ namespace BrivaVik
                 Array src0, int offset0, object src1, Array dest2, int offset2, int count)
             {
                 // 配列の型によって振り分ける
-                if(src0 is sbyte[])
+                if(src0.GetType() == typeof(sbyte[]))
                     Multiply((sbyte[])src0, offset0, (sbyte)src1, (sbyte[])dest2, offset2, count);
                 else
                 if(src0 is Byte[])
                     Multiply((Byte[])src0, offset0, (Byte)src1, (Byte[])dest2, offset2, count);
 
                 else
-                if(src0 is Int16[])
+                if(src0.GetType() == typeof(Int16[]))
                     Multiply((Int16[])src0, offset0, (Int16)src1, (Int16[])dest2, offset2, count);
                 else
                 if(src0 is UInt16[])
                     Multiply((UInt16[])src0, offset0, (UInt16)src1, (UInt16[])dest2, offset2, count);
 
                 else
-                if(src0 is Int32[])
+                if(src0.GetType() == typeof(Int32[]))
                     Multiply((Int32[])src0, offset0, (Int32)src1, (Int32[])dest2, offset2, count);
                 else
                 if(src0 is UInt32[])
                     Multiply((UInt32[])src0, offset0, (UInt32)src1, (UInt32[])dest2, offset2, count);
 
                 else
-                if(src0 is Int64[])
+                if(src0.GetType() == typeof(Int64[]))
                     Multiply((Int64[])src0, offset0, (Int64)src1, (Int64[])dest2, offset2, count);
                 else
                 if(src0 is UInt64[])
@@ -174,28 +174,28 @@ namespace BrivaVik
                 Array src0, int offset0, Array src1, int offset1, Array dest2, int offset2, int count)
             {
                 // 配列の型によって振り分ける
-                if(src0 is sbyte[])
+                if(src0.GetType() == typeof(sbyte[]))
                     Multiply((sbyte[])src0, offset0, (sbyte[])src1, offset1, (sbyte[])dest2, offset2, count);
                 else
                 if(src0 is Byte[])
                     Multiply((Byte[])src0, offset0, (Byte[])src1, offset1, (Byte[])dest2, offset2, count);
 
                 else
-                if(src0 is Int16[])
+                if(src0.GetType() == typeof(Int16[]))
                     Multiply((Int16[])src0, offset0, (Int16[])src1, offset1, (Int16[])dest2, offset2, count);
                 else
                 if(src0 is UInt16[])
                     Multiply((UInt16[])src0, offset0, (UInt16[])src1, offset1, (UInt16[])dest2, offset2, count);
 
                 else
-                if(src0 is Int32[])
+                if(src0.GetType() == typeof(Int32[]))
                     Multiply((Int32[])src0, offset0, (Int32[])src1, offset1, (Int32[])dest2, offset2, count);
                 else
                 if(src0 is UInt32[])
                     Multiply((UInt32[])src0, offset0, (UInt32[])src1, offset1, (UInt32[])dest2, offset2, count);
 
                 else
-                if(src0 is Int64[])
+                if(src0.GetType() == typeof(Int64[]))
                     Multiply((Int64[])src0, offset0, (Int64[])src1, offset1, (Int64[])dest2, offset2, count);
                 else
                 if(src0 is UInt64[])
@@ -504,28 +504,28 @@ namespace BrivaVik
                 Array src0, int offset0, object src1, Array dest2, int offset2, int count)
             {
                 // 配列の型によって振り分ける
-                if(src0 is sbyte[])
+                if(src0.GetType() == typeof(sbyte[]))
                     Divide((sbyte[])src0, offset0, (sbyte)src1, (sbyte[])dest2, offset2, count);
                 else
                 if(src0 is Byte[])
                     Divide((Byte[])src0, offset0, (Byte)src1, (Byte[])dest2, offset2, count);
 
                 else
-                if(src0 is Int16[])
+                if(src0.GetType() == typeof(Int16[]))
                     Divide((Int16[])src0, offset0, (Int16)src1, (Int16[])dest2, offset2, count);
                 else
                 if(src0 is UInt16[])
                     Divide((UInt16[])src0, offset0, (UInt16)src1, (UInt16[])dest2, offset2, count);
 
                 else
-                if(src0 is Int32[])
+                if(src0.GetType() == typeof(Int32[]))
                     Divide((Int32[])src0, offset0, (Int32)src1, (Int32[])dest2, offset2, count);
                 else
                 if(src0 is UInt32[])
                     Divide((UInt32[])src0, offset0, (UInt32)src1, (UInt32[])dest2, offset2, count);
 
                 else
-                if(src0 is Int64[])
+                if(src0.GetType() == typeof(Int64[]))
                     Divide((Int64[])src0, offset0, (Int64)src1, (Int64[])dest2, offset2, count);
                 else
                 if(src0 is UInt64[])
@@ -551,28 +551,28 @@ namespace BrivaVik
                 object src0, Array src1, int offset1, Array dest2, int offset2, int count)
             {
                 // 配列の型によって振り分ける
-                if(src1 is sbyte[])
+                if(src1.GetType() == typeof(sbyte[]))
                     Divide((sbyte)src0, (sbyte[])src1, offset1, (sbyte[])dest2, offset2, count);
                 else
                 if(src1 is Byte[])
                     Divide((Byte)src0, (Byte[])src1, offset1, (Byte[])dest2, offset2, count);
 
                 else
-                if(src1 is Int16[])
+                if(src1.GetType() == typeof(Int16[]))
                     Divide((Int16)src0, (Int16[])src1, offset1, (Int16[])dest2, offset2, count);
                 else
                 if(src1 is UInt16[])
                     Divide((UInt16)src0, (UInt16[])src1, offset1, (UInt16[])dest2, offset2, count);
 
                 else
-                if(src1 is Int32[])
+                if(src1.GetType() == typeof(Int32[]))
                     Divide((Int32)src0, (Int32[])src1, offset1, (Int32[])dest2, offset2, count);
                 else
                 if(src1 is UInt32[])
                     Divide((UInt32)src0, (UInt32[])src1, offset1, (UInt32[])dest2, offset2, count);
 
                 else
-                if(src1 is Int64[])
+                if(src1.GetType() == typeof(Int64[]))
                     Divide((Int64)src0, (Int64[])src1, offset1, (Int64[])dest2, offset2, count);
                 else
                 if(src1 is UInt64[])
