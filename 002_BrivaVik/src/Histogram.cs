@@ -88,7 +88,7 @@ namespace BrivaVik
 			res.ScaleX = s.ScaleY;
 			// Bin 0 stands at the physical level of short.MinValue, and each further bin adds one
 			// raw step of ScaleY.
-			res.OffsetX = s.OffsetX + s.ConvertY(short.MinValue);
+			res.OffsetX = s.ConvertY(short.MinValue);
 			res.ScaleY = 1;
 			res.OffsetY = 0;
 			return res;
@@ -265,7 +265,7 @@ namespace BrivaVik
 			SignalI res = new SignalI(result);
 			// Bin width in physical units. For ScaleY 0.01, Length 99 and 10 bins, this gives 0.1.
 			res.ScaleX = s.ScaleY * (ycalc.Length + 1) / bins;
-			res.OffsetX = s.OffsetY + s.ConvertY(min);
+			res.OffsetX = s.ConvertY(min);
 			res.ScaleY = 1;
 			res.OffsetY = 0;
 			return res;
@@ -371,10 +371,10 @@ namespace BrivaVik
 				}
 			}
 			SignalI res = new SignalI(result);
-			// Slot spacing in physical units. For ScaleY 0.01, Length 99 and 10 bins, this is
-			// 0.01*100/19, about 0.0526.
-			res.ScaleX = s.ScaleY * (ycalc.Length + 1) / (bins + bins - 1);
-			res.OffsetX = s.OffsetY + s.ConvertY(min);
+			// Slot spacing in physical units, one step of the grid above. For ScaleY 0.01, Length
+			// 99 and 10 bins, this is 0.01*100/20 = 0.05.
+			res.ScaleX = s.ScaleY * (ycalc.Length + 1) / (bins + bins);
+			res.OffsetX = s.ConvertY(min);
 			res.ScaleY = 1;
 			res.OffsetY = 0;
 			return res;
@@ -385,15 +385,16 @@ namespace BrivaVik
 
 			float min = ycalc.Low;
 			float[] Data = s.Data;
-			// The float and double versions hold 2*bins-1 slots.
-			int[] result = new int[bins + bins - 1];
+			// As for SignalS, 2*bins+1 slots on the half-bin grid, here over the range in real
+			// units.
+			int[] result = new int[bins + bins + 1];
 			float num;
 			int pos1, pos2;
 			for (int i = 0; i < Data.Length; i++)
 			{
 				if (ycalc.Includes(Data[i]))
 				{
-					num = (Data[i] - min) * (bins + bins) / (ycalc.Length + 1);
+					num = (Data[i] - min) * (bins + bins) / ycalc.Length;
 					pos1 = (int)Math.Round(num);
 					if (num < pos1)
 						pos2 = pos1 - 1;
@@ -412,7 +413,7 @@ namespace BrivaVik
 				}
 			}
 			SignalI res = new SignalI(result);
-			res.ScaleX = s.ScaleY * (ycalc.Length + 1) / (bins + bins - 1);
+			res.ScaleX = s.ScaleY * ycalc.Length / (bins + bins);
 			res.OffsetX = s.OffsetY + min;
 			res.ScaleY = 1;
 			res.OffsetY = 0;
@@ -424,14 +425,14 @@ namespace BrivaVik
 
 			double min = ycalc.Low;
 			double[] Data = s.Data;
-			int[] result = new int[bins + bins - 1];
+			int[] result = new int[bins + bins + 1];
 			double num;
 			int pos1, pos2;
 			for (int i = 0; i < Data.Length; i++)
 			{
 				if (ycalc.Includes(Data[i]))
 				{
-					num = (Data[i] - min) * (bins + bins) / (ycalc.Length + 1);
+					num = (Data[i] - min) * (bins + bins) / ycalc.Length;
 					pos1 = (int)Math.Round(num);
 					if (num < pos1)
 						pos2 = pos1 - 1;
@@ -450,7 +451,7 @@ namespace BrivaVik
 				}
 			}
 			SignalI res = new SignalI(result);
-			res.ScaleX = s.ScaleY * (ycalc.Length + 1) / (bins + bins - 1);
+			res.ScaleX = s.ScaleY * ycalc.Length / (bins + bins);
 			res.OffsetX = s.OffsetY + min;
 			res.ScaleY = 1;
 			res.OffsetY = 0;

@@ -36,6 +36,7 @@ namespace BrivaVik.Filters {
           s.Data.Length - 1,
           s.ScaleX,
           s.ScaleY / s.ScaleX);
+      res.OffsetX = s.OffsetX;
       res.Data = ArrayTools.Diff(s.Data);
       res.Invalidate();
       return res;
@@ -45,6 +46,7 @@ namespace BrivaVik.Filters {
           s.Data.Length - 1,
           s.ScaleX,
           s.ScaleY / s.ScaleX);
+      res.OffsetX = s.OffsetX;
       res.Data = ArrayTools.Diff(s.Data);
       res.Invalidate();
       return res;

@@ -387,7 +387,7 @@ namespace BrivaVik.Measurements {
 		
 		public static double[] Find( SignalS s, double value, double thresholdY, CrossingTypes type ) {
 			// The gap of 0 turns off the minimum-spacing check.
-			int[] indecies = Find( s.Data, s.ConvertY( value ), s.ConvertY( thresholdY ), 0, ( s.ScaleY < 0 ) ? invertType( type ) : type );
+			int[] indecies = Find( s.Data, s.ConvertY( value ), ( short ) Math.Round( thresholdY / s.ScaleY ), 0, ( s.ScaleY < 0 ) ? invertType( type ) : type );
 			double[] res = new double[indecies.Length];
 			
 			for ( int i = 0; i < res.Length; i++ ) {
@@ -399,7 +399,7 @@ namespace BrivaVik.Measurements {
 		
 		public static double[] Find( SignalS s, double value, double thresholdY, double thresholdX, CrossingTypes type ) {
 			// The x spacing is rounded to whole samples. Example: 0.005 / 0.001 gives 5.
-			int[] indecies = Find( s.Data, s.ConvertY( value ), s.ConvertY( thresholdY ), ( int ) Math.Round( thresholdX / s.ScaleX ), ( s.ScaleY < 0 ) ? invertType( type ) : type );
+			int[] indecies = Find( s.Data, s.ConvertY( value ), ( short ) Math.Round( thresholdY / s.ScaleY ), ( int ) Math.Round( thresholdX / s.ScaleX ), ( s.ScaleY < 0 ) ? invertType( type ) : type );
 			double[] res = new double[indecies.Length];
 			
 			for ( int i = 0; i < res.Length; i++ ) {

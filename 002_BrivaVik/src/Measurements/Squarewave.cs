@@ -22,8 +22,9 @@ namespace BrivaVik.Measurements
         /// <returns></returns>
         public static RangeD GetRange(Signal s) 
         {
-            if(s is SignalS)
-                return GetRange((SignalS)s);
+            // SignalF and SignalD keep their real units, as Histogram.Calculate has overloads for them.
+            if(s is SignalS || s is SignalF || s is SignalD)
+                return GetRange((Signal1)s);
 
             return GetRange(SignalS.Convert(s));
         }
@@ -31,9 +32,9 @@ namespace BrivaVik.Measurements
         /// <summary>
         /// Automatic method of determining the range, seems to work suprisingly well even with signals with heavy PNR
         /// </summary>
-        /// <param name="s">SignalS, attempts to find the squarewave</param>
+        /// <param name="s">SignalS, SignalF or SignalD, attempts to find the squarewave</param>
         /// <returns></returns>
-        public static RangeD GetRange(SignalS s) 
+        public static RangeD GetRange(Signal1 s) 
         {
             // Widens the histogram range by 10% of the signal's span on each side, 20% in all, so
             // the extreme levels don't sit on the outer bins. Example: RangeY [0,5] gives

@@ -416,17 +416,19 @@ namespace BrivaVik.Measurements
 		#region Maxima
 		public static PointD[] FindMaxima(Signal s)
 		{
-			return FindMaxima(s, Double.PositiveInfinity);
+			// With negative infinity as minValue, every finite peak passes the strict
+			// above-threshold test.
+			return FindMaxima(s, Double.NegativeInfinity);
 		}
 
 		public static PointD[] FindMaxima(Signal s, RangeD rangeX)
 		{
-			return FindMaxima(s, rangeX, Double.PositiveInfinity);
+			return FindMaxima(s, rangeX, Double.NegativeInfinity);
 		}
 
 		public static PointD[] FindMaxima(Signal s, double start, double end)
 		{
-			return FindMaxima(s, start, end, Double.PositiveInfinity);
+			return FindMaxima(s, start, end, Double.NegativeInfinity);
 		}
 
 		public static PointD[] FindMaxima(Signal s, double minValue)
@@ -441,22 +443,24 @@ namespace BrivaVik.Measurements
 
 		public static PointD[] FindMaxima(Signal s, double start, double end, double minValue)
 		{
+			// Only SignalF and SignalD have a scan that gives PointD; the other types are
+			// converted to SignalD first.
 			if (s is SignalSB)
-				return FindMaxima((Signal)(SignalSB)s, start, end, minValue);
+				return FindMaxima(SignalD.Convert(s), new RangeD(start, end), minValue);
 			else if (s is SignalB)
-				return FindMaxima((Signal)(SignalB)s, start, end, minValue);
+				return FindMaxima(SignalD.Convert(s), new RangeD(start, end), minValue);
 			else if (s is SignalS)
-				return FindMaxima((Signal)(SignalS)s, start, end, minValue);
+				return FindMaxima(SignalD.Convert(s), new RangeD(start, end), minValue);
 			else if (s is SignalUS)
-				return FindMaxima((Signal)(SignalUS)s, start, end, minValue);
+				return FindMaxima(SignalD.Convert(s), new RangeD(start, end), minValue);
 			else if (s is SignalI)
-				return FindMaxima((Signal)(SignalI)s, start, end, minValue);
+				return FindMaxima(SignalD.Convert(s), new RangeD(start, end), minValue);
 			else if (s is SignalF)
-				return FindMaxima((Signal)(SignalF)s, start, end, minValue);
+				return FindMaxima((SignalF)s, new RangeD(start, end), minValue);
 			else if (s is SignalD)
-				return FindMaxima((Signal)(SignalD)s, start, end, minValue);
+				return FindMaxima((SignalD)s, new RangeD(start, end), minValue);
 			else
-				return FindMaxima((Signal)SignalD.Convert(s), start, end, minValue);
+				return FindMaxima(SignalD.Convert(s), new RangeD(start, end), minValue);
 		}
 
 		public static PointF[] FindMaxima(SignalS s, double minValue)
@@ -466,7 +470,8 @@ namespace BrivaVik.Measurements
 
 		/// <summary>
 		/// Three-state scan over sample indices x0..x1: 0 is rising, 1 means a drop was seen on the
-		/// previous pass, 2 is falling or flat after a peak. ConvertX maps a position to an index,
+		/// previous pass, 2 is falling or flat after a peak. Peaks are compared with minValue in
+		/// real units. ConvertX maps a position to an index,
 		/// and an index back to a position.
 		/// </summary>
 		public static PointF[] FindMaxima(SignalS s, RangeD rangeX, double minValue)
@@ -482,22 +487,22 @@ namespace BrivaVik.Measurements
 			if (s.Data[x0 + 1] - s.Data[x0] < 0)
 				state = 2;
 
-			for (int x = x0; x < x1; x++)
+			for (int x = x0; x <= x1; x++)
 			{
 				switch (state)
 				{
 					case 0: // rising
 						// A flat step counts as rising, so a plateau peak is reported at its last
 						// flat sample. For 1,3,3,2 the peak is index 2.
-						if (s.Data[x + 1] - s.Data[x] >= 0)
+						if (x + 1 >= s.Data.Length || s.Data[x + 1] - s.Data[x] >= 0)
 							continue;
 						state = 1; continue;
 					// The drop was found on the step x-1 to x during the previous pass, so the
 					// peak is the sample x-1.
 					case 1: // falling
-						if (s.Data[x - 1] > minValue)
+						if (s.ConvertY(s.Data[x - 1]) > minValue)
 							l.Add(new PointF((float)s.ConvertX(x - 1), (float)(s.OffsetY + s.Data[x - 1] * s.ScaleY)));
-						state = 2; continue;
+						state = 2; break;
 					// Waits for a strictly rising step before looking for the next peak; flat
 					// steps stay in this state.
 					case 2:
@@ -506,8 +511,8 @@ namespace BrivaVik.Measurements
 						continue;
 				}
 
-				// Only state 2 reaches here, because every other case ends in continue.
-				if (s.Data[x + 1] - s.Data[x] > 0)
+				// States 1 and 2 reach here, so the step out of a one-sample trough is tested too.
+				if (x + 1 < s.Data.Length && s.Data[x + 1] - s.Data[x] > 0)
 					state = 0;
 			}
 
@@ -531,24 +536,24 @@ namespace BrivaVik.Measurements
 			if (s.Data[x0 + 1] - s.Data[x0] < 0)
 				state = 2;
 
-			for (int x = x0; x < x1; x++)
+			for (int x = x0; x <= x1; x++)
 			{
 				switch (state)
 				{
 					case 0: // rising
-						if (!(s.Data[x + 1] - s.Data[x] < 0))
+						if (x + 1 >= s.Data.Length || !(s.Data[x + 1] - s.Data[x] < 0))
 							continue;
 						state = 1; continue;
 					case 1: // falling
 						l.Add(new PointD(s.ConvertX(x - 1), s.Data[x - 1]));
-						state = 2; continue;
+						state = 2; break;
 					case 2:
 						break;
 					default:
 						continue;
 				}
 
-				if (s.Data[x + 1] - s.Data[x] > 0)
+				if (x + 1 < s.Data.Length && s.Data[x + 1] - s.Data[x] > 0)
 					state = 0;
 			}
 
@@ -587,7 +592,7 @@ namespace BrivaVik.Measurements
 						// scaled.
 						if (s.Data[x - 1] > minValue)
 							l.Add(new PointD(s.ConvertX(x - 1), s.Data[x - 1]));
-						state = 2; continue;
+						state = 2; break;
 					case 2:
 						break;
 					default:
@@ -618,25 +623,25 @@ namespace BrivaVik.Measurements
 			if (s.Data[x0 + 1] - s.Data[x0] < 0)
 				state = 2;
 
-			for (int x = x0; x < x1; x++)
+			for (int x = x0; x <= x1; x++)
 			{
 				switch (state)
 				{
 					case 0: // rising
-						if (!(s.Data[x + 1] - s.Data[x] < 0))
+						if (x + 1 >= s.Data.Length || !(s.Data[x + 1] - s.Data[x] < 0))
 							continue;
 						state = 1; continue;
 					case 1: // falling
 						if (s.Data[x - 1] > minValue)
 							l.Add(new PointD(s.ConvertX(x - 1), s.OffsetY + s.Data[x - 1] * s.ScaleY));
-						state = 2; continue;
+						state = 2; break;
 					case 2:
 						break;
 					default:
 						continue;
 				}
 
-				if (s.Data[x + 1] - s.Data[x] > 0)
+				if (x + 1 < s.Data.Length && s.Data[x + 1] - s.Data[x] > 0)
 					state = 0;
 			}
 
@@ -660,25 +665,25 @@ namespace BrivaVik.Measurements
 			if (a[start + 1] - a[start] < 0)
 				state = 2;
 
-			for (int x = start; x < end; x++)
+			for (int x = start; x <= end; x++)
 			{
 				switch (state)
 				{
 					case 0: // rising
-						if (!(a[x + 1] - a[x] < 0))
+						if (x + 1 >= a.Length || !(a[x + 1] - a[x] < 0))
 							continue;
 						state = 1; continue;
 					case 1: // falling
 						if (a[x - 1] > max)
 							l.Add(x - 1);
-						state = 2; continue;
+						state = 2; break;
 					case 2:
 						break;
 					default:
 						continue;
 				}
 
-				if (a[x + 1] - a[x] > 0)
+				if (x + 1 < a.Length && a[x + 1] - a[x] > 0)
 					state = 0;
 			}
 
@@ -738,24 +743,24 @@ namespace BrivaVik.Measurements
 			if (s.Data[x0 + 1] - s.Data[x0] < 0)
 				state = 2;
 
-			for (int x = x0; x < x1; x++)
+			for (int x = x0; x <= x1; x++)
 			{
 				switch (state)
 				{
 					case 0: // rising
-						if (!(s.Data[x + 1] - s.Data[x] < 0))
+						if (x + 1 >= s.Data.Length || !(s.Data[x + 1] - s.Data[x] < 0))
 							continue;
 						state = 1; continue;
 					case 1: // falling
 						l.Add(s.ConvertX(x - 1));
-						state = 2; continue;
+						state = 2; break;
 					case 2:
 						break;
 					default:
 						continue;
 				}
 
-				if (s.Data[x + 1] - s.Data[x] > 0)
+				if (x + 1 < s.Data.Length && s.Data[x + 1] - s.Data[x] > 0)
 					state = 0;
 			}
 
@@ -779,25 +784,25 @@ namespace BrivaVik.Measurements
 			if (s.Data[x0 + 1] - s.Data[x0] < 0)
 				state = 2;
 
-			for (int x = x0; x < x1; x++)
+			for (int x = x0; x <= x1; x++)
 			{
 				switch (state)
 				{
 					case 0: // rising
-						if (!(s.Data[x + 1] - s.Data[x] < 0))
+						if (x + 1 >= s.Data.Length || !(s.Data[x + 1] - s.Data[x] < 0))
 							continue;
 						state = 1; continue;
 					case 1: // falling
-						if (s.Data[x - 1] > minValue)
+						if (s.ConvertY(s.Data[x - 1]) > minValue)
 							l.Add(s.ConvertX(x - 1));
-						state = 2; continue;
+						state = 2; break;
 					case 2:
 						break;
 					default:
 						continue;
 				}
 
-				if (s.Data[x + 1] - s.Data[x] > 0)
+				if (x + 1 < s.Data.Length && s.Data[x + 1] - s.Data[x] > 0)
 					state = 0;
 			}
 
@@ -821,24 +826,24 @@ namespace BrivaVik.Measurements
 			if (s.Data[x0 + 1] - s.Data[x0] < 0)
 				state = 2;
 
-			for (int x = x0; x < x1; x++)
+			for (int x = x0; x <= x1; x++)
 			{
 				switch (state)
 				{
 					case 0: // rising
-						if (!(s.Data[x + 1] - s.Data[x] < 0))
+						if (x + 1 >= s.Data.Length || !(s.Data[x + 1] - s.Data[x] < 0))
 							continue;
 						state = 1; continue;
 					case 1: // falling
 						l.Add(s.ConvertX(x - 1));
-						state = 2; continue;
+						state = 2; break;
 					case 2:
 						break;
 					default:
 						continue;
 				}
 
-				if (s.Data[x + 1] - s.Data[x] > 0)
+				if (x + 1 < s.Data.Length && s.Data[x + 1] - s.Data[x] > 0)
 					state = 0;
 			}
 
@@ -862,25 +867,25 @@ namespace BrivaVik.Measurements
 			if (s.Data[x0 + 1] - s.Data[x0] < 0)
 				state = 2;
 
-			for (int x = x0; x < x1; x++)
+			for (int x = x0; x <= x1; x++)
 			{
 				switch (state)
 				{
 					case 0: // rising
-						if (!(s.Data[x + 1] - s.Data[x] < 0))
+						if (x + 1 >= s.Data.Length || !(s.Data[x + 1] - s.Data[x] < 0))
 							continue;
 						state = 1; continue;
 					case 1: // falling
 						if (s.Data[x - 1] > minValue)
 							l.Add(s.ConvertX(x - 1));
-						state = 2; continue;
+						state = 2; break;
 					case 2:
 						break;
 					default:
 						continue;
 				}
 
-				if (s.Data[x + 1] - s.Data[x] > 0)
+				if (x + 1 < s.Data.Length && s.Data[x + 1] - s.Data[x] > 0)
 					state = 0;
 			}
 
@@ -904,24 +909,24 @@ namespace BrivaVik.Measurements
 			if (s.Data[x0 + 1] - s.Data[x0] < 0)
 				state = 2;
 
-			for (int x = x0; x < x1; x++)
+			for (int x = x0; x <= x1; x++)
 			{
 				switch (state)
 				{
 					case 0: // rising
-						if (!(s.Data[x + 1] - s.Data[x] < 0))
+						if (x + 1 >= s.Data.Length || !(s.Data[x + 1] - s.Data[x] < 0))
 							continue;
 						state = 1; continue;
 					case 1: // falling
 						l.Add(s.ConvertX(x - 1));
-						state = 2; continue;
+						state = 2; break;
 					case 2:
 						break;
 					default:
 						continue;
 				}
 
-				if (s.Data[x + 1] - s.Data[x] > 0)
+				if (x + 1 < s.Data.Length && s.Data[x + 1] - s.Data[x] > 0)
 					state = 0;
 			}
 
@@ -945,25 +950,25 @@ namespace BrivaVik.Measurements
 			if (s.Data[x0 + 1] - s.Data[x0] < 0)
 				state = 2;
 
-			for (int x = x0; x < x1; x++)
+			for (int x = x0; x <= x1; x++)
 			{
 				switch (state)
 				{
 					case 0: // rising
-						if (!(s.Data[x + 1] - s.Data[x] < 0))
+						if (x + 1 >= s.Data.Length || !(s.Data[x + 1] - s.Data[x] < 0))
 							continue;
 						state = 1; continue;
 					case 1: // falling
 						if (s.Data[x - 1] > minValue)
 							l.Add(s.ConvertX(x - 1));
-						state = 2; continue;
+						state = 2; break;
 					case 2:
 						break;
 					default:
 						continue;
 				}
 
-				if (s.Data[x + 1] - s.Data[x] > 0)
+				if (x + 1 < s.Data.Length && s.Data[x + 1] - s.Data[x] > 0)
 					state = 0;
 			}
 
@@ -1044,22 +1049,23 @@ namespace BrivaVik.Measurements
 
 		public static PointD[] FindMinima(Signal s, double start, double end, double maxValue)
 		{
+			// Only SignalF has a minima scan; the other types are converted to SignalF first.
 			if (s is SignalSB)
-				return FindMinima((Signal)(SignalSB)s, start, end, maxValue);
+				return FindMinima(SignalF.Convert(s), start, end, maxValue);
 			else if (s is SignalB)
-				return FindMinima((Signal)(SignalB)s, start, end, maxValue);
+				return FindMinima(SignalF.Convert(s), start, end, maxValue);
 			else if (s is SignalS)
-				return FindMinima((Signal)(SignalS)s, start, end, maxValue);
+				return FindMinima(SignalF.Convert(s), start, end, maxValue);
 			else if (s is SignalUS)
-				return FindMinima((Signal)(SignalUS)s, start, end, maxValue);
+				return FindMinima(SignalF.Convert(s), start, end, maxValue);
 			else if (s is SignalI)
-				return FindMinima((Signal)(SignalI)s, start, end, maxValue);
+				return FindMinima(SignalF.Convert(s), start, end, maxValue);
 			else if (s is SignalF)
 				return FindMinima((SignalF)s, start, end, maxValue);
 			else if (s is SignalD)
-				return FindMinima((Signal)(SignalD)s, start, end, maxValue);
+				return FindMinima(SignalF.Convert(s), start, end, maxValue);
 			else
-				return FindMinima((Signal)SignalD.Convert(s), start, end, maxValue);
+				return FindMinima(SignalF.Convert(s), start, end, maxValue);
 		}
 
 		public static PointD[] FindMinima(SignalF s)
@@ -1154,21 +1160,21 @@ namespace BrivaVik.Measurements
 			if (s.Data[x0 + 1] - s.Data[x0] < 0)
 				state = 2;
 
-			for (int x = x0; x < x1; x++)
+			for (int x = x0; x <= x1; x++)
 			{
 				switch (state)
 				{
 					case 0: // rising
-						if (!(s.Data[x + 1] - s.Data[x] < 0))
+						if (x + 1 >= s.Data.Length || !(s.Data[x + 1] - s.Data[x] < 0))
 							continue;
 						state = 1; continue;
 					case 1: // falling
 						l.Add(new TurningPoint(s.ConvertX(x - 1), s.OffsetY + s.Data[x - 1] * s.ScaleY, TurningPointType.Max));
-						state = 2; continue;
+						state = 2; goto case 2;
 					case 2:
 						// Waits for a strictly rising step; flat steps stay in the falling state,
 						// so a flat trough is reported at its last flat sample.
-						if (!(s.Data[x + 1] - s.Data[x] > 0))
+						if (x + 1 >= s.Data.Length || !(s.Data[x + 1] - s.Data[x] > 0))
 							continue;
 						state = 3; continue;
 					case 3:
@@ -1178,9 +1184,11 @@ namespace BrivaVik.Measurements
 				}
 
 				// Only state 3 reaches here, one pass after the rise was found, so x-1 is the last
-				// sample before the rise.
+				// sample before the rise. The step from x is tested for a one-sample peak.
 				l.Add(new TurningPoint(s.ConvertX(x - 1), s.OffsetY + s.Data[x - 1] * s.ScaleY, TurningPointType.Min));
 				state = 0;
+				if (x + 1 < s.Data.Length && s.Data[x + 1] - s.Data[x] < 0)
+					state = 1;
 			}
 
 			return l.ToArray();
@@ -1203,19 +1211,19 @@ namespace BrivaVik.Measurements
 			if (s.Data[x0 + 1] - s.Data[x0] < 0)
 				state = 2;
 
-			for (int x = x0; x < x1; x++)
+			for (int x = x0; x <= x1; x++)
 			{
 				switch (state)
 				{
 					case 0: // rising
-						if (!(s.Data[x + 1] - s.Data[x] < 0))
+						if (x + 1 >= s.Data.Length || !(s.Data[x + 1] - s.Data[x] < 0))
 							continue;
 						state = 1; continue;
 					case 1: // falling
 						l.Add(new TurningPoint(s.ConvertX(x - 1), s.OffsetY + s.Data[x - 1] * s.ScaleY, TurningPointType.Max));
-						state = 2; continue;
+						state = 2; goto case 2;
 					case 2:
-						if (!(s.Data[x + 1] - s.Data[x] > 0))
+						if (x + 1 >= s.Data.Length || !(s.Data[x + 1] - s.Data[x] > 0))
 							continue;
 						state = 3; continue;
 					case 3:
@@ -1226,6 +1234,8 @@ namespace BrivaVik.Measurements
 
 				l.Add(new TurningPoint(s.ConvertX(x - 1), s.OffsetY + s.Data[x - 1] * s.ScaleY, TurningPointType.Min));
 				state = 0;
+				if (x + 1 < s.Data.Length && s.Data[x + 1] - s.Data[x] < 0)
+					state = 1;
 			}
 
 			return l.ToArray();
