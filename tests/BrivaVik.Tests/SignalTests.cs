@@ -34,6 +34,19 @@ namespace BrivaVik.Tests
             return Enumerable.Range(0, s.Length).Select(i => (object)s.GetValue(i)).ToArray();
         }
 
+        static double[] Reals(Signal s)
+        {
+            return Enumerable.Range(0, s.Length).Select(i => ((Signal1)s).GetValue(i)).ToArray();
+        }
+
+        static void AssertNear(double[] expected, Signal actual, double tolerance)
+        {
+            double[] values = Reals(actual);
+            Assert.Equal(expected.Length, values.Length);
+            for (int i = 0; i < values.Length; i++)
+                Assert.True(Math.Abs(expected[i] - values[i]) <= tolerance, actual.GetType().Name + "[" + i + "] = " + values[i] + ", not " + expected[i]);
+        }
+
         [Fact]
         public void SignalFilesKeepDataScalesUnitsAndText()
         {
@@ -158,6 +171,27 @@ namespace BrivaVik.Tests
             Assert.Equal(new[] { 2.0, 4.0, 6.0, 8.0 }, ((SignalD)((Signal)d * 2.0)).Data);
             Assert.Equal(new[] { 1.0, 2.0, 3.0, 4.0 }, d.Data);
 
+            // Copies of a signal made from an array, and in-place sums, keep RangeY current.
+            SignalD odd = new SignalD(new[] { 10.0, 30, 50, 70, 90 });
+            Assert.Equal(new RangeD(10, 90), odd.Clone().RangeY);
+            Assert.Equal(new RangeD(-90, -10), (-odd).RangeY);
+            Assert.Equal(new RangeD(20, 180), (new SignalF(new[] { 10f, 30, 50, 70, 90 }) * 2f).RangeY);
+            AssertNear(new[] { -10.0, -30, -50, -70, -90 }, new SignalS(-new SignalD(new[] { 10.0, 30, 50, 70, 90 })), 0.01);
+            SignalS s16 = new SignalS(new short[] { 10, 30, 50, 70, 90 });
+            SignalI s32 = new SignalI(new[] { 10, 30, 50, 70, 90 });
+            SignalUS u16 = new SignalUS(new ushort[] { 10, 30, 50, 70, 90 });
+            SignalL s64 = new SignalL(new long[] { 10, 30, 50, 70, 90 });
+            foreach (Signal one in new Signal[] { s16, s32, u16, s64 })
+                Assert.Equal(new RangeD(10, 90), one.RangeY);
+            s16.Add(s16); s32.Add(s32); u16.Add(u16);
+            foreach (Signal one in new Signal[] { s16, s32, u16 })
+                Assert.Equal(new RangeD(20, 180), one.RangeY);
+            s16.Subtract(s16); s32.Subtract(s32); u16.Subtract(u16); s64.Subtract(s64);
+            foreach (Signal one in new Signal[] { s16, s32, u16, s64 })
+                Assert.Equal(new RangeD(0, 0), one.RangeY);
+            s32.Add(5.0);
+            Assert.Equal(new RangeD(5, 5), s32.RangeY);
+
             SignalF f = new SignalF(new[] { 2f, 4f, 6f, 8f });
             f.Add(1.0);
             f.Multiply(2.0);
@@ -201,14 +235,74 @@ namespace BrivaVik.Tests
                 r.ScaleX = 0.5;
                 r.OffsetX = 10;
                 r.OffsetY = 5;
-                foreach (Signal n in new[] { r.Resample(3), r.Resample(9) })
+                foreach (Signal n in new[] { r.Resample(9), r.Resample(3), r.Resample(5) })
                 {
                     Assert.Equal(10.0, n.RangeX.Low, 9);
                     Assert.InRange(n.RangeX.High, 11.6, 12.0);
                     Assert.Equal(5.0, n.RangeY.Low, 6);
+                    Assert.InRange(Reals(n).Max(), n.RangeY.High - 1, n.RangeY.High + 1e-9);
                 }
                 r.Resize(1000);
                 Assert.Equal(100, r.Resample(100).Length);
+            }
+
+            // Each type cuts by index at the right X, scales and inverts its values with the offset.
+            int[] signed = { 10, -20, 30, -40, 50, 6, -7, 8 };
+            foreach (Signal s8 in new Signal[] { new SignalB(signed.Select(v => (byte)Math.Abs(v)).ToArray()), new SignalSB(signed.Select(v => (sbyte)v).ToArray()),
+                new SignalS(signed.Select(v => (short)v).ToArray()), new SignalUS(signed.Select(v => (ushort)Math.Abs(v)).ToArray()), new SignalI(signed),
+                new SignalUI(signed.Select(v => (uint)Math.Abs(v)).ToArray()), new SignalL(signed.Select(v => (long)v).ToArray()),
+                new SignalUL(signed.Select(v => (ulong)Math.Abs(v)).ToArray()), new SignalF(signed.Select(v => (float)v).ToArray()) })
+            {
+                s8.OffsetX = 3;
+                s8.ScaleX = 0.25;
+                if (!(s8 is SignalF)) { s8.ScaleY = 0.5; s8.OffsetY = 1; }
+                double[] all = Reals(s8);
+                Signal part = (Signal)Activator.CreateInstance(s8.GetType(), s8, 2, 6);
+                Assert.Equal(new RangeD(3.5, 4.25), part.RangeX);
+                AssertNear(all.Skip(2).Take(4).ToArray(), part, 1e-9);
+                AssertNear(all, (Signal)Activator.CreateInstance(s8.GetType(), s8, 0, 8), 1e-9);
+                AssertNear(all.Select(v => v * 2).ToArray(), s8 * 2, 1e-9);
+                AssertNear(all.Select(v => v * 2).ToArray(), 2 * s8, 1e-9);
+                AssertNear(all.Select(v => v / 2).ToArray(), s8 / 2, 1e-9);
+                Signal inverted = s8.Clone();
+                inverted.Invert();
+                AssertNear(all.Select(v => -v).ToArray(), inverted, 1e-9);
+            }
+            SignalSB sb = new SignalSB(new sbyte[] { 10, -20, 30 }) { ScaleY = 0.5, OffsetY = 1 };
+            AssertNear(new[] { 3.5, -11.5, 13.5 }, (Signal)sb - 2.5, 1e-9);
+            sb.Add(2.5);
+            AssertNear(new[] { 8.5, -6.5, 18.5 }, sb, 1e-9);
+
+            // Conversions to another sample type keep the values within 1% of the span, or one raw
+            // step of an 8-bit target, and leave the source as it was.
+            Func<Signal, Signal> placed = one => { one.ScaleX = 0.25; one.OffsetX = 3; if (!(one is SignalF || one is SignalD)) { one.ScaleY = 0.5; one.OffsetY = 1; } return one; };
+            SignalI from32 = (SignalI)placed(new SignalI(new[] { 53687091, 268435456, 536870912, 805306368, 1020054733 }));
+            SignalS from16 = (SignalS)placed(new SignalS(new short[] { 1638, 8192, 16384, 24576, 31130 }));
+            SignalUS fromU16 = (SignalUS)placed(new SignalUS(new ushort[] { 1638, 8192, 16384, 24576, 31130 }));
+            SignalF fromF = (SignalF)placed(new SignalF(new[] { 50f, 250, 500, 750, 950 }));
+            SignalD fromD = (SignalD)placed(new SignalD(new[] { 50.0, 250, 500, 750, 950 }));
+            foreach (var c in new Tuple<Signal, Func<Signal>>[] {
+                Tuple.Create((Signal)from32, (Func<Signal>)(() => new SignalS(from32))), Tuple.Create((Signal)from32, (Func<Signal>)(() => new SignalB(from32))),
+                Tuple.Create((Signal)from32, (Func<Signal>)(() => new SignalSB(from32))), Tuple.Create((Signal)from32, (Func<Signal>)(() => new SignalUS(from32))),
+                Tuple.Create((Signal)from32, (Func<Signal>)(() => new SignalUI(from32))), Tuple.Create((Signal)from32, (Func<Signal>)(() => new SignalUL(from32))),
+                Tuple.Create((Signal)from16, (Func<Signal>)(() => new SignalB(from16))), Tuple.Create((Signal)from16, (Func<Signal>)(() => new SignalUI(from16))),
+                Tuple.Create((Signal)fromU16, (Func<Signal>)(() => new SignalUI(fromU16))),
+                Tuple.Create((Signal)fromF, (Func<Signal>)(() => new SignalB(fromF))), Tuple.Create((Signal)fromD, (Func<Signal>)(() => new SignalB(fromD))),
+                Tuple.Create((Signal)fromF, (Func<Signal>)(() => new SignalUS(fromF))), Tuple.Create((Signal)fromD, (Func<Signal>)(() => new SignalUS(fromD))),
+                Tuple.Create((Signal)fromF, (Func<Signal>)(() => new SignalL(fromF))), Tuple.Create((Signal)fromD, (Func<Signal>)(() => new SignalL(fromD))) })
+            {
+                double[] before = Reals(c.Item1);
+                Signal converted = c.Item2();
+                AssertNear(before, converted, Math.Max((before.Max() - before.Min()) / 100, Math.Abs(converted.ScaleY)));
+                AssertNear(before, c.Item1, 0);
+            }
+            // A SignalF or SignalD made from an integer signal holds the values and converts back to them.
+            SignalS offset16 = new SignalS(new short[] { 10, 20, 30 }) { ScaleY = 0.5, OffsetY = 10 };
+            foreach (Signal wide in new Signal[] { SignalF.Convert(offset16), SignalD.Convert(offset16) })
+            {
+                AssertNear(new[] { 15.0, 20, 25 }, wide, 1e-6);
+                AssertNear(new[] { 15.0, 20, 25 }, SignalS.Convert(wide), 0.01);
+                AssertNear(new[] { 15.0, 20, 25 }, SignalI.Convert(wide), 0.01);
             }
 
             SignalD ramp = new SignalD(new[] { 0.0, 1.0, 2.0, 3.0, 4.0 });
@@ -226,6 +320,10 @@ namespace BrivaVik.Tests
             Assert.Equal(2.5, Signal.Average(d), 9);
             Assert.Equal(2.5, Signal.Average(new SignalS(new short[] { 1, 2, 3, 4 })), 9);
             Assert.Equal(3.5, Signal.Average(new SignalS(new short[] { 1, 2, 3, 4 }), 2.0, 3.0), 9);
+            SignalUL ul = new SignalUL(new ulong[] { 10, 20, 30, 40, 50, 6, 7, 8 }) { OffsetX = 3, ScaleX = 0.25, ScaleY = 0.5, OffsetY = 1 };
+            Assert.Equal(11.6875, Signal.Average(ul), 9);
+            Assert.Equal(18.5, Signal.Average(ul, 3.25, 4.0), 9);
+            Assert.Equal(18.5, Signal.Average(ul, new RangeD(3.25, 4.0)), 9);
             Assert.Equal(new RangeD(1, 4), d.RangeY);
 
             SignalI i = new SignalI(new[] { 1, 2 }) { ScaleY = 2 };
@@ -321,12 +419,34 @@ namespace BrivaVik.Tests
             foreach (SignalD part in new[] { ZignalD.Magnitude(z), ZignalD.Phase(z), ZignalD.Real(z), ZignalD.Imaginary(z) })
                 Assert.Equal(new RangeD(1, 1.5), part.RangeX);
             Assert.Equal(4, ((ZignalD)z.CloneEmpty(4)).Length);
+            ZignalD z4 = new ZignalD(new ZD[4]) { OffsetX = 3, ScaleX = 0.25 };
+            Assert.Equal(new RangeD(3, 4), z4.CloneEmpty(5).RangeX);
+            Assert.Equal(3.25, z4.CloneEmpty(5).ConvertX(1), 9);
+            foreach (Zignal cut in new Zignal[] { z4, new ZignalF(4) { OffsetX = 3, ScaleX = 0.25 } })
+            {
+                cut.TruncateLeft(1);
+                Assert.Equal(new RangeD(3.25, 3.75), cut.RangeX);
+            }
+            z4 = new ZignalD(new ZD[4]) { OffsetX = 3, ScaleX = 0.25 };
+            z4.Truncate(3.25, 3.5);
+            Assert.Equal(2, z4.Length);
 
             XYSignalD xy = new XYSignalD { Data = new[] { new PointD(0, 1), new PointD(1, 3), new PointD(2, 5) }, DataLength = 3 };
             Assert.Equal(new RangeD(1, 5), xy.RangeY);
             Assert.Equal(4.0, xy.GetY(1.5), 9);
             SignalD even = xy.ConvertToSignalD(2.0);
             Assert.Equal(new[] { 1.0, 2.0, 3.0, 4.0 }, even.Data);
+            XYSignalD four = new XYSignalD(10);
+            four.AddSamples(new[] { 3.0, 3.25, 3.5, 4.0 }, new[] { 1.0, 2, 5, -2 });
+            Assert.Equal(4, four.Length);
+            Assert.Contains("X[3.00,4.00,4points]", four.ToString().Replace(" ", ""));
+            Assert.Equal(new RangeD(-2, 5), four.GetRangeY(3.5, 4.0));
+            Assert.Equal(new RangeD(-2, 5), four.RangeY);
+            four.DataLength = 2;
+            Assert.Equal(new RangeD(1, 2), four.RangeY);
+            four.DataLength = 4;
+            four.Resize(3);
+            Assert.Equal(new RangeD(3, 3.5), four.RangeX);
 
             Signal2D grid = new Signal2D(2, 3, 1.0, 0.5, new double[,] { { 1, 2, 3 }, { 4, 5, 6 } });
             Assert.Equal(new RangeD(1, 6), grid.RangeZ);
@@ -334,6 +454,10 @@ namespace BrivaVik.Tests
             grid.TruncateY(0.5, 1.5);
             Assert.Equal(new double[,] { { 2, 3 }, { 5, 6 } }, grid.Data);
             Assert.Equal(5, ((Signal2D)grid.CloneEmpty(5)).Length);
+            Signal2D wide = new Signal2D(4, 3, 0.25, 0.5, new double[,] { { 1, 2, 3 }, { 4, 5, 6 }, { 7, 8, 9 }, { 10, 11, 12 } }) { OffsetX = 3 };
+            wide.TruncateX(3.25, 3.75);
+            Assert.Equal(new double[,] { { 4, 5, 6 }, { 7, 8, 9 } }, wide.Data);
+            Assert.Equal(3.25, wide.RangeX.Low, 9);
 
             SignalRS rs = new SignalRS(3, 1, 2, new[] { new RangeS(0, 1), new RangeS(-2, 4), new RangeS(1, 1) });
             Assert.Equal(new RangeD(-4, 8), rs.RangeY);
@@ -343,6 +467,28 @@ namespace BrivaVik.Tests
             Assert.Equal(3.5, new SignalRD(new[] { new RangeD(2, 5) }).GetValue(0));
             Assert.Equal(2, new SignalRF(2).Data.Length);
             Assert.Equal(2, new SignalRSB(2).Data.Length);
+
+            // Range signals: cuts by index at the right X, Y ranges of every sample, Scale with the offset.
+            RangeF[] floats = { new RangeF(1.2f, 3.7f), new RangeF(6, 8.5f), new RangeF(-4, 0) };
+            Assert.Equal(new RangeD(-4, 8.5), new SignalRF(floats).RangeY);
+            Assert.Equal(new RangeD(-2, 4.25), new SignalRF(floats, 1, 0.5).RangeY);
+            Assert.Equal(new RangeD(-4, 8.5), new SignalRF(3, 1, floats).RangeY);
+            RangeD[] doubles = { new RangeD(1.2, 3.7), new RangeD(6, 8.5), new RangeD(-4, 0) };
+            Assert.Equal(new RangeD(-4, 8.5), new SignalRD(3, 1, doubles).RangeY);
+            RangeS[] shorts = Enumerable.Range(0, 6).Select(i => new RangeS((short)-i, (short)i)).ToArray();
+            RangeSB[] sbytes = Enumerable.Range(0, 6).Select(i => new RangeSB((sbyte)-i, (sbyte)i)).ToArray();
+            foreach (Signal r in new Signal[] { new SignalRS(shorts), new SignalRSB(sbytes), new SignalRD(shorts.Select(v => new RangeD(v.Low, v.High)).ToArray()),
+                new SignalRF(shorts.Select(v => new RangeF(v.Low, v.High)).ToArray()) })
+            {
+                r.OffsetX = 3;
+                r.ScaleX = 0.25;
+                Assert.Equal(new RangeD(3.5, 4), ((Signal)Activator.CreateInstance(r.GetType(), r, 2, 5)).RangeX);
+            }
+            foreach (Signal r in new Signal[] { new SignalRS(new[] { new RangeS(-2, 4) }), new SignalRSB(new[] { new RangeSB(-2, 4) }) })
+            {
+                r.OffsetY = 1;
+                Assert.Equal(new RangeD(-2, 10), (r * 2).RangeY);
+            }
         }
 
         [Fact]
