@@ -179,6 +179,28 @@ namespace BrivaVik.Tests
                     Assert.Equal(1.0, ArrayTools.Rms(new double[] { 1, 3 }), 12);
                     Assert.Equal(3.0, ArrayTools.Median(a));
                     Assert.Equal(new RangeD(-1, 5), ArrayTools.Range(a));
+                    Assert.Equal(100000001.5, ArrayTools.Average(new uint[] { 100000001, 100000002 }), 6);
+                    Range<int> generic = ArrayTools.Range<int>(new[] { 3, 1, 2 });
+                    Assert.Equal(1, generic.Low);
+                    Assert.Equal(3, generic.High);
+                    Assert.Equal(new[] { -1.0, 2 }, ArrayTools.InvertI(new[] { 1.0, -2 }));
+                    Assert.Equal(new short[] { -1, 2 }, ArrayTools.InvertI((Array)new short[] { 1, -2 }));
+                    ZD[] complexCopy = new ZD[2];
+                    ArrayTools.Copy(new[] { new ZD(1, 2), new ZD(3, 4) }, complexCopy);
+                    Assert.Equal(new[] { new ZD(1, 2), new ZD(3, 4) }, complexCopy);
+
+                    // Unsigned arrays take their own branch, or are refused where there is none.
+                    Assert.Throws<NotSupportedException>(() => ArrayTools.Abs((Array)new byte[] { 200, 5 }));
+                    Assert.Equal(new byte[] { 100, 33 }, ArrayTools.Divide((Array)new byte[] { 200, 100 }, (Array)new byte[] { 2, 3 }));
+                    Assert.Throws<NotSupportedException>(() => ArrayTools.NormaliseI((Array)new ushort[] { 0, 40000, 20000 }, 0, 100));
+                    Assert.Throws<NotImplementedException>(() => ArrayTools.SetValue((Array)new uint[2], 3e9));
+                    Assert.Equal(new byte[] { 202, 7 }, ArrayTools.Add((Array)new byte[] { 200, 5 }, (object)(byte)2));
+                    Assert.Equal(new ushort[] { 39998 }, ArrayTools.Subtract((Array)new ushort[] { 40000 }, (object)(ushort)2));
+                    Assert.Equal(new uint[] { 4000000000 }, ArrayTools.Multiply((Array)new uint[] { 2000000000 }, (object)2u));
+                    Assert.Equal(new ulong[] { 1UL << 62 }, ArrayTools.Divide((Array)new ulong[] { 1UL << 63 }, (object)2UL));
+                    int[] into = { 90, 91, 92, 93, 94, 95 };
+                    backend.Convert((Array)new[] { 1, 2, 3, 4, 5, 6 }, 2, (Array)into, 1, 2);
+                    Assert.Equal(new[] { 90, 3, 4, 93, 94, 95 }, into);
 
                     sbyte[] bytes = { 1, -2, 3, -4, 5, -6, 7, -8, 9, -10, 11 };
                     short[] wide = new short[14];
@@ -251,6 +273,29 @@ namespace BrivaVik.Tests
             Assert.Equal(9, high);
             Assert.Equal(2, at);
 
+            // Peaks and troughs through Signal, after a one-sample trough and before the last sample.
+            double[] bumps = { 0, 2, 1, 3, 2, 1, 0 };
+            Func<Signal, Signal> at3 = one => { one.OffsetX = 3; one.ScaleX = 0.25; return one; };
+            foreach (Signal s in new Signal[] { new SignalD(bumps), new SignalF(bumps.Select(v => (float)v).ToArray()), new SignalS(bumps.Select(v => (short)v).ToArray()),
+                new SignalI(bumps.Select(v => (int)v).ToArray()), new SignalB(bumps.Select(v => (byte)v).ToArray()) })
+            {
+                at3(s);
+                Assert.Equal(new[] { new PointD(3.25, 2), new PointD(3.75, 3) }, TurningPoints.FindMaxima(s));
+                Assert.Equal(new[] { new PointD(3.5, 1) }, TurningPoints.FindMinima(s));
+            }
+            foreach (TurningPoint[] turns in new[] { TurningPoints.FindMinAndMax((SignalF)at3(new SignalF(bumps.Select(v => (float)v).ToArray()))),
+                TurningPoints.FindMinAndMax((SignalD)at3(new SignalD(bumps))) })
+                Assert.Equal(new[] { 2.0, 1, 3 }, turns.Select(t => t.Y));
+            Assert.Equal(new[] { new PointD(3.25, 1), new PointD(4.25, 2) }, TurningPoints.FindMaxima(at3(new SignalD(new[] { 0.0, 1, 0, -1, 0, 2, 1 }))));
+            SignalS halves = (SignalS)at3(new SignalS(new short[] { 0, 4, 2, 0, 2, 6, 4, 2, 0 }) { ScaleY = 0.5 });
+            Assert.Equal(new[] { 4.25f }, TurningPoints.FindMaxima(halves, 2.5).Select(p => p.X));
+            Assert.Equal(new[] { 4.25 }, TurningPoints.FindMaximaX(halves, 2.5));
+
+            // A SignalS band is as wide whatever its Y offset.
+            SignalS band = (SignalS)at3(new SignalS(new short[] { -6, -1, -3, -1, -6, 2 }) { ScaleY = 0.5, OffsetY = 1 });
+            Assert.Equal(new[] { 3.25, 4.25 }, Crossings.Find(band, 0, 1, CrossingTypes.Positive));
+            Assert.Equal(new[] { 3.25, 4.25 }, Crossings.Find(band, 0, 1, 0, CrossingTypes.Positive));
+
             RangeD[] inside = RangeFinder.InRange(new SignalD(new[] { 0.0, 5, 6, 0, 7 }), new RangeD(4, 8));
             Assert.Equal(2, inside.Length);
             Assert.Equal(1.0, inside[0].Low, 9);
@@ -259,6 +304,19 @@ namespace BrivaVik.Tests
             RangeD levels = SquareWave.GetRange(new SignalS(square));
             Assert.InRange(levels.Low, 50, 150);
             Assert.InRange(levels.High, 950, 1050);
+            // Square waves of every type come out at their levels, whatever the offsets and units.
+            short[] square16 = Enumerable.Range(0, 200).Select(i => (short)((i / 20) % 2 == 0 ? 2000 : 10000)).ToArray();
+            foreach (Tuple<Signal, double, double> wave in new[] { Tuple.Create((Signal)new SignalS(square16) { ScaleY = 0.5, OffsetY = 1000, OffsetX = 3 }, 2000.0, 6000.0),
+                Tuple.Create((Signal)new SignalD(square16.Select(v => v / 10.0).ToArray()), 200.0, 1000.0),
+                Tuple.Create((Signal)new SignalF(square16.Select(v => v / 1e7f).ToArray()), 0.0002, 0.001) })
+            {
+                RangeD found = SquareWave.GetRange(wave.Item1);
+                double tolerance = (wave.Item3 - wave.Item2) / 20;
+                Assert.InRange(found.Low, wave.Item2 - tolerance, wave.Item2 + tolerance);
+                Assert.InRange(found.High, wave.Item3 - tolerance, wave.Item3 + tolerance);
+            }
+            Assert.Equal(new SignalS(new short[] { 1 }) { ScaleY = 0.5, OffsetY = 1 }.ConvertY(short.MinValue),
+                Histogram.Calculate(new SignalS(new short[] { 1 }) { ScaleY = 0.5, OffsetY = 1, OffsetX = 7 }).OffsetX, 9);
 
             SignalF pulse = new SignalF(new[] { 0f, 1f, 2f, 0f, 0f, 0f, 0f, 0f });
             SignalF auto = Correlation.AutoCorrelation(pulse);
@@ -277,6 +335,21 @@ namespace BrivaVik.Tests
             Assert.Equal(0.1, tenths.ScaleX, 6);
             Signal wide = Histogram.Calculate(new SignalD(new[] { 0.0, 50, 100 }), new RangeD(0, 100), 4, Histogram.CalculationModes.Normal);
             Assert.Equal(new[] { 1.0, 0, 1, 1 }, Enumerable.Range(0, 4).Select(i => ((Signal1)wide).GetValue(i)));
+            // Overlapping slots lie on a half-bin grid over the range, in any unit.
+            Signal ones = Histogram.Calculate(new SignalS(Enumerable.Repeat((short)1, 10).ToArray()), new RangeD(-2, 2), 4, Histogram.CalculationModes.OverlappingBins);
+            double[] filled = Enumerable.Range(0, ones.Length).Where(i => ((Signal1)ones).GetValue(i) > 0).Select(i => ones.OffsetX + i * ones.ScaleX).ToArray();
+            Assert.Equal(2, filled.Length);
+            Assert.InRange(1.0, filled[0], filled[1]);
+            Assert.InRange(ones.RangeX.High, 2, 3);
+            double[] quarters = { 0, 0.25, 0.5, 0.75, 1 };
+            foreach (Signal s in new Signal[] { new SignalD(quarters), new SignalF(quarters.Select(v => (float)v).ToArray()) })
+            {
+                Signal unit = Histogram.Calculate(s, new RangeD(0, 1), 2, Histogram.CalculationModes.OverlappingBins);
+                Signal tens = Histogram.Calculate(s * 10, new RangeD(0, 10), 2, Histogram.CalculationModes.OverlappingBins);
+                Assert.Equal(new[] { 1.0, 2, 2, 2, 2 }, Enumerable.Range(0, unit.Length).Select(i => ((Signal1)unit).GetValue(i)));
+                Assert.Equal(new[] { 1.0, 2, 2, 2, 2 }, Enumerable.Range(0, tens.Length).Select(i => ((Signal1)tens).GetValue(i)));
+                Assert.Equal(1.0, unit.RangeX.High, 9);
+            }
         }
 
         [Fact]

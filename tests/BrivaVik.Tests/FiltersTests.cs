@@ -128,10 +128,12 @@ namespace BrivaVik.Tests
             SignalD slope = (SignalD)new Diff().Run(d);
             Assert.Equal(3.0, slope.Data[4], 9);
 
-            SignalS s = new SignalS(new short[] { 0, 2, 4, 6 }) { ScaleX = 0.5 };
+            SignalS s = new SignalS(new short[] { 0, 2, 4, 6 }) { ScaleX = 0.5, OffsetX = 3 };
             SignalS sSlope = (SignalS)new Diff().Run(s);
             Assert.Equal(3, sSlope.Data.Length);
             Assert.Equal(4.0, sSlope.ConvertY(sSlope.Data[1]), 9);
+            Assert.Equal(3.0, sSlope.OffsetX);
+            Assert.Equal(3.0, new Diff().Run((Signal)new SignalI(new[] { 0, 2, 4, 6 }) { ScaleX = 0.5, OffsetX = 3 }).OffsetX);
 
             float[] a = Enumerable.Range(0, 20).Select(i => 2f * i).ToArray();
             float[] derived = Derive.Run(a, 0, a.Length - 1, Derive.Mode.Average, 4);
