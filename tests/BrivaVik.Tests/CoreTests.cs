@@ -183,7 +183,7 @@ namespace BrivaVik.Tests
                     Range<int> generic = ArrayTools.Range<int>(new[] { 3, 1, 2 });
                     Assert.Equal(1, generic.Low);
                     Assert.Equal(3, generic.High);
-                    Assert.Equal(new[] { -1.0, 2 }, ArrayTools.InvertI(new[] { 1.0, -2 }));
+                    Assert.Equal(new[] { -1.0, 2 }, ArrayTools.InvertI<double>(new[] { 1.0, -2 }));
                     Assert.Equal(new short[] { -1, 2 }, ArrayTools.InvertI((Array)new short[] { 1, -2 }));
                     ZD[] complexCopy = new ZD[2];
                     ArrayTools.Copy(new[] { new ZD(1, 2), new ZD(3, 4) }, complexCopy);
@@ -281,6 +281,8 @@ namespace BrivaVik.Tests
             {
                 at3(s);
                 Assert.Equal(new[] { new PointD(3.25, 2), new PointD(3.75, 3) }, TurningPoints.FindMaxima(s));
+                Assert.Equal(TurningPoints.FindMaxima(s), TurningPoints.FindMaxima(s, s.RangeX));
+                Assert.Equal(TurningPoints.FindMaxima(s), TurningPoints.FindMaxima(s, 3.0, 4.5));
                 Assert.Equal(new[] { new PointD(3.5, 1) }, TurningPoints.FindMinima(s));
             }
             foreach (TurningPoint[] turns in new[] { TurningPoints.FindMinAndMax((SignalF)at3(new SignalF(bumps.Select(v => (float)v).ToArray()))),
@@ -315,6 +317,7 @@ namespace BrivaVik.Tests
                 Assert.InRange(found.Low, wave.Item2 - tolerance, wave.Item2 + tolerance);
                 Assert.InRange(found.High, wave.Item3 - tolerance, wave.Item3 + tolerance);
             }
+            Assert.Equal(-4.0, Histogram.Calculate(new SignalS(new short[] { 1 }) { ScaleY = 0.5, OffsetY = 1000 }, new RangeD(-4, 4), 2, Histogram.CalculationModes.Normal).OffsetX, 9);
             Assert.Equal(new SignalS(new short[] { 1 }) { ScaleY = 0.5, OffsetY = 1 }.ConvertY(short.MinValue),
                 Histogram.Calculate(new SignalS(new short[] { 1 }) { ScaleY = 0.5, OffsetY = 1, OffsetX = 7 }).OffsetX, 9);
 
