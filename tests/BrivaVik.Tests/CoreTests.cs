@@ -201,6 +201,9 @@ namespace BrivaVik.Tests
                     int[] into = { 90, 91, 92, 93, 94, 95 };
                     backend.Convert((Array)new[] { 1, 2, 3, 4, 5, 6 }, 2, (Array)into, 1, 2);
                     Assert.Equal(new[] { 90, 3, 4, 93, 94, 95 }, into);
+                    short[] widened = new short[3];
+                    backend.Convert((Array)new sbyte[] { 1, -2, 3 }, 1, (Array)widened, 0, 2);
+                    Assert.Equal(new short[] { -2, 3, 0 }, widened);
 
                     sbyte[] bytes = { 1, -2, 3, -4, 5, -6, 7, -8, 9, -10, 11 };
                     short[] wide = new short[14];
@@ -277,7 +280,8 @@ namespace BrivaVik.Tests
             double[] bumps = { 0, 2, 1, 3, 2, 1, 0 };
             Func<Signal, Signal> at3 = one => { one.OffsetX = 3; one.ScaleX = 0.25; return one; };
             foreach (Signal s in new Signal[] { new SignalD(bumps), new SignalF(bumps.Select(v => (float)v).ToArray()), new SignalS(bumps.Select(v => (short)v).ToArray()),
-                new SignalI(bumps.Select(v => (int)v).ToArray()), new SignalB(bumps.Select(v => (byte)v).ToArray()) })
+                new SignalI(bumps.Select(v => (int)v).ToArray()), new SignalB(bumps.Select(v => (byte)v).ToArray()),
+                new SignalSB(bumps.Select(v => (sbyte)v).ToArray()), new SignalUS(bumps.Select(v => (ushort)v).ToArray()) })
             {
                 at3(s);
                 Assert.Equal(new[] { new PointD(3.25, 2), new PointD(3.75, 3) }, TurningPoints.FindMaxima(s));
