@@ -279,20 +279,27 @@ namespace BrivaVik.Tests
             // Peaks and troughs through Signal, after a one-sample trough and before the last sample.
             double[] bumps = { 0, 2, 1, 3, 2, 1, 0 };
             Func<Signal, Signal> at3 = one => { one.OffsetX = 3; one.ScaleX = 0.25; return one; };
-            foreach (Signal s in new Signal[] { new SignalD(bumps), new SignalF(bumps.Select(v => (float)v).ToArray()), new SignalS(bumps.Select(v => (short)v).ToArray()),
-                new SignalI(bumps.Select(v => (int)v).ToArray()), new SignalB(bumps.Select(v => (byte)v).ToArray()),
-                new SignalSB(bumps.Select(v => (sbyte)v).ToArray()), new SignalUS(bumps.Select(v => (ushort)v).ToArray()) })
-            {
-                at3(s);
-                Assert.Equal(new[] { new PointD(3.25, 2), new PointD(3.75, 3) }, TurningPoints.FindMaxima(s));
-                Assert.Equal(TurningPoints.FindMaxima(s), TurningPoints.FindMaxima(s, s.RangeX));
-                Assert.Equal(TurningPoints.FindMaxima(s), TurningPoints.FindMaxima(s, 3.0, 4.5));
-                Assert.Equal(new[] { new PointD(3.5, 1) }, TurningPoints.FindMinima(s));
-            }
+            foreach (double[] wave in new[] { bumps, new double[] { 1, 2, 1, 0, 1, 3, 2 } })
+                foreach (Signal s in new Signal[] { new SignalD(wave), new SignalF(wave.Select(v => (float)v).ToArray()), new SignalS(wave.Select(v => (short)v).ToArray()),
+                    new SignalI(wave.Select(v => (int)v).ToArray()), new SignalB(wave.Select(v => (byte)v).ToArray()),
+                    new SignalSB(wave.Select(v => (sbyte)v).ToArray()), new SignalUS(wave.Select(v => (ushort)v).ToArray()) })
+                {
+                    at3(s);
+                    double[] peaks = wave == bumps ? new[] { 3.25, 3.75 } : new[] { 3.25, 4.25 };
+                    Assert.Equal(peaks.Select(x => new PointD(x, wave[(int)((x - 3) * 4)])), TurningPoints.FindMaxima(s));
+                    Assert.Equal(TurningPoints.FindMaxima(s), TurningPoints.FindMaxima(s, s.RangeX));
+                    Assert.Equal(TurningPoints.FindMaxima(s), TurningPoints.FindMaxima(s, 3.0, 4.5));
+                    Assert.Equal(peaks, TurningPoints.FindMaximaX(s));
+                    Assert.Equal(peaks, TurningPoints.FindMaximaX(s, double.NegativeInfinity));
+                    if (s is SignalF)
+                        Assert.Equal(TurningPoints.FindMaxima(s), TurningPoints.FindMaxima((SignalF)s));
+                    if (wave == bumps)
+                        Assert.Equal(new[] { new PointD(3.5, 1) }, TurningPoints.FindMinima(s));
+                }
+            Assert.Equal(new[] { 1, 3 }, TurningPoints.FindMaximaX(bumps.Select(v => (float)v).ToArray()));
             foreach (TurningPoint[] turns in new[] { TurningPoints.FindMinAndMax((SignalF)at3(new SignalF(bumps.Select(v => (float)v).ToArray()))),
                 TurningPoints.FindMinAndMax((SignalD)at3(new SignalD(bumps))) })
                 Assert.Equal(new[] { 2.0, 1, 3 }, turns.Select(t => t.Y));
-            Assert.Equal(new[] { new PointD(3.25, 1), new PointD(4.25, 2) }, TurningPoints.FindMaxima(at3(new SignalD(new[] { 0.0, 1, 0, -1, 0, 2, 1 }))));
             SignalS halves = (SignalS)at3(new SignalS(new short[] { 0, 4, 2, 0, 2, 6, 4, 2, 0 }) { ScaleY = 0.5 });
             Assert.Equal(new[] { 4.25f }, TurningPoints.FindMaxima(halves, 2.5).Select(p => p.X));
             Assert.Equal(new[] { 4.25 }, TurningPoints.FindMaximaX(halves, 2.5));
