@@ -279,7 +279,8 @@ namespace BrivaVik.Tests
             // Peaks and troughs through Signal, after a one-sample trough and before the last sample.
             double[] bumps = { 0, 2, 1, 3, 2, 1, 0 };
             Func<Signal, Signal> at3 = one => { one.OffsetX = 3; one.ScaleX = 0.25; return one; };
-            foreach (double[] wave in new[] { bumps, new double[] { 1, 2, 1, 0, 1, 3, 2 } })
+            double[] late = { 1, 2, 1, 0, 1, 3, 2 };
+            foreach (double[] wave in new[] { bumps, late })
                 foreach (Signal s in new Signal[] { new SignalD(wave), new SignalF(wave.Select(v => (float)v).ToArray()), new SignalS(wave.Select(v => (short)v).ToArray()),
                     new SignalI(wave.Select(v => (int)v).ToArray()), new SignalB(wave.Select(v => (byte)v).ToArray()),
                     new SignalSB(wave.Select(v => (sbyte)v).ToArray()), new SignalUS(wave.Select(v => (ushort)v).ToArray()) })
@@ -297,9 +298,10 @@ namespace BrivaVik.Tests
                         Assert.Equal(new[] { new PointD(3.5, 1) }, TurningPoints.FindMinima(s));
                 }
             Assert.Equal(new[] { 1, 3 }, TurningPoints.FindMaximaX(bumps.Select(v => (float)v).ToArray()));
-            foreach (TurningPoint[] turns in new[] { TurningPoints.FindMinAndMax((SignalF)at3(new SignalF(bumps.Select(v => (float)v).ToArray()))),
-                TurningPoints.FindMinAndMax((SignalD)at3(new SignalD(bumps))) })
-                Assert.Equal(new[] { 2.0, 1, 3 }, turns.Select(t => t.Y));
+            foreach (double[] wave in new[] { bumps, late })
+                foreach (TurningPoint[] turns in new[] { TurningPoints.FindMinAndMax((SignalF)at3(new SignalF(wave.Select(v => (float)v).ToArray()))),
+                    TurningPoints.FindMinAndMax((SignalD)at3(new SignalD(wave))) })
+                    Assert.Equal(wave == bumps ? new[] { 2.0, 1, 3 } : new[] { 2.0, 0, 3 }, turns.Select(t => t.Y));
             SignalS halves = (SignalS)at3(new SignalS(new short[] { 0, 4, 2, 0, 2, 6, 4, 2, 0 }) { ScaleY = 0.5 });
             Assert.Equal(new[] { 4.25f }, TurningPoints.FindMaxima(halves, 2.5).Select(p => p.X));
             Assert.Equal(new[] { 4.25 }, TurningPoints.FindMaximaX(halves, 2.5));
