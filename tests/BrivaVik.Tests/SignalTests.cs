@@ -297,12 +297,18 @@ namespace BrivaVik.Tests
                 AssertNear(before, c.Item1, 0);
             }
             // A SignalF or SignalD made from an integer signal holds the values and converts back to them.
-            SignalS offset16 = new SignalS(new short[] { 10, 20, 30 }) { ScaleY = 0.5, OffsetY = 10 };
-            foreach (Signal wide in new Signal[] { SignalF.Convert(offset16), SignalD.Convert(offset16) })
+            foreach (Signal narrow in new Signal[] { new SignalS(new short[] { 10, 20, 30 }), new SignalSB(new sbyte[] { 10, 20, 30 }), new SignalB(new byte[] { 10, 20, 30 }),
+                new SignalUS(new ushort[] { 10, 20, 30 }), new SignalI(new[] { 10, 20, 30 }), new SignalUI(new uint[] { 10, 20, 30 }),
+                new SignalL(new long[] { 10, 20, 30 }), new SignalUL(new ulong[] { 10, 20, 30 }) })
             {
-                AssertNear(new[] { 15.0, 20, 25 }, wide, 1e-6);
-                AssertNear(new[] { 15.0, 20, 25 }, SignalS.Convert(wide), 0.01);
-                AssertNear(new[] { 15.0, 20, 25 }, SignalI.Convert(wide), 0.01);
+                narrow.ScaleY = 0.5;
+                narrow.OffsetY = 10;
+                foreach (Signal wide in new Signal[] { SignalF.Convert(narrow), SignalD.Convert(narrow) })
+                {
+                    AssertNear(new[] { 15.0, 20, 25 }, wide, 1e-6);
+                    AssertNear(new[] { 15.0, 20, 25 }, SignalS.Convert(wide), 0.01);
+                    AssertNear(new[] { 15.0, 20, 25 }, SignalI.Convert(wide), 0.01);
+                }
             }
 
             SignalD ramp = new SignalD(new[] { 0.0, 1.0, 2.0, 3.0, 4.0 });
