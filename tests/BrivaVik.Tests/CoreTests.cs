@@ -298,6 +298,7 @@ namespace BrivaVik.Tests
                         Assert.Equal(new[] { new PointD(3.5, 1) }, TurningPoints.FindMinima(s));
                 }
             Assert.Equal(new[] { 1, 3 }, TurningPoints.FindMaximaX(bumps.Select(v => (float)v).ToArray()));
+            Assert.Equal(new[] { 1, 5 }, TurningPoints.FindMaximaX(late.Select(v => (float)v).ToArray()));
             foreach (double[] wave in new[] { bumps, late })
                 foreach (TurningPoint[] turns in new[] { TurningPoints.FindMinAndMax((SignalF)at3(new SignalF(wave.Select(v => (float)v).ToArray()))),
                     TurningPoints.FindMinAndMax((SignalD)at3(new SignalD(wave))) })
