@@ -36,7 +36,7 @@ namespace BrivaVik.Tests
 
         static double[] Reals(Signal s)
         {
-            return Enumerable.Range(0, s.Length).Select(i => ((Signal1)s).GetValue(i)).ToArray();
+            return Values((Signal1)s).Cast<double>().ToArray();
         }
 
         static void AssertNear(double[] expected, Signal actual, double tolerance)
@@ -281,20 +281,17 @@ namespace BrivaVik.Tests
             SignalUS fromU16 = (SignalUS)placed(new SignalUS(new ushort[] { 1638, 8192, 16384, 24576, 31130 }));
             SignalF fromF = (SignalF)placed(new SignalF(new[] { 50f, 250, 500, 750, 950 }));
             SignalD fromD = (SignalD)placed(new SignalD(new[] { 50.0, 250, 500, 750, 950 }));
-            foreach (var c in new Tuple<Signal, Func<Signal>>[] {
-                Tuple.Create((Signal)from32, (Func<Signal>)(() => new SignalS(from32))), Tuple.Create((Signal)from32, (Func<Signal>)(() => new SignalB(from32))),
-                Tuple.Create((Signal)from32, (Func<Signal>)(() => new SignalSB(from32))), Tuple.Create((Signal)from32, (Func<Signal>)(() => new SignalUS(from32))),
-                Tuple.Create((Signal)from32, (Func<Signal>)(() => new SignalUI(from32))), Tuple.Create((Signal)from32, (Func<Signal>)(() => new SignalUL(from32))),
-                Tuple.Create((Signal)from16, (Func<Signal>)(() => new SignalB(from16))), Tuple.Create((Signal)from16, (Func<Signal>)(() => new SignalUI(from16))),
-                Tuple.Create((Signal)fromU16, (Func<Signal>)(() => new SignalUI(fromU16))),
-                Tuple.Create((Signal)fromF, (Func<Signal>)(() => new SignalB(fromF))), Tuple.Create((Signal)fromD, (Func<Signal>)(() => new SignalB(fromD))),
-                Tuple.Create((Signal)fromF, (Func<Signal>)(() => new SignalUS(fromF))), Tuple.Create((Signal)fromD, (Func<Signal>)(() => new SignalUS(fromD))),
-                Tuple.Create((Signal)fromF, (Func<Signal>)(() => new SignalL(fromF))), Tuple.Create((Signal)fromD, (Func<Signal>)(() => new SignalL(fromD))) })
+            Dictionary<Signal, double[]> before = new Signal[] { from32, from16, fromU16, fromF, fromD }.ToDictionary(one => one, Reals);
+            foreach (Signal[] c in new[] {
+                new Signal[] { from32, new SignalS(from32) }, new Signal[] { from32, new SignalB(from32) }, new Signal[] { from32, new SignalSB(from32) },
+                new Signal[] { from32, new SignalUS(from32) }, new Signal[] { from32, new SignalUI(from32) }, new Signal[] { from32, new SignalUL(from32) },
+                new Signal[] { from16, new SignalB(from16) }, new Signal[] { from16, new SignalUI(from16) }, new Signal[] { fromU16, new SignalUI(fromU16) },
+                new Signal[] { fromF, new SignalB(fromF) }, new Signal[] { fromD, new SignalB(fromD) }, new Signal[] { fromF, new SignalUS(fromF) },
+                new Signal[] { fromD, new SignalUS(fromD) }, new Signal[] { fromF, new SignalL(fromF) }, new Signal[] { fromD, new SignalL(fromD) } })
             {
-                double[] before = Reals(c.Item1);
-                Signal converted = c.Item2();
-                AssertNear(before, converted, Math.Max((before.Max() - before.Min()) / 100, Math.Abs(converted.ScaleY)));
-                AssertNear(before, c.Item1, 0);
+                double[] values = before[c[0]];
+                AssertNear(values, c[1], Math.Max((values.Max() - values.Min()) / 100, Math.Abs(c[1].ScaleY)));
+                AssertNear(values, c[0], 0);
             }
             // A SignalF or SignalD made from an integer signal holds the values and converts back to them.
             foreach (Signal narrow in new Signal[] { new SignalS(new short[] { 10, 20, 30 }), new SignalSB(new sbyte[] { 10, 20, 30 }), new SignalB(new byte[] { 10, 20, 30 }),

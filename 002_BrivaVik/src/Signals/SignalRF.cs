@@ -143,16 +143,12 @@ namespace BrivaVik.Signals {
 			set { throw new NotSupportedException(); }
 		}
 		/// <summary>
-		/// A negative y scale flips the order, so low and high are swapped to keep the returned
-		/// range ascending.
+		/// A negative y scale flips the order; the RangeD that ConvertY gives keeps it ascending.
 		/// </summary>
 		public override RangeD RangeY {
 			get {
 				if (!updated) Update();
-				if (y.Scale > 0)
-					return new RangeD(y.Offset + min * y.Scale, y.Offset + max * y.Scale);
-				else
-					return new RangeD(y.Offset + max * y.Scale, y.Offset + min * y.Scale);
+				return ConvertY(new RangeF(min, max));
 			}
 		}
 
