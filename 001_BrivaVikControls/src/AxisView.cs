@@ -229,9 +229,9 @@ namespace BrivaVik.Controls
         {
             contentRectangle = new Rectangle(ClientRectangle.Left + Padding.Left, ClientRectangle.Top + Padding.Top, ClientRectangle.Width - Padding.Horizontal, ClientRectangle.Height - Padding.Vertical);
 
-            // Reuses the fit already made for this exact size by PreferredClientWidth instead of
-            // measuring again.
-            if (contentRectangle.Size == lastPreferredSizeSet.Area.Size)
+            // Reuses the fit already made for this exact size and range by PreferredClientWidth
+            // instead of measuring again.
+            if (contentRectangle.Size == lastPreferredSizeSet.Area.Size && TickRange(contentRectangle.Size) == lastPreferredSizeSet.Range)
             {
                 numberSet = lastPreferredSizeSet;
                 Invalidate();
