@@ -257,11 +257,10 @@ namespace BrivaVik.Controls
 		public override RangeD RangeX { get { return new RangeD(rangeX); } }
 		public override RangeD RangeY { get { return new RangeD(y, y); } }
 		/// <summary>
-		/// This constructor leaves pen unset, and only the constructors that take a Y assign the
-		/// black pen.
+		/// This constructor assigns the black pen, as do the constructors that take a Y.
 		/// </summary>
 		public HorizontalLine()
-			: base(Color.Transparent, SystemColors.ControlText) { }
+			: base(Color.Transparent, SystemColors.ControlText) { pen = System.Drawing.Pens.Black; }
 		public HorizontalLine(double y)
 			: this()
 		{
