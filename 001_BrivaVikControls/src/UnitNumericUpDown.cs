@@ -100,6 +100,28 @@ namespace BrivaVik.Controls
 		}
 
 		/// <summary>
+		/// Parses pending user text with the unit before incrementing.
+		/// </summary>
+		public override void UpButton()
+		{
+			if( unit != null && UserEdit )
+				ParseEditText();
+
+			base.UpButton();
+		}
+
+		/// <summary>
+		/// Parses pending user text with the unit before decrementing.
+		/// </summary>
+		public override void DownButton()
+		{
+			if( unit != null && UserEdit )
+				ParseEditText();
+
+			base.DownButton();
+		}
+
+		/// <summary>
 		/// Convert Text into a value and engage spinner value if different.
 		/// </summary>
 		protected new void ParseEditText()
