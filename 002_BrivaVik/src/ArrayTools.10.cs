@@ -483,9 +483,11 @@ namespace BrivaVik
 			/// <summary>
 			/// The element byte size from Marshal.SizeOf picks the word width for the copy. Both
 			/// arrays are pinned so the raw pointers stay valid. The finally block frees both
-			/// handles even when the worker throws.
+			/// handles even when the worker throws. A distinct dst first takes a copy of src and is
+			/// then permuted in place, so src stays as it was.
 			/// </summary>
 			unsafe public override void Rearrange(Array src, Array dst, int count) {
+				if (src != dst) { Array.Copy(src, dst, count); src = dst; }
 				int size = Marshal.SizeOf(src.GetType().GetElementType());
 				GCHandle g1 = GCHandle.Alloc(src, GCHandleType.Pinned);
 				GCHandle g2 = GCHandle.Alloc(dst, GCHandleType.Pinned);
