@@ -320,7 +320,7 @@ namespace BrivaVik {
       float Min              (float[] src, int offset, int count, out int index);
       void  Min              (float[] src0, int offset0, float[] src1, int offset1, float[] dest2, int offset2, int count);
 
-      double Min             (double n0, float n1);
+      double Min             (double n0, double n1);
       double Min             (double[] src, int offset, int count);
       double Min             (double[] src, int offset, int count, out int index);
       void   Min             (double[] src0, int offset0, double[] src1, int offset1, double[] dest2, int offset2, int count);
@@ -393,7 +393,7 @@ namespace BrivaVik {
       float Max       (float[] src, int offset, int count, out int index);
       void Max        (float[] src0, int offset0, float[] src1, int offset1, float[] dest2, int offset2, int count);
 
-      double Max      (double n0, float n1);
+      double Max      (double n0, double n1);
       double Max      (double[] src, int offset, int count);
       double Max      (double[] src, int offset, int count, out int index);
       
