@@ -286,13 +286,12 @@ namespace BrivaVik.Ranges {
 
     public override String ToString()
     {
-      // Always prints square brackets, so parsing the output for (0,1) yields a closed [0,1].
-      return '[' + low.ToString() + ',' + high.ToString() + ']';
+      return (lowType == EndpointTypes.Open ? '(' : '[') + low.ToString() + ',' + high.ToString() + (highType == EndpointTypes.Open ? ')' : ']');
     }
 
     public String ToString(String format)
     {
-      return '[' + low.ToString(format) + ',' + high.ToString(format) + ']';
+      return (lowType == EndpointTypes.Open ? '(' : '[') + low.ToString(format) + ',' + high.ToString(format) + (highType == EndpointTypes.Open ? ')' : ']');
     }
 
     double IRange.Low{

@@ -294,12 +294,12 @@ namespace BrivaVik.Ranges
 
         public override string ToString()
         {
-            return '[' + low.ToString() + ',' + high.ToString() + ']';
+            return (lowType == EndpointTypes.Open ? '(' : '[') + low.ToString() + ',' + high.ToString() + (highType == EndpointTypes.Open ? ')' : ']');
         }
 
         public string ToString(String format)
         {
-            return '[' + low.ToString(format) + ',' + high.ToString(format) + ']';
+            return (lowType == EndpointTypes.Open ? '(' : '[') + low.ToString(format) + ',' + high.ToString(format) + (highType == EndpointTypes.Open ? ')' : ']');
         }
 
 
