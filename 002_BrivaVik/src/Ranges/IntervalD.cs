@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace BrivaVik.Ranges {
   /// <summary>
@@ -166,8 +167,8 @@ namespace BrivaVik.Ranges {
         highType = convEndpointType(str[str.Length-1]);
         str = str.Substring(1, str.Length - 2);
         string[] values = str.Split(',');
-        double low  = double.Parse(values[0]);
-        double high = double.Parse(values[1]);
+        double low  = double.Parse(values[0], CultureInfo.InvariantCulture);
+        double high = double.Parse(values[1], CultureInfo.InvariantCulture);
         this.low = low;
         this.high = high;
       }
@@ -286,12 +287,12 @@ namespace BrivaVik.Ranges {
 
     public override String ToString()
     {
-      return (lowType == EndpointTypes.Open ? '(' : '[') + low.ToString() + ',' + high.ToString() + (highType == EndpointTypes.Open ? ')' : ']');
+      return (lowType == EndpointTypes.Open ? '(' : '[') + low.ToString(CultureInfo.InvariantCulture) + ',' + high.ToString(CultureInfo.InvariantCulture) + (highType == EndpointTypes.Open ? ')' : ']');
     }
 
     public String ToString(String format)
     {
-      return (lowType == EndpointTypes.Open ? '(' : '[') + low.ToString(format) + ',' + high.ToString(format) + (highType == EndpointTypes.Open ? ')' : ']');
+      return (lowType == EndpointTypes.Open ? '(' : '[') + low.ToString(format, CultureInfo.InvariantCulture) + ',' + high.ToString(format, CultureInfo.InvariantCulture) + (highType == EndpointTypes.Open ? ')' : ']');
     }
 
     double IRange.Low{

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml.Serialization;
 
 namespace BrivaVik.Ranges
@@ -159,8 +160,8 @@ namespace BrivaVik.Ranges
                 str = str.Substring(1, str.Length - 2);
 
                 String[] nums = str.Split(',');
-                float lowF = Single.Parse(nums[0]);
-                float highF = Single.Parse(nums[1]);
+                float lowF = Single.Parse(nums[0], CultureInfo.InvariantCulture);
+                float highF = Single.Parse(nums[1], CultureInfo.InvariantCulture);
 
                 low = lowF;
                 high = highF;
@@ -294,12 +295,12 @@ namespace BrivaVik.Ranges
 
         public override string ToString()
         {
-            return (lowType == EndpointTypes.Open ? '(' : '[') + low.ToString() + ',' + high.ToString() + (highType == EndpointTypes.Open ? ')' : ']');
+            return (lowType == EndpointTypes.Open ? '(' : '[') + low.ToString(CultureInfo.InvariantCulture) + ',' + high.ToString(CultureInfo.InvariantCulture) + (highType == EndpointTypes.Open ? ')' : ']');
         }
 
         public string ToString(String format)
         {
-            return (lowType == EndpointTypes.Open ? '(' : '[') + low.ToString(format) + ',' + high.ToString(format) + (highType == EndpointTypes.Open ? ')' : ']');
+            return (lowType == EndpointTypes.Open ? '(' : '[') + low.ToString(format, CultureInfo.InvariantCulture) + ',' + high.ToString(format, CultureInfo.InvariantCulture) + (highType == EndpointTypes.Open ? ')' : ']');
         }
 
 

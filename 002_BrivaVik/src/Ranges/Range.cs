@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Globalization;
 
 namespace BrivaVik.Ranges {
 	/// <summary>
@@ -84,10 +85,10 @@ namespace BrivaVik.Ranges {
             return (int)(getLow()*getHigh());
 		}
 		public override string ToString() {
-            return '[' + getLow().ToString() + ',' + getHigh().ToString() + ']';
+            return '[' + getLow().ToString(CultureInfo.InvariantCulture) + ',' + getHigh().ToString(CultureInfo.InvariantCulture) + ']';
 		}
 		public virtual string ToString(string format) {
-            return '[' + getLow().ToString(format) + ',' + getHigh().ToString(format) + ']';
+            return '[' + getLow().ToString(format, CultureInfo.InvariantCulture) + ',' + getHigh().ToString(format, CultureInfo.InvariantCulture) + ']';
 		}
 		#endregion
 

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.IO;
+using System.Globalization;
 using System.Xml.Serialization;
 namespace BrivaVik.Ranges {
   /// <summary>
@@ -346,13 +347,13 @@ namespace BrivaVik.Ranges {
       str = str.Trim();
       if ((str[0] == '[') && (str[str.Length - 1] == ']')) {
         string a = TrimBrackets(str);
-        // Exactly one comma is required between the brackets. Double.Parse follows the current
-        // culture's number format. Reversed numbers are swapped by the constructor, so "[5, 2]"
-        // yields [2,5].
+        // Exactly one comma is required between the brackets. Double.Parse reads the invariant
+        // culture's number format, as ToString writes it. Reversed numbers are swapped by the
+        // constructor, so "[5, 2]" yields [2,5].
         string[] ss = a.Split(',');
         if (ss.Length == 2) {
           // This seems to be the correct format.
-          return new RangeD(Double.Parse(ss[0].Trim()), Double.Parse(ss[1].Trim()));
+          return new RangeD(Double.Parse(ss[0].Trim(), CultureInfo.InvariantCulture), Double.Parse(ss[1].Trim(), CultureInfo.InvariantCulture));
         }
       }
       // This is reached when the brackets are missing or the comma count is wrong. A malformed

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.ComponentModel;
+using System.Globalization;
 
 namespace BrivaVik.Ranges {
   /// <summary>
@@ -147,9 +148,9 @@ namespace BrivaVik.Ranges {
     }
 
     /// <summary>
-    /// Only "[low,high]" is accepted after trimming, and an empty string fails at str[0]. Under a
-    /// culture whose decimal separator is a comma, the split yields more than two parts. ToString
-    /// output therefore reads back only under cultures that use a point.
+    /// Only "[low,high]" is accepted after trimming, and an empty string fails at str[0]. Numbers
+    /// are written and read with the invariant culture, so ToString output reads back under any
+    /// culture.
     /// </summary>
     public static RangeF Parse(string str) {
       str = str.Trim();
@@ -157,7 +158,7 @@ namespace BrivaVik.Ranges {
         string s = TrimBrackets(str);
         string[] strs = s.Split(',');
         if(strs.Length == 2)
-          return new RangeF(float.Parse(strs[0]), float.Parse(strs[1]));
+          return new RangeF(float.Parse(strs[0], CultureInfo.InvariantCulture), float.Parse(strs[1], CultureInfo.InvariantCulture));
       }
       // A badly formed number throws the FormatException from float.Parse instead of this message.
       throw new Exception("Could not parse " + typeof(RangeF).Name + " from \"" + str + "\".");
@@ -382,11 +383,11 @@ namespace BrivaVik.Ranges {
     }
 
     public override string ToString() {
-      return '[' + low.ToString() + ',' + high.ToString() + ']';
+      return '[' + low.ToString(CultureInfo.InvariantCulture) + ',' + high.ToString(CultureInfo.InvariantCulture) + ']';
     }
 
     public string ToString(string format) {
-      return '[' + low.ToString(format) + ',' + high.ToString(format) + ']';
+      return '[' + low.ToString(format, CultureInfo.InvariantCulture) + ',' + high.ToString(format, CultureInfo.InvariantCulture) + ']';
     }
 
     double IRange.Low {
