@@ -415,8 +415,8 @@ namespace BrivaVik.Ranges
 		
 		public int CompareTo(RangeL other)
 		{
-			// Only equal ranges compare as 0. A range sorts after another only when both of its
-			// limits are higher.
+			// Only equal ranges compare as 0. A range whose limits are both higher sorts after
+			// the other, and other pairs are ordered by low, then by high.
 			if(high == other.high && low == other.low)
 				return 0;
 			else if(high > other.high && low > other.low)
@@ -424,7 +424,7 @@ namespace BrivaVik.Ranges
 			else if(high < other.high && low < other.low)
 				return -1;
 
-			throw new NotImplementedException();
+			return low != other.low ? low.CompareTo(other.low) : high.CompareTo(other.high);
 		}
 		
 		#endregion

@@ -456,9 +456,8 @@ namespace BrivaVik.Ranges {
 		/// Comparer method.
 		/// </summary>
 		public int CompareTo(RangeS other) {
-			// Ranges are ordered only when both ends lie strictly the same way. [1,3] against
-			// [2,5] gives -1, but nested pairs such as [1,5] against [2,4], or pairs sharing one
-			// end, reach the throw below.
+			// Ranges are ordered by low, then by high. [1,3] against [2,5] gives -1, and nested
+			// pairs such as [1,5] against [2,4], or pairs sharing one end, order the same way.
 			if(high == other.high && low == other.low) {
 				return 0;
 			}
@@ -468,7 +467,7 @@ namespace BrivaVik.Ranges {
 			if(high < other.high && low < other.low) {
 				return -1;
 			}
-			throw new NotImplementedException();
+			return low != other.low ? low.CompareTo(other.low) : high.CompareTo(other.high);
         }
 
 		#endregion

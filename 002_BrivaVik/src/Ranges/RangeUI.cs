@@ -480,8 +480,8 @@ namespace BrivaVik.Ranges
 		#region IComparable<RangeUL> Members
 
 		/// <summary>
-		/// This gives only a partial order. Ranges that share exactly one end, or where one
-		/// contains the other, reach the throw below, so sorting a mixed set can fail.
+		/// Ranges that share exactly one end, or where one contains the other, are ordered by
+		/// low, then by high.
 		/// </summary>
 		public int CompareTo( RangeUL other )
 		{
@@ -503,9 +503,9 @@ namespace BrivaVik.Ranges
 				return -1;
 			}
 
-			// Ranges where one contains the other cannot be sorted,
-			// i.e. (0, 15) and (5, 10).
-			throw new System.NotImplementedException();
+			// Ranges where one contains the other are ordered by low, then by high,
+			// i.e. (0, 15) before (5, 10).
+			return low != other.low ? low.CompareTo(other.low) : high.CompareTo(other.high);
 		}
 
 		#endregion

@@ -624,7 +624,7 @@ namespace BrivaVik.Ranges
         // --------------------------------------------------
         /// <summary>
         /// Compares this <see cref="RangeUS"/> with a <see cref="RangeUS"/>. Ranges of equal sizes are
-        /// compaired by by their relative position. An exception will be thrown if they do not intersect.
+        /// compaired by by their relative position. Other pairs are ordered by low, then by high.
         /// </summary>
         /// <param name="other"></param>
         /// <returns></returns>
@@ -639,7 +639,7 @@ namespace BrivaVik.Ranges
             // Ordering holds only when both bounds move the same way, so [0,5] sorts before [2,8].
             if (this.high < other.high && this.low < other.low)
                 return -1;
-            throw new NotImplementedException();
+            return low != other.low ? low.CompareTo(other.low) : high.CompareTo(other.high);
         }
         // --------------------------------------------------
         #endregion
