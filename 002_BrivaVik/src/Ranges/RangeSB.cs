@@ -385,7 +385,7 @@ namespace BrivaVik.Ranges {
 		}
 		double IRange.Length {
 			get {
-				return Length;
+				return high - low;
 			}
 		}
 
