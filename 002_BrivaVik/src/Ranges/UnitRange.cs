@@ -48,9 +48,10 @@ namespace BrivaVik.Ranges {
 			this.unit = unit.Base;
 		}
 		/// <summary>
-		/// No unit is set here, and ToString needs one.
+		/// The unit defaults to StaticUnits.Unit here, as ToString needs one.
 		/// </summary>
 		public UnitRange(double low, double high) {
+			unit = StaticUnits.Unit;
 			base.low = low;
 			base.high = high;
 		}
