@@ -321,11 +321,11 @@ namespace BrivaVik.Signals
 
             // When a write holds at least a full buffer, only its last dataArray.Length values are
             // kept, starting at slot 0. With length 8 and count 10, values[offset+2..offset+9] are
-            // stored and x.Offset moves by 10 * Scale.
+            // stored and x.Offset moves by (dataLength + 10 - 8) * Scale.
             if (count >= dataArray.Length)
             {
                 dataStart = 0;
-                x.Offset += count * x.Scale;
+                x.Offset += (dataLength + count - dataArray.Length) * x.Scale;
                 dataLength = dataArray.Length;
                 System.Array.Copy(values, offset + count - dataLength, dataArray, dataStart, dataLength);
             }
@@ -392,7 +392,7 @@ namespace BrivaVik.Signals
             // last slot plus a piece starting at slot 0.
             if (index.High >= dataArray.Length)
             {
-                return new RangeI[] {new RangeI(index.Low, dataArray.Length-1), new RangeI(0, index.High - dataArray.Length + 1)};
+                return new RangeI[] {new RangeI(index.Low, dataArray.Length-1), new RangeI(0, index.High - dataArray.Length)};
             }
             else
                 return new RangeI[] { index };
