@@ -3,6 +3,7 @@ namespace BrivaVik.Signals {
     using System.Collections;
     using System.Collections.Generic;
     using System.IO;
+    using System.Globalization;
 
 
 
@@ -98,15 +99,15 @@ namespace BrivaVik.Signals {
                         // X is OffsetX + i * ScaleX, and Y is OffsetY + Data[i] * ScaleY. For
                         // example, OffsetX 0.5, ScaleX 0.1 and i 3 give X 0.8. Data 200, ScaleY
                         // 0.01 and OffsetY -1 give Y 1.
-                        sw.WriteLine((sig.OffsetX + i * sig.ScaleX).ToString() + delimitor +
-                            (sig.OffsetY + sig.Data[i] * sig.ScaleY).ToString());
+                        sw.WriteLine((sig.OffsetX + i * sig.ScaleX).ToString(CultureInfo.InvariantCulture) + delimitor +
+                            (sig.OffsetY + sig.Data[i] * sig.ScaleY).ToString(CultureInfo.InvariantCulture));
                     }
                 } else if (s is SignalUS) {
                     SignalUS sig = (SignalUS)s;
                     for (i = 0; i < s.Data.Length; i++) {
                         // For SignalUS, conversion is left to the signal's own ConvertX and
                         // GetValue.
-                        sw.WriteLine(sig.ConvertX(i).ToString() + delimitor + sig.GetValue(i).ToString());
+                        sw.WriteLine(sig.ConvertX(i).ToString(CultureInfo.InvariantCulture) + delimitor + sig.GetValue(i).ToString(CultureInfo.InvariantCulture));
                     }
                 } else {
                     throw new NotSupportedException("Signals of type \"" + s.GetType().Name +
@@ -173,10 +174,10 @@ namespace BrivaVik.Signals {
                 // Each row holds one shared X value followed by one Y column per list entry, so
                 // all signals are sampled at the same index i.
                 for (int i = 0; i < l[index].Length; i++) {
-                    str = l[index].ConvertX(i).ToString();
+                    str = l[index].ConvertX(i).ToString(CultureInfo.InvariantCulture);
                     for (int j = 0; j < l.Count; j++) {
                         if (l[j] != null) {
-                            str = str + delimitor + l[j].GetValue(i);
+                            str = str + delimitor + l[j].GetValue(i).ToString(CultureInfo.InvariantCulture);
                         } else {
                             // A null signal still gets an empty cell, which keeps later columns
                             // under their header titles.
@@ -314,13 +315,13 @@ namespace BrivaVik.Signals {
                 // offset and scale, so unequal spacing is allowed here.
                 for (i = 0; i < s[0].Data.Length; i++) {
                     if (s[0].Data.Length > i) {
-                        str = (s[0].OffsetX + i * s[0].ScaleX).ToString() + delimitor + s[0].GetValue(i).ToString();
+                        str = (s[0].OffsetX + i * s[0].ScaleX).ToString(CultureInfo.InvariantCulture) + delimitor + s[0].GetValue(i).ToString(CultureInfo.InvariantCulture);
                     } else {
                         str = delimitor.ToString();
                     }
                     for (j = 1; j < s.Length; j++) {
                         if (s[j].Data.Length > i) {
-                            str = str + delimitor + (s[j].OffsetX + i * s[j].ScaleX) + delimitor + s[j].GetValue(i).ToString();
+                            str = str + delimitor + (s[j].OffsetX + i * s[j].ScaleX).ToString(CultureInfo.InvariantCulture) + delimitor + s[j].GetValue(i).ToString(CultureInfo.InvariantCulture);
                         } else {
                             // A signal shorter than the current row gets two empty cells, keeping
                             // its X/Y pair aligned.

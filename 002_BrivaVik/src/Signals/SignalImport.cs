@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using System.Text;
 using BrivaVik.Units;
 
@@ -74,9 +75,9 @@ namespace BrivaVik.Signals
                             break;
 
                         double d;
-                        // Parsing uses the current culture's number format, and any field that
-                        // fails to parse aborts the whole import.
-                        if (double.TryParse(li[i], out d))
+                        // Parsing uses the invariant culture's number format, as the export
+                        // writes it, and any field that fails to parse aborts the whole import.
+                        if (double.TryParse(li[i], NumberStyles.Float, CultureInfo.InvariantCulture, out d))
                             a[i].Add(d);
                         else
                             throw new Exception("SignalImport.FromCSV(): Could not parse double from \"" + li[i] + "\"");
