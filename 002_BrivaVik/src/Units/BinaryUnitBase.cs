@@ -117,8 +117,8 @@ namespace BrivaVik.Units
             // symbol.
             if (this == StaticUnits.BinaryUnit)
             {
-                // An empty or all-space input throws IndexOutOfRangeException here, not
-                // ArgumentException.
+                // An empty or all-space input throws ArgumentException here.
+                if (str.Length == 0) throw new ArgumentException("Could not parse \"" + str + "\"");
                 char lastChar = str[str.Length - 1];
                 // Strips leading digits, signs, dots and spaces so that only the suffix remains,
                 // for example "1.5KiB" becomes "KiB".
