@@ -24,8 +24,9 @@ namespace BrivaVik.Units
 			if ((Unit)u1 == (Unit)null)
 				throw new ArgumentNullException("u1");
 
-			// Requires the same runtime type; the result clones u0, so it keeps u0's base.
-			if (u0.GetType() == u1.GetType())
+			// Requires the same runtime type and equal bases; the result clones u0, so it keeps
+			// u0's base.
+			if (u0.GetType() == u1.GetType() && object.Equals(u0.Base, u1.Base))
 			{
 				SIDerivedUnit u = u0.Clone();
 				u.Value = u0.Value + u1.Value;
@@ -44,7 +45,7 @@ namespace BrivaVik.Units
 			if ((Unit)u1 == (Unit)null)
 				throw new ArgumentNullException("u1");
 
-			if (u0.GetType() == u1.GetType())
+			if (u0.GetType() == u1.GetType() && object.Equals(u0.Base, u1.Base))
 			{
 				SIDerivedUnit u = u0.Clone();
 				u.Value = u0.Value - u1.Value;
