@@ -268,7 +268,7 @@ namespace BrivaVik.Units
 
 		protected virtual object clone()
 		{
-			return new Unit(this);
+			return MemberwiseClone();
 		}
 	}
 }
