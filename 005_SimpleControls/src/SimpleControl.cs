@@ -640,6 +640,8 @@ namespace SimpleControls
                 Paint(new PaintEventArgs(graphics, clip));
 
                 graphics.Restore(state);
+                if (graphics != parentGraphics)
+                    graphics.Dispose();
             }
         }
 
