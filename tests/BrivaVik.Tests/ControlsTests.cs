@@ -194,6 +194,12 @@ namespace BrivaVik.Tests
                 Assert.Equal(SignalView.MouseModes.Zoom, view.MouseMode);
                 markers.Remove(cursor);
             }
+
+            // A horizontal line made without a Y paints with the black pen.
+            view.Channel[0].Marker.Add(new HorizontalLine());
+            using (Bitmap bitmap = new Bitmap(400, 300))
+            using (Graphics g = Graphics.FromImage(bitmap))
+                view.Print(g, new Rectangle(0, 0, 400, 300));
         }
 
         [Fact]

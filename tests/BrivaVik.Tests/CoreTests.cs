@@ -81,6 +81,11 @@ namespace BrivaVik.Tests
             Assert.Same(StaticUnits.Velocity, SIDerivedUnits.Create(new SIBaseUnitBase[] { StaticUnits.Length, StaticUnits.Mass }, new SIBaseUnitBase[] { StaticUnits.Mass, StaticUnits.Time }));
             Assert.Same(StaticUnits.Voltage, SIDerivedUnits.Create(new SIBaseUnitBase[] { StaticUnits.Mass, StaticUnits.Length, StaticUnits.Length },
                 new SIBaseUnitBase[] { StaticUnits.Current, StaticUnits.Time, StaticUnits.Time, StaticUnits.Time }));
+
+            // Generic derived units add only within one base; scalar arithmetic keeps the unit's own type.
+            Assert.Equal(3.0, ((SIDerivedUnit)a.Create(1.0) + (SIDerivedUnit)a.Create(2.0)).Value);
+            Assert.ThrowsAny<Exception>(() => (SIDerivedUnit)a.Create(1.0) + (SIDerivedUnit)b.Create(2.0));
+            Assert.IsType<TemperatureF>(new TemperatureF(50) + 1.0);
         }
 
         [Fact]
@@ -125,6 +130,9 @@ namespace BrivaVik.Tests
             Assert.Equal(new RangeUI(2, 4000000000), RangeUI.Parse("[2,4000000000]"));
             Assert.Equal(new RangeL(-2, 1L << 40), RangeL.Parse("[-2," + (1L << 40) + "]"));
             Assert.Equal(new RangeF(0.5f, 1.5f), RangeF.Parse("[0.5,1.5]"));
+            // Nested ranges and ranges sharing one end are ordered by low, then by high.
+            Assert.True(new RangeS(1, 5).CompareTo(new RangeS(2, 4)) < 0);
+            Assert.True(new RangeS(1, 5).CompareTo(new RangeS(1, 3)) > 0);
 
             IRange view = new RangeL(0, 10);
             IRange cut = view.Intersection(new RangeD(5, 20));
@@ -241,6 +249,10 @@ namespace BrivaVik.Tests
                     Assert.Equal(new[] { 0, 4, 2, 6, 1, 5, 3, 7 }, reversed);
                     backend.Rearrange((Array)order, order, 8);
                     Assert.Equal(new[] { 0, 4, 2, 6, 1, 5, 3, 7 }, order);
+                    int[] copied = new int[8];
+                    backend.Rearrange((Array)reversed, copied, 8);
+                    Assert.Equal(new[] { 0, 1, 2, 3, 4, 5, 6, 7 }, copied);
+                    Assert.Equal(new[] { 0, 4, 2, 6, 1, 5, 3, 7 }, reversed);
                     Assert.Equal("[1,2,3]", ArrayTools.ToString(new[] { 1, 2, 3 }).Replace(" ", ""));
                 }
             }

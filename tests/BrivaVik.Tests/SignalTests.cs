@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -128,6 +129,16 @@ namespace BrivaVik.Tests
             Assert.Equal(0.5, back[1].OffsetX, 9);
             Assert.Same(StaticUnits.Time, back[0].UnitX);
             Assert.Same(StaticUnits.Current, back[1].UnitY);
+
+            // Under a culture that writes a decimal comma, the file still reads back.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                SignalExport.ToCSV(PathOf("comma.csv"), a);
+                Assert.Equal(0.5, SignalImport.FromCSV(PathOf("comma.csv"))[0].ScaleX, 9);
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
 
             SignalExport.ToTSV(PathOf("one.tsv"), "t", "u", new SignalS(new short[] { 1, 2, 3, 4 }));
             string[] lines = File.ReadAllLines(PathOf("one.tsv")).Where(l => l != "").ToArray();
@@ -332,6 +343,16 @@ namespace BrivaVik.Tests
             SignalI i = new SignalI(new[] { 1, 2 }) { ScaleY = 2 };
             SignalD widened = SignalD.Convert(i);
             Assert.Equal(new[] { 2.0, 4.0 }, widened.Data);
+
+            // A ring buffer holding 2 of 4 samples keeps the last 4 of 7 at x 3..6, then wraps.
+            SignalD ring = new SignalD(new double[4]) { Length = 2 };
+            ring.WriteC(new[] { 2.0, 3, 4, 5, 6 });
+            Assert.Equal(3.0, ring.OffsetX);
+            ring.WriteC(new[] { 7.0, 8 });
+            System.Collections.IEnumerator held = ring.DataInRange(new RangeD(6, 8));
+            List<object> inRange = new List<object>();
+            while (held.MoveNext()) inRange.Add(held.Current);
+            Assert.Equal(new object[] { 6.0, 7.0, 8.0 }, inRange);
         }
 
         [Fact]
