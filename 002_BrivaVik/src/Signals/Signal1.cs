@@ -228,8 +228,8 @@ namespace BrivaVik.Signals {
 				ArrayTools.ExtendRight(ref _data, numPoints, value);
 			}
 			// Going through Data reaches the same base array as dataArray. The x offset stays as
-			// it is, because the first sample does not move. Unlike ExtendLeft, this path leaves
-			// updated unchanged.
+			// it is, because the first sample does not move. The base setter clears updated, as
+			// ExtendLeft does.
 			Data = _data;
 		}
 		/// <summary>
