@@ -314,7 +314,7 @@ namespace BrivaVik.Signals
 		public SignalUS(SignalF s): base(s)
 		{
 			double Yrange = s.RangeY.Length;
-			double Ystep = y.Scale = Yrange/65535;
+			double Ystep = y.Scale = Yrange/ushort.MaxValue;
 			y.Offset = s.RangeY.Low;
 			if(s.Data != null)
 			{
@@ -328,7 +328,7 @@ namespace BrivaVik.Signals
 		public SignalUS(SignalD s): base(s)
 		{
 			double Yrange = s.RangeY.Length;
-			double Ystep = y.Scale = Yrange/65535;
+			double Ystep = y.Scale = Yrange/ushort.MaxValue;
 			y.Offset = s.RangeY.Low;
 			if(s.Data != null)
 			{
@@ -499,7 +499,7 @@ namespace BrivaVik.Signals
 		{
 			get
 			{
-				return ConvertY(new RangeUS((ushort)0, (ushort)65535));
+				return ConvertY(new RangeUS(ushort.MinValue, ushort.MaxValue));
 			}
 		}
 
