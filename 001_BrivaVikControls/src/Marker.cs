@@ -257,21 +257,19 @@ namespace BrivaVik.Controls
 		public override RangeD RangeX { get { return new RangeD(rangeX); } }
 		public override RangeD RangeY { get { return new RangeD(y, y); } }
 		/// <summary>
-		/// This constructor assigns the black pen, as do the constructors that take a Y.
+		/// This constructor assigns the black pen; the constructors that take a Y chain to it.
 		/// </summary>
 		public HorizontalLine()
 			: base(Color.Transparent, SystemColors.ControlText) { pen = System.Drawing.Pens.Black; }
 		public HorizontalLine(double y)
 			: this()
 		{
-			pen = System.Drawing.Pens.Black;
 			rangeX = new RangeD(double.NegativeInfinity, double.PositiveInfinity);
 			this.y = y;
 		}
 		public HorizontalLine(double y, RangeD rangeX)
 			: this()
 		{
-			pen = System.Drawing.Pens.Black;
 			this.rangeX = rangeX;
 			this.y = y;
 		}
