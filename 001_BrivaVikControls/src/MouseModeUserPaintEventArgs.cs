@@ -15,15 +15,11 @@ namespace BrivaVik.Controls
         private PointD _mouseDownSignal;
         private PointD _mouseMoveSignal;
 
-        /// <summary>
-        /// Only the mouse-down screen point is exposed; the other three values are stored but
-        /// readable only inside this class.
-        /// </summary>
         public Point MouseDownScreen { get { return _mouseDownScreen; } }
-        private Point MouseMoveScreen { get { return _mouseMoveScreen; } }
+        public Point MouseMoveScreen { get { return _mouseMoveScreen; } }
 
-        private PointD MouseDownSignal { get { return _mouseDownSignal; } }
-        private PointD MouseMoveSignal { get { return _mouseMoveSignal; } }
+        public PointD MouseDownSignal { get { return _mouseDownSignal; } }
+        public PointD MouseMoveSignal { get { return _mouseMoveSignal; } }
 
         public MouseModeUserPaintEventArgs(Graphics graphics, Rectangle clipRect, Point mouseDownScreen, Point mouseMoveScreen, PointD mouseDownSignal, PointD mouseMoveSignal) : base(graphics, clipRect)
         {

@@ -368,7 +368,7 @@ namespace BrivaVik.Controls
     [System.ComponentModel.Browsable(true)]
     public RangeD RangeY
     {
-      get { return channel[MasterYAxis].RangeY; }
+      get { return yAxis.Count == 0 ? channel[0].RangeY : yAxis[MasterYAxis].RangeY; }
       set { }
     }
 
@@ -1399,7 +1399,7 @@ namespace BrivaVik.Controls
                     downPos,
                     movePos,
                     ScreenToSignal(0, mouseDownPos),
-                    ScreenToSignal(0, args.Location)));
+                    ScreenToSignal(0, LimitToScreen(args.Location))));
                 }
 
                 g.DrawImageUnscaledAndClipped(bitmap, channelRectangle);
@@ -1666,8 +1666,8 @@ namespace BrivaVik.Controls
     }
 
     /// <summary>
-    /// Fills only the clip area. The grid uses the master Y axis channel's range, so it runs only
-    /// when the channel is part of the clip.
+    /// Fills only the clip area. The grid uses the master Y axis's range (the first channel's when
+    /// there is no Y axis), so it runs only when the channel is part of the clip.
     /// </summary>
     protected override void OnPaintBackground(PaintEventArgs args)
     {
@@ -1680,7 +1680,7 @@ namespace BrivaVik.Controls
       g.FillRectangle(brushChannelBackground, channelClipRect);
 
       if (channelClipRect.Width > 0 && channelClipRect.Height > 0 && grid != null)
-        grid.Draw(g, channelRectangle, rangeX, channel[MasterYAxis].RangeY, clipRect);
+        grid.Draw(g, channelRectangle, rangeX, yAxis.Count == 0 ? channel[0].RangeY : yAxis[MasterYAxis].RangeY, clipRect);
     }
 
     #endregion

@@ -121,6 +121,21 @@ namespace BrivaVik.Tests
             view.AxesY.RemoveAt(0);
             Assert.Equal(0, view.AxesY.Count);
             Assert.Equal(-1, view.Channel[0].AxisYIndex);
+
+            // With the first of two axes hidden, the master axis is 1, which is no channel's index:
+            // the grid takes that axis's range.
+            view.AxesY.Add(LeftRightAlignment.Left, Color.Black);
+            view.AxesY.Add(LeftRightAlignment.Left, Color.Black);
+            view.Channel[0].AxisYIndex = 1;
+            view.Channel[0].RangeY = new RangeD(-3, 3);
+            view.AxesY[0].Visible = false;
+            using (Bitmap bitmap = new Bitmap(400, 300))
+            using (Graphics g = Graphics.FromImage(bitmap))
+                view.Print(g, new Rectangle(0, 0, 400, 300));
+            Assert.Equal(1, view.MasterYAxis);
+#pragma warning disable 612
+            Assert.Equal(-3.0, view.RangeY.Low, 9);
+#pragma warning restore 612
         }
 
         [Fact]
@@ -168,6 +183,23 @@ namespace BrivaVik.Tests
             // Moving over empty channel space keeps the mode the caller set.
             view.Mouse("move", Inside(0.5, 0.5));
             Assert.Equal(SignalView.MouseModes.Pan, view.MouseMode);
+        }
+
+        [Fact]
+        public void UserModeDragHandsTheOverlayBothEnds()
+        {
+            MouseModeUserPaintEventArgs last = null;
+            view.MouseModeUserPaint += (sender, args) => last = (MouseModeUserPaintEventArgs)args;
+            view.MouseMode = SignalView.MouseModes.User;
+
+            // The drag ends right of the channel: the signal end is taken at its edge.
+            Point from = Inside(0.25, 0.5), to = new Point(view.ChannelRectangle.Right + 30, Inside(0.5, 0.5).Y);
+            view.Drag(from, to);
+
+            Rectangle r = view.ChannelRectangle;
+            Assert.Equal(new Point(to.X - r.X, to.Y - r.Y), last.MouseMoveScreen);
+            Assert.Equal(view.ScreenToSignal(0, from).X, last.MouseDownSignal.X, 6);
+            Assert.Equal(view.RangeX.High, last.MouseMoveSignal.X, 6);
         }
 
         [Fact]
