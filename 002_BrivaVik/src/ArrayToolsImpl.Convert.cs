@@ -623,7 +623,7 @@ namespace BrivaVik {
 
 			public virtual void Convert(sbyte[] src, uint[] dest) {
 				if(src.Length != dest.Length) throw new ArgumentException("src.Length != dest.Length");
-				this.Convert((Array)src, 0, dest, 0, src.Length);
+				for(int i = 0; i < src.Length; i++) dest[i] = (uint)src[i];
 			}
 
 			public virtual void Convert(sbyte[] src, long[] dest) {
@@ -674,7 +674,7 @@ namespace BrivaVik {
 
 			public virtual void Convert(short[] src, ushort[] dest) {
 				if(src.Length != dest.Length) throw new ArgumentException("src.Length != dest.Length");
-				this.Convert((Array)src, 0, dest, 0, src.Length);
+				for(int i = 0; i < src.Length; i++) dest[i] = (ushort)src[i];
 			}
 
 			public virtual void Convert(short[] src, int[] dest) {
@@ -687,7 +687,7 @@ namespace BrivaVik {
 
 			public virtual void Convert(short[] src, uint[] dest) {
 				if(src.Length != dest.Length) throw new ArgumentException("src.Length != dest.Length");
-				this.Convert((Array)src, 0, dest, 0, src.Length);
+				for(int i = 0; i < src.Length; i++) dest[i] = (uint)src[i];
 			}
 
 			public virtual void Convert(short[] src, long[] dest) {

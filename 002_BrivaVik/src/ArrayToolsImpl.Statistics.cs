@@ -337,10 +337,7 @@ namespace BrivaVik
                     throw new ArgumentNullException("a");
                 if (x0 > x1)
                     throw new ArgumentOutOfRangeException("x0 > x1");
-                // The cast to sbyte drops the fractional part toward zero, so an average of 2.5
-                // returns 2 and -2.5 returns -2. The cast never wraps, because the average of
-                // sbyte-range values stays in that range.
-                return (sbyte)average(a, x0, x1);
+                return average(a, x0, x1);
             }
             protected virtual double average(RangeSB[] a, int x0, int x1)
             {

@@ -86,6 +86,11 @@ namespace BrivaVik.Tests
             Assert.Equal(3.0, ((SIDerivedUnit)a.Create(1.0) + (SIDerivedUnit)a.Create(2.0)).Value);
             Assert.ThrowsAny<Exception>(() => (SIDerivedUnit)a.Create(1.0) + (SIDerivedUnit)b.Create(2.0));
             Assert.IsType<TemperatureF>(new TemperatureF(50) + 1.0);
+
+            // Equal derived units built from other arrays, in another order, are found as hash keys.
+            SIDerivedUnitBase ms = new SIDerivedUnitBase(new SIBaseUnitBase[] { StaticUnits.Mass, StaticUnits.Length }, new SIBaseUnitBase[] { StaticUnits.Time });
+            SIDerivedUnitBase sm = new SIDerivedUnitBase(new SIBaseUnitBase[] { StaticUnits.Length, StaticUnits.Mass }, new SIBaseUnitBase[] { StaticUnits.Time });
+            Assert.Contains(sm, new System.Collections.Generic.HashSet<SIDerivedUnitBase> { ms });
         }
 
         [Fact]
@@ -188,6 +193,7 @@ namespace BrivaVik.Tests
                     Assert.Equal(3.0, ArrayTools.Median(a));
                     Assert.Equal(new RangeD(-1, 5), ArrayTools.Range(a));
                     Assert.Equal(100000001.5, ArrayTools.Average(new uint[] { 100000001, 100000002 }), 6);
+                    Assert.Equal(2.5, ArrayTools.Average(new[] { new RangeSB(1, 2), new RangeSB(3, 4) }), 12);
                     Range<int> generic = ArrayTools.Range<int>(new[] { 3, 1, 2 });
                     Assert.Equal(1, generic.Low);
                     Assert.Equal(3, generic.High);
@@ -220,6 +226,15 @@ namespace BrivaVik.Tests
                     int[] ints = new int[6];
                     backend.Convert(new short[] { 1, -2, 3, -4, 5, -6, 7 }, 2, ints, 1, 5);
                     Assert.Equal(new[] { 0, 3, -4, 5, -6, 7 }, ints);
+                    // Into unsigned arrays the values wrap as the casts do.
+                    ushort[] fromShort = new ushort[2];
+                    uint[] fromSbyte32 = new uint[2], fromShort32 = new uint[2];
+                    backend.Convert(new sbyte[] { 1, -1 }, fromSbyte32);
+                    backend.Convert(new short[] { 2, -1 }, fromShort);
+                    backend.Convert(new short[] { 2, -1 }, fromShort32);
+                    Assert.Equal(new uint[] { 1, uint.MaxValue }, fromSbyte32);
+                    Assert.Equal(new ushort[] { 2, ushort.MaxValue }, fromShort);
+                    Assert.Equal(new uint[] { 2, uint.MaxValue }, fromShort32);
 
                     double[] copy = new double[5];
                     ArrayTools.Copy(a, copy);

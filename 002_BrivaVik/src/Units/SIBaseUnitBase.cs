@@ -13,8 +13,8 @@ namespace BrivaVik.Units
 			: base(saveID, quantity, symbol, name)
 		{}
 
-		public SIBaseUnitBase(char saveID, string quantity, string symbol, string name, string nameSingular)
-			: base(saveID, quantity, symbol, name, nameSingular)
+		public SIBaseUnitBase(char saveID, string quantity, string symbol, string nameSingular, string name)
+			: base(saveID, quantity, symbol, nameSingular, name)
 		{}
 
 		#region IComparable implementation

@@ -67,9 +67,15 @@ namespace BrivaVik.Units
 			}
 			return false;
 		}
+		/// <summary>
+		/// Sums the element hashes, so that equal units in any order hash alike.
+		/// </summary>
 		public override int GetHashCode()
 		{
-			return mulBaseUnit.GetHashCode() * divBaseUnit.GetHashCode();
+			int hash = 0;
+			foreach (SIBaseUnitBase u in mulBaseUnit) hash += u.GetHashCode();
+			foreach (SIBaseUnitBase u in divBaseUnit) hash -= u.GetHashCode();
+			return hash;
 		}
 		#endregion
 		#region Operator Methods
