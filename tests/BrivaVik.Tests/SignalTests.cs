@@ -237,6 +237,7 @@ namespace BrivaVik.Tests
             Assert.Equal(0.5, new SignalS(new short[] { 1, 2, 3 }).Resample(4).ScaleX, 6);
             Assert.Equal(2.0, new SignalF(new float[8]).Resample(4).ScaleX, 9);
             Assert.Equal(0.5, new SignalF(new float[3]).Resample(4).ScaleX, 6);
+            Assert.Equal(new[] { 1f, 2, 3 }, new SignalF(new[] { 1f, 2, 3 }).Resample(3).Data);
             // Each integer type keeps X 10..~12 and the Y offset, and downsamples 1000 to 100.
             foreach (Signal r in new Signal[] { new SignalS(new short[] { 0, 100, 200, 300, 400 }) { ScaleY = 0.01 },
                 new SignalB(new byte[] { 0, 50, 100, 150, 200 }) { ScaleY = 0.02 }, new SignalI(new[] { 0, 100, 200, 300, 400 }) { ScaleY = 0.01 },
@@ -253,6 +254,7 @@ namespace BrivaVik.Tests
                     Assert.Equal(5.0, n.RangeY.Low, 6);
                     Assert.InRange(Reals(n).Max(), n.RangeY.High - 1, n.RangeY.High + 1e-9);
                 }
+                AssertNear(Reals(r), r.Resample(5), 1e-9);
                 r.Resize(1000);
                 Assert.Equal(100, r.Resample(100).Length);
             }
@@ -353,6 +355,18 @@ namespace BrivaVik.Tests
             List<object> inRange = new List<object>();
             while (held.MoveNext()) inRange.Add(held.Current);
             Assert.Equal(new object[] { 6.0, 7.0, 8.0 }, inRange);
+            // Every array index converts, also those past the window's length.
+            Assert.Equal(3.0, new SignalD(new double[4]) { Length = 2 }.ConvertX(3), 9);
+            // Concatenating a wrapped ring appends its samples oldest first.
+            SignalD head = new SignalD(new[] { 1.0 });
+            head.Concatenate(ring);
+            Assert.Equal(new[] { 1.0, 5, 6, 7, 8 }, head.Data);
+            SignalF ringF = new SignalF(new float[4]) { Length = 2 };
+            ringF.WriteC(new[] { 2f, 3, 4, 5, 6 });
+            ringF.WriteC(new[] { 7f, 8 });
+            SignalF headF = new SignalF(new[] { 1f });
+            headF.Concatenate(ringF);
+            Assert.Equal(new[] { 1f, 5, 6, 7, 8 }, headF.Data);
         }
 
         [Fact]
@@ -507,6 +521,11 @@ namespace BrivaVik.Tests
                 r.OffsetX = 3;
                 r.ScaleX = 0.25;
                 Assert.Equal(new RangeD(3.5, 4), ((Signal)Activator.CreateInstance(r.GetType(), r, 2, 5)).RangeX);
+                // Four held samples and six more make ten.
+                Signal joined = r.Clone();
+                joined.Length = 4;
+                joined.Concatenate(r);
+                Assert.Equal(10, joined.Length);
             }
             foreach (Signal r in new Signal[] { new SignalRS(new[] { new RangeS(-2, 4) }), new SignalRSB(new[] { new RangeSB(-2, 4) }) })
             {

@@ -1614,7 +1614,7 @@ namespace BrivaVik.Signals
 		/// <returns>The appropriate data value.</returns>
 		public virtual double ConvertX(int x)
 		{
-			if (x<0 || dataLength<x)
+			if (x<0 || dataArray.Length<=x)
 				throw new ArgumentOutOfRangeException("x");
 			// Maps an index into the data array to its X value, counting from dataStart around the
 			// circular array. Example: array length 10, dataStart 8, x 1 gives position

@@ -902,6 +902,11 @@ namespace BrivaVik.Signals
 					}
 				}
 			}
+			else
+			{
+				Array.Copy(data, result.data, numPoints);
+				result.updated = false;
+			}
 			return result;
 		}
 

@@ -1280,7 +1280,6 @@ namespace BrivaVik.Signals
 			}
 			else
 			{
-				int start=data.Length;
 				double[] tmp = new double[dataLength + s.dataLength];
                 int startCopy=0;
 
@@ -1303,18 +1302,14 @@ namespace BrivaVik.Signals
 				if(s.IsWrapped)
 				{
 					int len=s.data.Length-s.dataStart;
-					Array.Copy(s.data,s.dataStart,tmp,0,len);
-					Array.Copy(s.data,0,tmp,len,s.dataLength-len);
+					Array.Copy(s.data,s.dataStart,tmp,startCopy,len);
+					Array.Copy(s.data,0,tmp,startCopy+len,s.dataLength-len);
 				}
 				else
-					Array.Copy(s.data,s.dataStart,tmp,0,s.dataLength);
-				
-				// The array grows to the combined length, and the other signal's raw array is
-				// placed starting at the old length.
-				Resize(data.Length+s.data.Length);
+					Array.Copy(s.data,s.dataStart,tmp,startCopy,s.dataLength);
 				
 				// combine signals
-				Array.Copy(s.data,0,data,start,s.data.Length);
+				dataArray=data=tmp;
 				
 				updated=false;
 			}
@@ -1461,6 +1456,8 @@ namespace BrivaVik.Signals
             ArrayTools.MultiplyI(data, scale);
 			max*=scale;
 			min*=scale;
+			// A negative factor turns the largest sample into the smallest.
+			if(scale<0) { double t=max; max=min; min=t; }
 		}
 		/// <summary>
 		/// Stretches the signal about the Y-Axis.

@@ -653,10 +653,8 @@ namespace BrivaVik.Signals
 				this.dataStart = s.dataStart;
 				this.dataLength = s.dataLength;
 			}
-			else // resize buffer by adding len and then copy s.data at the end
+			else // copy both signals' samples, oldest first, into a new buffer
 			{
-				int start = this.data.Length;
-
 				float[] newData = new float[this.dataLength+s.dataLength];
 				int j = 0;
 				if (this.IsWrapped)
@@ -671,14 +669,12 @@ namespace BrivaVik.Signals
 				if (s.IsWrapped)
 				{
 					int len = s.data.Length-s.dataStart;
-					Array.Copy(s.data, s.dataStart, newData, 0, len);
-					Array.Copy(s.data, 0, newData, len, s.dataLength-len);
+					Array.Copy(s.data, s.dataStart, newData, j, len);
+					Array.Copy(s.data, 0, newData, j+len, s.dataLength-len);
 				}
 				else
-					Array.Copy(s.data, s.dataStart, newData, 0, s.dataLength);
-				this.Resize(this.data.Length+s.data.Length);
-
-				Array.Copy(s.data, 0, this.data, start, s.data.Length);
+					Array.Copy(s.data, s.dataStart, newData, j, s.dataLength);
+				this.dataArray = this.data = newData;
 				this.updated = false;
 			}
 			Invalidate();
@@ -746,6 +742,8 @@ namespace BrivaVik.Signals
 			ArrayTools.MultiplyI(this.data, f);
 			this.max *= f;
 			this.min *= f;
+			// A negative factor turns the largest sample into the smallest.
+			if (f < 0) { float t = this.max; this.max = this.min; this.min = t; }
 		}
 		public override void Stretch(double scale, double center)
 		{
@@ -788,6 +786,8 @@ namespace BrivaVik.Signals
 					}
 				}
 			}
+			else
+				Array.Copy(this.data, s.data, numPoints);
 			return s;
 		}
 		#endregion

@@ -644,7 +644,7 @@ namespace BrivaVik.Signals {
 			newSignal.x.Offset = x.Offset;
 			newSignal.y.Offset = y.Offset;
 
-			// An equal point count leaves the newly created signal cleared.
+			// An equal point count gives a copy of the samples.
 			if ( newNs != data.Length ) {
 				if ( newNs < data.Length ) {
 					// Down-sampling, use rolling average/ LP-filter'ish thing'o
@@ -678,6 +678,9 @@ namespace BrivaVik.Signals {
 						}
 					}
 				}
+			} else {
+				Array.Copy( data, newSignal.data, data.Length );
+				newSignal.updated = false;
 			}
 			return newSignal;
 		}

@@ -693,8 +693,6 @@ namespace BrivaVik.Signals
             }
             else
             {
-                int oldLength = data.Length;
-
                 BrivaVik.Ranges.RangeD[] tmpData = new BrivaVik.Ranges.RangeD[dataLength + s.dataLength];
                 int dataOff = 0;
                 // In a wrapped buffer the samples run from dataStart to the end of the array and
@@ -714,19 +712,16 @@ namespace BrivaVik.Signals
                 if (s.IsWrapped)
                 {
                     int aux = s.data.Length - s.dataStart;
-                    Array.Copy(s.data, s.dataStart, tmpData, 0, aux);
-                    Array.Copy(s.data, 0, tmpData, aux, s.dataLength - aux);
+                    Array.Copy(s.data, s.dataStart, tmpData, dataOff, aux);
+                    Array.Copy(s.data, 0, tmpData, dataOff + aux, s.dataLength - aux);
                 }
                 else
                 {
-                    Array.Copy(s.data, s.dataStart, tmpData, 0, s.dataLength);
+                    Array.Copy(s.data, s.dataStart, tmpData, dataOff, s.dataLength);
                 }
 
-                // The data array grows by the full length of the other array, and that whole array
-                // is copied in after the old contents.
-                Array.Resize<BrivaVik.Ranges.RangeD>(ref data, data.Length + s.data.Length);
-                dataArray = data;
-                Array.Copy(s.data, 0, data, oldLength, s.data.Length);
+                // Both signals' samples, oldest first, become the new unwrapped buffer.
+                dataArray = data = tmpData;
 
                 updated = false;
             }

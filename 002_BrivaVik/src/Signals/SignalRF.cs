@@ -352,7 +352,6 @@ namespace BrivaVik.Signals {
 				dataStart = s.dataStart;
 				dataLength = s.dataLength;
 			} else {
-				int l = data.Length;
 				RangeF[] dataTemp = new RangeF[dataLength + s.dataLength];
 				int i = 0;
 				if (IsWrapped) {
@@ -366,17 +365,14 @@ namespace BrivaVik.Signals {
 				i = dataLength;
 				if (s.IsWrapped) {
 					int j = s.data.Length - s.dataStart;
-					Array.Copy(s.data, s.dataStart, dataTemp, 0, j);
-					Array.Copy(s.data, 0, dataTemp, j, s.dataLength - j);
+					Array.Copy(s.data, s.dataStart, dataTemp, i, j);
+					Array.Copy(s.data, 0, dataTemp, i + j, s.dataLength - j);
 				} else {
-					Array.Copy(s.data, s.dataStart, dataTemp, 0, s.dataLength);
+					Array.Copy(s.data, s.dataStart, dataTemp, i, s.dataLength);
 				}
 
-				// The stored array grows by the full length of s.data and s.data is appended after
-				// the old array.
-				Array.Resize(ref data, data.Length + s.data.Length);
-				dataArray = data;
-				Array.Copy(s.data, 0, data, l, s.data.Length);
+				// Both signals' samples, oldest first, become the new unwrapped buffer.
+				data = dataArray = dataTemp;
 				updated = false;
 			}
 			Invalidate();

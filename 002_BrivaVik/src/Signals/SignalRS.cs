@@ -567,7 +567,6 @@ namespace BrivaVik.Signals
 			}
 			else
 			{
-				int index = data.Length;
 				RangeS[] temp = new RangeS[dataLength + s.dataLength];
 
 				int end;
@@ -590,17 +589,15 @@ namespace BrivaVik.Signals
 				if (s.IsWrapped)
 				{
 					int s_end = s.data.Length - s.dataStart;
-					Array.Copy(s.data, s.dataStart, temp, 0, s_end);
-					Array.Copy(s.data, 0, temp, s_end, s.dataLength - s_end);
+					Array.Copy(s.data, s.dataStart, temp, end, s_end);
+					Array.Copy(s.data, 0, temp, end + s_end, s.dataLength - s_end);
 				}
 				else
 				{
-					Array.Copy(s.data, s.dataStart, temp, 0, s.dataLength);
+					Array.Copy(s.data, s.dataStart, temp, end, s.dataLength);
 				}
 
-				Array.Resize<RangeS>(ref data, data.Length + s.data.Length);
-				dataArray = data;
-				Array.Copy(s.data, 0, data, index, s.data.Length);
+				dataArray = data = temp;
 
 
 			}

@@ -640,7 +640,6 @@ namespace BrivaVik.Signals
 			}
 			else
 			{
-				int originalLength = data.Length;
 				RangeSB[] temp = new RangeSB[dataLength + s.dataLength];
 
 				// copy the old data to new array
@@ -663,17 +662,15 @@ namespace BrivaVik.Signals
 				if(s.IsWrapped)
 				{
 					int length = s.data.Length - s.dataStart;
-					Array.Copy(s.data, s.dataStart, temp, 0, length);
-					Array.Copy(s.data, 0, temp, length, s.dataLength - length);
+					Array.Copy(s.data, s.dataStart, temp, startIndex, length);
+					Array.Copy(s.data, 0, temp, startIndex + length, s.dataLength - length);
 				}
 				else
 				{
-					Array.Copy(s.data, s.dataStart, temp, 0, s.dataLength);
+					Array.Copy(s.data, s.dataStart, temp, startIndex, s.dataLength);
 				}
 
-				Array.Resize(ref data, data.Length + s.data.Length);
-				dataArray = data;
-				Array.Copy(s.data, 0, data, originalLength, s.data.Length); // can start from s.dataStart
+				dataArray = data = temp;
 			}
 
 			Invalidate();

@@ -818,7 +818,8 @@ namespace BrivaVik.Signals
 			s.x.Offset = this.x.Offset;
 			s.y.Offset = this.y.Offset;
 			if (numPoints == this.data.Length) {
-				;
+				Array.Copy(data, s.data, numPoints);
+				s.updated = false;
 			} else if (numPoints < data.Length) {
 				// Each output sample is the average of a window centred on i*mastersPerPixel. For
 				// 100 samples resampled to 10, i = 3 averages samples 25..35.

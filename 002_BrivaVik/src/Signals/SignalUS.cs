@@ -806,6 +806,11 @@ namespace BrivaVik.Signals
 					}
 				}
 			}
+			else
+			{
+				Array.Copy(data, ret.data, numPoints);
+				ret.updated = false;
+			}
 
 			return ret;
 		}
