@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -138,6 +139,10 @@ namespace BrivaVik.Tests
             // Nested ranges and ranges sharing one end are ordered by low, then by high.
             Assert.True(new RangeS(1, 5).CompareTo(new RangeS(2, 4)) < 0);
             Assert.True(new RangeS(1, 5).CompareTo(new RangeS(1, 3)) > 0);
+            List<RangeF> sorted = new List<RangeF> { new RangeF(1, 3), new RangeF(0, 4), new RangeF(0, 2) };
+            sorted.Sort();
+            Assert.Equal(new[] { new RangeF(0, 2), new RangeF(0, 4), new RangeF(1, 3) }, sorted);
+            Assert.True(new RangeI(1, 5).CompareTo(new RangeI(2, 4)) < 0 && new RangeSB(1, 5).CompareTo(new RangeSB(2, 4)) < 0 && new RangeUI(2, 5).CompareTo(new RangeUI(1, 5)) > 0);
 
             IRange view = new RangeL(0, 10);
             IRange cut = view.Intersection(new RangeD(5, 20));

@@ -306,6 +306,19 @@ namespace BrivaVik.Tests
                 AssertNear(values, c[1], Math.Max((values.Max() - values.Min()) / 100, Math.Abs(c[1].ScaleY)));
                 AssertNear(values, c[0], 0);
             }
+            // Negative values and each type's lowest sample come through into the unsigned types.
+            SignalI lowest = new SignalI(new[] { int.MinValue, 5 << 24 });
+            SignalS lowestS = new SignalS(new short[] { short.MinValue, 5 });
+            foreach (Signal[] c in new[] {
+                new Signal[] { lowest, new SignalB(lowest) }, new Signal[] { lowest, new SignalUS(lowest) }, new Signal[] { lowest, new SignalUI(lowest) },
+                new Signal[] { lowest, new SignalUL(lowest) }, new Signal[] { lowestS, new SignalUS(lowestS) }, new Signal[] { lowestS, new SignalUI(lowestS) },
+                new Signal[] { lowestS, new SignalUL(lowestS) }, new Signal[] { new SignalSB(new sbyte[] { -128, 127 }), new SignalB(new SignalSB(new sbyte[] { -128, 127 })) } })
+                AssertNear(Reals(c[0]), c[1], 0);
+            AssertNear(new[] { -128.0, 5 }, SignalUL.Convert(new SignalSB(new sbyte[] { -128, 5 })), 0);
+            AssertNear(new[] { 0.0, 5 }, SignalUL.Convert(new SignalB(new byte[] { 0, 5 })), 0);
+            foreach (Signal wide in new Signal[] { new SignalF(new[] { -2f, 0, 3 }), new SignalD(new[] { -2.0, 0, 3 }) })
+                foreach (Signal to in new Signal[] { SignalUI.Convert(wide), SignalUL.Convert(wide) })
+                    AssertNear(new[] { -2.0, 0, 3 }, to, 0.001);
             // A SignalF or SignalD made from an integer signal holds the values and converts back to them.
             foreach (Signal narrow in new Signal[] { new SignalS(new short[] { 10, 20, 30 }), new SignalSB(new sbyte[] { 10, 20, 30 }), new SignalB(new byte[] { 10, 20, 30 }),
                 new SignalUS(new ushort[] { 10, 20, 30 }), new SignalI(new[] { 10, 20, 30 }), new SignalUI(new uint[] { 10, 20, 30 }),
@@ -332,6 +345,8 @@ namespace BrivaVik.Tests
             SignalD joined = d.Clone();
             joined.Concatenate(new SignalD(new[] { 5.0, 6.0 }));
             Assert.Equal(new[] { 1.0, 2.0, 3.0, 4.0, 5.0, 6.0 }, joined.Data);
+            // Signals of one scale and different offsets are joined at their values.
+            AssertNear(new[] { 1.0, 2, 13 }, SignalSB.Concatenate(new SignalSB(new sbyte[] { 1, 2 }), new SignalSB(new sbyte[] { 3 }) { OffsetY = 10 }), 0.1);
 
             Assert.Equal(2.5, Signal.Average(d), 9);
             Assert.Equal(2.5, Signal.Average(new SignalS(new short[] { 1, 2, 3, 4 })), 9);
@@ -443,6 +458,26 @@ namespace BrivaVik.Tests
                         Assert.True(low == 0, s.GetType().Name + " " + method + ": " + low + " pixels below the top");
                     }
 
+            // A clip narrower than the canvas shows the same columns as a full redraw (the first
+            // column also takes the step drawn from its left neighbour).
+            RangeD[] steps = Enumerable.Range(0, 120).Select(i => new RangeD(i, i)).ToArray();
+            foreach (Signal r in new Signal[] { new SignalRD(steps), new SignalRF(steps.Select(v => new RangeF((float)v.Low, (float)v.High)).ToArray()),
+                new SignalRS(steps.Select(v => new RangeS((short)v.Low, (short)v.High)).ToArray()), new SignalRSB(steps.Select(v => new RangeSB((sbyte)v.Low, (sbyte)v.High)).ToArray()) })
+                using (Bitmap full = new Bitmap(61, 61))
+                using (Bitmap part = new Bitmap(61, 61))
+                {
+                    Rectangle canvas = new Rectangle(0, 0, 61, 61);
+                    foreach (Bitmap b in new[] { full, part })
+                        using (Graphics g = Graphics.FromImage(b))
+                        {
+                            g.Clear(Color.White);
+                            r.Draw(g, canvas, new RangeD(0, 119), new RangeD(0, 119), b == full ? canvas : new Rectangle(30, 0, 10, 61), Pens.Black, DrawingMethods.MinMax);
+                        }
+                    for (int x = 31; x < 40; x++)
+                        for (int y = 0; y < 61; y++)
+                            Assert.True(full.GetPixel(x, y).ToArgb() == part.GetPixel(x, y).ToArgb(), r.GetType().Name + " at " + x + "," + y);
+                }
+
             Assert.Throws<BrivaVikException>(() => Ramps(120)[0].Draw(Graphics.FromImage(new Bitmap(61, 61)),
                 new Rectangle(0, 0, 61, 61), new RangeD(0, 119), new RangeD(0, 119), new Rectangle(0, 0, 61, 61), Pens.Black, DrawingMethods.Dots));
         }
@@ -503,6 +538,19 @@ namespace BrivaVik.Tests
             Assert.Equal(2, rs.Data.Length);
             Assert.Equal(new RangeD(0, 1), new SignalRD(new[] { new RangeD(0, 1) }).GetRangeY(0, 0));
             Assert.Equal(3.5, new SignalRD(new[] { new RangeD(2, 5) }).GetValue(0));
+            SignalRD inverted = new SignalRD(new[] { new RangeD(2, 5) });
+            inverted.Invert();
+            Assert.Equal(new RangeD(-5, -2), inverted.RangeY);
+            // A wrapped window whose first piece holds one sample weighs it as one: (6 + 7 + 8) / 3.
+            SignalRS ringRS = new SignalRS(new RangeS[4]) { Length = 2 };
+            SignalRD ringRD = new SignalRD(new RangeD[4]) { Length = 2 };
+            foreach (int[] part in new[] { new[] { 2, 3, 4, 5, 6 }, new[] { 7, 8 } })
+            {
+                ringRS.WriteC(part.Select(v => new RangeS((short)v, (short)v)).ToArray());
+                ringRD.WriteC(part.Select(v => new RangeD(v, v)).ToArray());
+            }
+            Assert.Equal(7.0, ringRS.Average(new RangeD(6, 8)), 9);
+            Assert.Equal(7.0, ringRD.Average(new RangeD(6, 8)), 9);
             Assert.Equal(2, new SignalRF(2).Data.Length);
             Assert.Equal(2, new SignalRSB(2).Data.Length);
 

@@ -353,8 +353,8 @@ namespace BrivaVik.Ranges {
     }
 
     /// <summary>
-    /// This is only a partial order. Ranges that nest or share one end, such as [0,4] against
-    /// [1,3], throw InvalidOperationException, so sorting a list that holds both kinds can throw.
+    /// Ranges that nest or share one end, such as [0,4] against [1,3], are ordered by low, then
+    /// by high.
     /// </summary>
     public int CompareTo(RangeF other) {
       if(high == other.high && low == other.low)
@@ -363,7 +363,7 @@ namespace BrivaVik.Ranges {
         return 1;
       if(high < other.high && low < other.low)
         return -1;
-      throw new InvalidOperationException("The ranges cannot be ordered.");
+      return low != other.low ? low.CompareTo(other.low) : high.CompareTo(other.high);
     }
 
     public override bool Equals(object obj) {

@@ -302,14 +302,14 @@ namespace BrivaVik.Ranges {
 			throw new NoIntersectionException();
 		}
 		/// <summary>
-		/// Orders only when both limits move the same way. Nested or partly shifted ranges, such as
-		/// [1,5] against [2,4], throw.
+		/// Nested ranges and ranges sharing one end, such as [1,5] against [2,4], are ordered by
+		/// low, then by high.
 		/// </summary>
 		public int CompareTo(RangeI other) {
 			if(high==other.high && low==other.low) return 0;
 			if(high>other.high && low>other.low) return 1;
 			if(high<other.high && low<other.low) return -1;
-			throw new ArgumentException("Ranges cannot be ordered.","other");
+			return low != other.low ? low.CompareTo(other.low) : high.CompareTo(other.high);
 		}
 		public override bool Equals(object obj) {
 			if(obj is RangeI) {

@@ -337,14 +337,14 @@ namespace BrivaVik.Ranges {
 
 		#region IComparable<RangeSB> Members
 		/// <summary>
-		/// This is only a partial order. Ranges that are nested or share exactly one end throw, as
-		/// with [1,5] against [2,4], so sorting such ranges fails.
+		/// Ranges that are nested or share exactly one end, as with [1,5] against [2,4], are
+		/// ordered by low, then by high.
 		/// </summary>
 		public int CompareTo(RangeSB other) {
 			if(high==other.high && low==other.low)		return 0;
 			if(high>other.high && low>other.low)		return 1;
 			if(high<other.high && low<other.low)		return -1;
-			throw new InvalidOperationException();
+			return low != other.low ? low.CompareTo(other.low) : high.CompareTo(other.high);
 		}
 		#endregion
 

@@ -601,14 +601,13 @@ namespace BrivaVik.Ranges {
 		#region IComparable<RangeUI> Members
 
 		/// <summary>
-		/// Ordering is partial: a range is greater only when both bounds are greater, so nested or
-		/// equal-high ranges such as [1,5] and [2,5] throw.
+		/// Nested or equal-high ranges such as [1,5] and [2,5] are ordered by low, then by high.
 		/// </summary>
 		public int CompareTo(RangeUI other) {
 			if (this.high == other.high && this.low == other.low) return 0;
 			if (this.high > other.high && this.low > other.low) return 1;
 			if (this.high < other.high && this.low < other.low) return -1;
-			throw new InvalidOperationException("Ranges cannot be ordered.");
+			return this.low != other.low ? this.low.CompareTo(other.low) : this.high.CompareTo(other.high);
 		}
 
 		#endregion      // IComparable<RangeUI> Members

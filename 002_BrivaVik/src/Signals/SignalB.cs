@@ -228,13 +228,13 @@ namespace BrivaVik.Signals
 			// the result also change l[0].
 			if (l.Length == 1) return l[0];
 
-			// Equality of neighbours is transitive, so T stays true only when every ScaleX and
-			// every ScaleY equals those of l[0].
+			// Equality of neighbours is transitive, so T stays true only when every ScaleX, ScaleY
+			// and OffsetY equals those of l[0].
 			bool T = true;
 			for (int i = 1; i < l.Length; i++)
 			{
 				if (l[i - 1].x.Scale != l[i].x.Scale) { T = false; break; }
-				if (l[i - 1].y.Scale != l[i].y.Scale) { T = false; break; }
+				if (l[i - 1].y.Scale != l[i].y.Scale || l[i - 1].y.Offset != l[i].y.Offset) { T = false; break; }
 			}
 
 			if (T)
@@ -248,8 +248,8 @@ namespace BrivaVik.Signals
 			}
 			else
 			{
-				// Mixed scales are joined as SignalD and then converted back, which recomputes
-				// ScaleY from the joined range.
+				// Mixed scales or offsets are joined as SignalD and then converted back, which
+				// recomputes ScaleY from the joined range.
 				SignalD sd = SignalD.Convert(l[0]);
 				for (int i = 1; i < l.Length; i++)
 				{
@@ -308,15 +308,13 @@ namespace BrivaVik.Signals
 		public SignalB(SignalSB s)
 			: base(s)
 		{
-			// The +127 added to each sample is cancelled by lowering OffsetY by 127 steps, so
-			// every physical value stays the same. The result is exact only for samples from -127
-			// to 128, because the unchecked byte cast keeps only the low 8 bits of any other
-			// value.
-			y.Offset = s.OffsetY - 127 * s.ScaleY;
+			// The +128 added to each sample is cancelled by lowering OffsetY by 128 steps, so
+			// every physical value stays the same: -128 becomes 0 and 127 becomes 255.
+			y.Offset = s.OffsetY - 128 * s.ScaleY;
 			this.dataArray = this.data = new byte[s.Data.Length];
 			for (int i = 0; i < s.Data.Length; i++)
 			{
-				this.data[i] = (byte)(s.Data[i] + 127);
+				this.data[i] = (byte)(s.Data[i] + 128);
 			}
 			updated = false;
 		}
@@ -354,12 +352,14 @@ namespace BrivaVik.Signals
 		public SignalB(SignalI s)
 			: base(s)
 		{
-			// Only the upper 8 bits of each int are kept, so ScaleY grows by 2^24.
+			// Only the upper 8 bits of each int are kept, so ScaleY grows by 2^24. They are raised
+			// by 128 into the byte range, and OffsetY is lowered by the 128 steps.
 			y.Scale = s.ScaleY * Math.Pow(2, 24);
+			y.Offset = s.OffsetY - 128 * y.Scale;
 			this.dataArray = this.data = new byte[s.Data.Length];
 			for (int i = 0; i < s.Data.Length; i++)
 			{
-				this.data[i] = (byte)((s.Data[i]) >> 24);
+				this.data[i] = (byte)(((s.Data[i]) >> 24) + 128);
 			}
 			updated = false;
 		}

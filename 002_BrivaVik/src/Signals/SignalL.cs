@@ -125,13 +125,14 @@ namespace BrivaVik.Signals {
 					b = false; 
 					break;
 				}
-				if ( l[i-1].y.Scale != l[i].y.Scale ) {
+				if ( l[i-1].y.Scale != l[i].y.Scale || l[i-1].y.Offset != l[i].y.Offset ) {
 					b = false; 
 					break;
 				}
 			}
-			// When all x and y scales match, the raw values are joined directly. Otherwise every
-			// signal goes through SignalD and the result is mapped back to the full long range.
+			// When all x and y scales and y offsets match, the raw values are joined directly.
+			// Otherwise every signal goes through SignalD and the result is mapped back to the full
+			// long range.
 			if ( b ) {
 				SignalL s = l[0].Clone();
 				for ( int i = 1; i < l.Length; i++ ) {

@@ -369,7 +369,7 @@ namespace BrivaVik.Signals
         /// </summary>
         public double ConvertY(double r)
         {
-            return r;
+            return y.Offset + r * y.Scale;
         }
 
         /// <summary>
@@ -377,7 +377,7 @@ namespace BrivaVik.Signals
         /// </summary>
         public BrivaVik.Ranges.RangeD ConvertY(BrivaVik.Ranges.RangeD r)
         {
-            return r;
+            return y.Offset + r * y.Scale;
         }
         #endregion
 
@@ -488,10 +488,10 @@ namespace BrivaVik.Signals
                         {
                             // draws the vertical range of every sample.
                             int dataLow, dataHigh, low, high;
-                            // Number of samples that fall into each clipped pixel column. For
-                            // example, 1000 samples over a clip 199 pixels wide give 1000 / 200 =
+                            // Number of samples that fall into each pixel column. For example,
+                            // 1000 samples over a canvas span 199 pixels wide give 1000 / 200 =
                             // 5 samples per column.
-                            float dataIFactor = (float)((double)rangeIX.Length / (double)(rangeClip.Length + 1));
+                            float dataIFactor = (float)((double)rangeIX.Length / (double)(rangeIC.Length + 1));
                             // dataILow is chosen so that dataILow + c * dataIFactor is the first
                             // sample drawn in column c. It starts from dataStart, so the indexes
                             // are positions in the backing buffer and may run past its end.
@@ -635,7 +635,7 @@ namespace BrivaVik.Signals
         {
             BrivaVik.Ranges.RangeI[] inds = GetIndexC(rangeX);
             // GetIndexC gives one index range, or two when the requested window wraps around the
-            // buffer. The two averages are then weighted by their lengths.
+            // buffer. The two averages are then weighted by their sample counts.
             if (inds.Length == 1)
                 return y.Offset + ArrayTools.Average(data, inds[0].Low, inds[0].High) * y.Scale;
             else
@@ -644,7 +644,7 @@ namespace BrivaVik.Signals
                 double avg2 = ArrayTools.Average(data, inds[1].Low, inds[1].High);
                 // For example, averages of 2 over 3 samples and 4 over 1 sample combine to (6 + 4)
                 // / 4 = 2.5 before the Y scale and offset are applied.
-                return y.Offset + (avg1 * inds[0].Length + avg2 * inds[1].Length) / (inds[0].Length + inds[1].Length) * y.Scale;
+                return y.Offset + (avg1 * (inds[0].Length + 1) + avg2 * (inds[1].Length + 1)) / (inds[0].Length + inds[1].Length + 2) * y.Scale;
             }
         }
         #endregion

@@ -238,9 +238,9 @@ namespace BrivaVik.Signals {
 					// samples; otherwise the samples are joined by a polyline.
 					if (si.Length >= ci.Length) {
 						if (drawingMethod == Signals.DrawingMethods.MinMax) {
-							// Samples per pixel column. Example: 1000 samples over a clip width
-							// giving cr.Length 99 yields 10 samples per column.
-							float xMultiplier = (float)si.Length / (cr.Length + 1);
+							// Samples per pixel column. Example: 1000 samples over a canvas span
+							// giving ci.Length 99 yields 10 samples per column.
+							float xMultiplier = (float)si.Length / (ci.Length + 1);
 							// baseX lines up pixel ci.Low with sample si.Low offset by dataStart.
 							int nextX, baseX = dataStart + si.Low - (int)Math.Round(ci.Low * xMultiplier);
 							int nx = baseX + (int)Math.Round(cr.Low * xMultiplier);
@@ -314,7 +314,7 @@ namespace BrivaVik.Signals {
 		}
 		public override double Average(RangeD rangeX) {
 			// GetIndexC gives one index range, or two when the span wraps, and the two averages
-			// are weighted by their lengths. Example: averages 2 over 30 samples and 5 over 10
+			// are weighted by their sample counts. Example: averages 2 over 30 samples and 5 over 10
 			// samples give (60 + 50) / 40 = 2.75 before scaling.
 			RangeI[] indexes = GetIndexC(rangeX);
 			if (indexes.Length == 1) {
@@ -322,7 +322,7 @@ namespace BrivaVik.Signals {
 			} else {
 				double d1 = ArrayTools.Average(data, indexes[0].Low, indexes[0].High);
 				double d2 = ArrayTools.Average(data, indexes[1].Low, indexes[1].High);
-				return y.Offset + (d1 * indexes[0].Length + d2 * indexes[1].Length) / (indexes[0].Length + indexes[1].Length) * y.Scale;
+				return y.Offset + (d1 * (indexes[0].Length + 1) + d2 * (indexes[1].Length + 1)) / (indexes[0].Length + indexes[1].Length + 2) * y.Scale;
 			}
 		}
 

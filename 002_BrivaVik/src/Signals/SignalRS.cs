@@ -379,7 +379,7 @@ namespace BrivaVik.Signals
 						{
 							// Calculate min and max values in the middle of the signal, and draw vertical lines in between.
 
-							float deltaI = (float)drawIndex.Length / ((float)visibleLocationX.Length + 1);
+							float deltaI = (float)drawIndex.Length / ((float)locationX.Length + 1);
 							// deltaI is samples per pixel column. dataStart is added because
 							// indices here are positions in the circular buffer, not logical
 							// sample numbers.
@@ -511,8 +511,8 @@ namespace BrivaVik.Signals
 		public override double Average(RangeD rangeX)
 		{
 			// Returns one index span, or two when the range wraps. In the two-span case the
-			// averages are weighted by span length. Example: 10 over length 3 and 20 over length 1
-			// gives 12.5.
+			// averages are weighted by their sample counts. Example: 10 over 3 samples and 20 over 1
+			// sample gives 12.5.
 			RangeI[] index = GetIndexC(rangeX);
 
 			if (index.Length == 1)
@@ -524,7 +524,7 @@ namespace BrivaVik.Signals
 				double avg1 = ArrayTools.Average(data, index[0].Low, index[0].High);
 				double avg2 = ArrayTools.Average(data, index[1].Low, index[1].High);
 
-				return y.Offset + ((avg1 * index[0].Length + avg2 * index[1].Length) / (index[0].Length + index[1].Length)) * y.Scale;
+				return y.Offset + ((avg1 * (index[0].Length + 1) + avg2 * (index[1].Length + 1)) / (index[0].Length + index[1].Length + 2)) * y.Scale;
 			}
 		}
 

@@ -475,7 +475,7 @@ namespace BrivaVik.Signals
 						int xStartS, xEndS, yStartS, yEndS, i;
 						// Each canvas pixel covers about this many samples. Example: 1000 samples
 						// over 99+1 pixels gives 10 per pixel.
-						float factor = (float)iSrc.Length / (iPainting.Length + 1);
+						float factor = (float)iSrc.Length / (iDst.Length + 1);
 
 						int startS = dataStart + iSrc.Low - (int)Math.Round(iDst.Low * factor);
 
@@ -590,9 +590,9 @@ namespace BrivaVik.Signals
 			{
 				double a = ArrayTools.Average(data, r[0].Low, r[0].High);
 				double b = ArrayTools.Average(data, r[1].Low, r[1].High);
-				// Pieces of a wrapped window are weighted by their lengths, so the mean matches
-				// one mean over all samples.
-				return y.Offset + (a * r[0].Length + b * r[1].Length) / (r[0].Length + r[1].Length) * y.Scale;
+				// Pieces of a wrapped window are weighted by their sample counts, so the mean
+				// matches one mean over all samples.
+				return y.Offset + (a * (r[0].Length + 1) + b * (r[1].Length + 1)) / (r[0].Length + r[1].Length + 2) * y.Scale;
 			}
 		}
 

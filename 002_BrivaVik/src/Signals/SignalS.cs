@@ -285,7 +285,7 @@ namespace BrivaVik.Signals
                     sameScale = false;
                     break;
                 }
-                if (l[i - 1].y.Scale != l[i].y.Scale)
+                if (l[i - 1].y.Scale != l[i].y.Scale || l[i - 1].y.Offset != l[i].y.Offset)
                 {
                     sameScale = false;
                     break;

@@ -312,17 +312,16 @@ namespace BrivaVik.Signals
 				throw new System.ArgumentException("l.Length=0", "l");
 			if (l.Length == 1)
 				return l[0];
-			// The fast path is used only when every neighbouring pair has equal ScaleX and ScaleY.
-			// Otherwise all signals are joined as SignalD and converted back, which rescales to
-			// the combined range. The fast path also needs equal OffsetY, because
-			// Concatenate(SignalSB) throws otherwise.
+			// The fast path is used only when every neighbouring pair has equal ScaleX, ScaleY and
+			// OffsetY, as Concatenate(SignalSB) requires. Otherwise all signals are joined as
+			// SignalD and converted back, which rescales to the combined range.
 			bool scalesMatch = true;
 			for (int i=1; i<l.Length; i++) {
 				if (l[i-1].x.Scale != l[i].x.Scale) {
 					scalesMatch = false;
 					break;
 				}
-				if (l[i-1].y.Scale != l[i].y.Scale) {
+				if (l[i-1].y.Scale != l[i].y.Scale || l[i-1].y.Offset != l[i].y.Offset) {
 					scalesMatch = false;
 					break;
 				}

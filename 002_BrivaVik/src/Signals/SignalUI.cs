@@ -288,13 +288,13 @@ namespace BrivaVik.Signals
 			// Check if all signals have the same scale:
 			bool allSame = true;
 			for (int i = 1; i < l.Length; i++) {
-				// Concatenating directly requires equal X and Y scales; otherwise the work is done
-				// in SignalD and converted back, which rescales Y from the combined range.
+				// Concatenating directly requires equal X and Y scales and Y offsets; otherwise the
+				// work is done in SignalD and converted back, which rescales Y from the combined range.
 				if (l[i - 1].x.Scale != l[i].x.Scale) {
 					allSame = false;
 					break;
 				}
-				if (l[i - 1].y.Scale != l[i].y.Scale) {
+				if (l[i - 1].y.Scale != l[i].y.Scale || l[i - 1].y.Offset != l[i].y.Offset) {
 					allSame = false;
 					break;
 				}
@@ -397,14 +397,12 @@ namespace BrivaVik.Signals
 		public SignalUI(SignalS s)
 			: base((Signal1)s)
 		{
-			// The 32767 added to each raw value is balanced by lowering OffsetY by 32767*ScaleY,
+			// The 32768 added to each raw value is balanced by lowering OffsetY by 32768*ScaleY,
 			// so physical values stay the same.
-			y.Offset = s.OffsetY - 32767 * s.ScaleY;
+			y.Offset = s.OffsetY - 32768 * s.ScaleY;
 			dataArray = data = new UInt32[s.Data.Length];
 			for (int i = 0; i < s.Data.Length; i++) {
-				// The addition is done in a signed type before the cast, so values below -32767
-				// wrap around to large unsigned numbers.
-				data[i] = (UInt32)(s.Data[i] + 32767);
+				data[i] = (UInt32)(s.Data[i] + 32768);
 			}
 			updated = false;
 		}
@@ -429,11 +427,13 @@ namespace BrivaVik.Signals
 		public SignalUI(SignalI s)
 			: base((Signal1)s)
 		{
-			// Dropping the low 16 bits of each sample multiplies the scale by 65536.
+			// Dropping the low 16 bits of each sample multiplies the scale by 65536. The rest is
+			// raised by 32768 to stay non-negative, and OffsetY is lowered by as much.
 			y.Scale = s.ScaleY * Math.Pow(2, 16);
+			y.Offset = s.OffsetY - 32768 * y.Scale;
 			dataArray = data = new UInt32[s.Data.Length];
 			for (int i = 0; i < s.Data.Length; i++) {
-				data[i] = (UInt32)(s.Data[i] >> 16);
+				data[i] = (UInt32)((s.Data[i] >> 16) + 32768);
 			}
 			updated = false;
 		}
@@ -462,14 +462,15 @@ namespace BrivaVik.Signals
 		public SignalUI(SignalF s)
 			: base((Signal1)s)
 		{
-			// The scale is chosen so that the largest absolute value maps to raw 32767.
+			// The scale is chosen so that the largest absolute value maps to 32767 steps. The
+			// samples are raised by 32768 steps and OffsetY is lowered by as much, so negative
+			// values fit the unsigned samples.
 			double r = Math.Max(Math.Abs(s.RangeY.High), Math.Abs(s.RangeY.Low));
 			y.Scale = r / 32767.0; // Max float/SignalS = 32767
+			y.Offset = -32768 * y.Scale;
 			dataArray = data = new UInt32[s.Data.Length];
 			for (int i = 0; i < s.Data.Length; i++) {
-				// Negative source values cast to UInt32 are out of range for the conversion, so
-				// they do not keep their sign.
-				data[i] = (UInt32)(s.Data[i] / ScaleY);
+				data[i] = (UInt32)(s.Data[i] / ScaleY + 32768);
 			}
 			updated = false;
 		}
@@ -482,11 +483,12 @@ namespace BrivaVik.Signals
 		{
 			double r = Math.Max(Math.Abs(s.RangeY.High), Math.Abs(s.RangeY.Low));
 			y.Scale = r / 32767.0; // Max Int32/SignalS
+			y.Offset = -32768 * y.Scale;
 			// A SignalD with no data gives a SignalUI with no data array assigned.
 			if (s.Data != null) {
 				dataArray = data = new UInt32[s.Data.Length];
 				for (int i = 0; i < s.Data.Length; i++) {
-					data[i] = (UInt32)(s.Data[i] / ScaleY);
+					data[i] = (UInt32)(s.Data[i] / ScaleY + 32768);
 				}
 			}
 			updated = false;

@@ -250,9 +250,12 @@ namespace BrivaVik.Signals
 			{
 				return new SignalUL( ( SignalD )s );
 			}
+			// SignalSB and SignalB have no direct constructor here and go through a SignalS first.
+			if( s is SignalSB || s is SignalB )
+			{
+				return new SignalUL( SignalS.Convert( s ) );
+			}
 
-			// SignalSB, SignalB and all other types end here, so the explicit casts from SignalSB
-			// and SignalB always throw.
 			throw new Exception( string.Concat( "Can not convert \"", s.GetType().Name, "\" to ", typeof( SignalUL ).Name ) );
 		}
 
@@ -278,9 +281,8 @@ namespace BrivaVik.Signals
 				return l[ 0 ];
 			}
 
-			// If any neighbouring pair differs in ScaleX or ScaleY, the signals are joined as
-			// SignalD and converted back, so the result gets one common scale. The Y offset is not
-			// part of this test, although Concatenate(SignalUL) requires it to match.
+			// If any neighbouring pair differs in ScaleX, ScaleY or OffsetY, the signals are joined
+			// as SignalD and converted back, so the result gets one common scale.
 			bool useSignalUL = true;
 			for( int i = 1; i < l.Length; i++ )
 			{
@@ -289,7 +291,7 @@ namespace BrivaVik.Signals
 					useSignalUL = false;
 					break;
 				}
-				if( l[ i - 1 ].ScaleY != l[ i ].ScaleY )
+				if( l[ i - 1 ].ScaleY != l[ i ].ScaleY || l[ i - 1 ].OffsetY != l[ i ].OffsetY )
 				{
 					useSignalUL = false;
 					break;
@@ -407,18 +409,16 @@ namespace BrivaVik.Signals
 		/// <param name="s">SignalS-object to convert.</param>
 		public SignalUL( SignalS s ) : base( s )
 		{
-			// Shifts each sample up by short.MaxValue to make it non-negative, and lowers the Y
-			// offset by the same amount scaled, so the physical values stay the same. Example:
-			// with OffsetY 0 and ScaleY 1, sample -5 is stored as 32762, and 32762 minus 32767
-			// gives -5.
-			y.Offset = s.OffsetY - (double)short.MaxValue * s.ScaleY;
+			// Shifts each sample up by 32768 (minus short.MinValue) to make it non-negative, and
+			// lowers the Y offset by the same amount scaled, so the physical values stay the same.
+			// Example: with OffsetY 0 and ScaleY 1, sample -5 is stored as 32763, and 32763 minus
+			// 32768 gives -5.
+			y.Offset = s.OffsetY + (double)short.MinValue * s.ScaleY;
 
 			dataArray = data = new ulong[ s.Data.Length ];
 			for( int i = 0; i < s.Data.Length; i++ )
 			{
-				// The shift adds short.MaxValue, so short.MinValue becomes -1, and the cast to
-				// ulong turns that into ulong.MaxValue.
-				data[ i ] = ( ulong )( s.Data[ i ] + short.MaxValue );
+				data[ i ] = ( ulong )( s.Data[ i ] - short.MinValue );
 			}
 
 			updated = false;
@@ -431,12 +431,13 @@ namespace BrivaVik.Signals
 		public SignalUL( SignalI s ) : base( s )
 		{
 			y.Scale = s.ScaleY * Math.Pow( 2, 16 );
+			y.Offset = s.OffsetY + (double)short.MinValue * y.Scale;
 
 			dataArray = data = new ulong[ s.Data.Length ];
 			for( int i = 0; i < s.Data.Length; i++ )
 			{
-				// Keeps the upper 16 bits of each int sample.
-				data[ i ] = ( ulong )( s.Data[ i ] >> 16 );
+				// Keeps the upper 16 bits of each int sample, raised by 32768 to stay non-negative.
+				data[ i ] = ( ulong )( ( s.Data[ i ] >> 16 ) - short.MinValue );
 			}
 
 			updated = false;
@@ -452,13 +453,14 @@ namespace BrivaVik.Signals
 			// range of -2 to 5 the scale is 5 / 32767.
 			double maxAmpl = Math.Max( Math.Abs( s.RangeY.High ), Math.Abs( s.RangeY.Low ) );
 			y.Scale = maxAmpl / short.MaxValue;
+			y.Offset = (double)short.MinValue * y.Scale;
 
 			dataArray = data = new ulong[ s.Data.Length ];
 			for( int i = 0; i < s.Data.Length; i++ )
 			{
-				// Divides by the new ScaleY with no Y offset, so the stored value is the source
-				// value expressed in units of the new scale.
-				data[ i ] = ( ulong )( s.Data[ i ] / ScaleY );
+				// The value in units of the new scale, raised by 32768 so negative values stay
+				// non-negative; OffsetY takes the 32768 steps back.
+				data[ i ] = ( ulong )( s.Data[ i ] / ScaleY - short.MinValue );
 			}
 
 			updated = false;
@@ -472,6 +474,7 @@ namespace BrivaVik.Signals
 		{
 			double maxAmpl = Math.Max( Math.Abs( s.RangeY.High ), Math.Abs( s.RangeY.Low ) );
 			y.Scale = maxAmpl / short.MaxValue;
+			y.Offset = (double)short.MinValue * y.Scale;
 
 			// A SignalD without data leaves this signal without data; the SignalF constructor has
 			// no such check.
@@ -480,7 +483,7 @@ namespace BrivaVik.Signals
 				dataArray = data = new ulong[ s.Data.Length ];
 				for( int i = 0; i < s.Data.Length; i++ )
 				{
-					data[ i ] = ( ulong )( s.Data[ i ] / ScaleY );
+					data[ i ] = ( ulong )( s.Data[ i ] / ScaleY - short.MinValue );
 				}
 			}
 

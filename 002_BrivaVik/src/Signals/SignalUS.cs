@@ -196,8 +196,8 @@ namespace BrivaVik.Signals
 
 		/// <summary>
 		/// A single element is returned as is, not copied. If all neighbours share the same x and y
-		/// scale, the raw data is joined directly. Otherwise every signal goes through SignalD and
-		/// the joined result is converted back.
+		/// scale and y offset, the raw data is joined directly. Otherwise every signal goes through
+		/// SignalD and the joined result is converted back.
 		/// </summary>
 		public static SignalUS Concatenate(params SignalUS[] l)
 		{
@@ -214,7 +214,7 @@ namespace BrivaVik.Signals
 					noFix = false;
 					break;
 				}
-				if(l[i-1].y.Scale != l[i].y.Scale)
+				if(l[i-1].y.Scale != l[i].y.Scale || l[i-1].y.Offset != l[i].y.Offset)
 				{
 					noFix = false;
 					break;
@@ -283,17 +283,17 @@ namespace BrivaVik.Signals
 		}
 
 		/// <summary>
-		/// Moves the signed samples up by 0x7fff into the unsigned range. y.Offset is lowered by
-		/// the same 32767 steps so the physical values stay equal. Example: raw -100 becomes 32667,
-		/// and Offset - 32767*Scale + 32667*Scale = Offset - 100*Scale.
+		/// Moves the signed samples up by 0x8000 into the unsigned range. y.Offset is lowered by
+		/// the same 32768 steps so the physical values stay equal. Example: raw -100 becomes 32668,
+		/// and Offset - 32768*Scale + 32668*Scale = Offset - 100*Scale.
 		/// </summary>
 		public SignalUS(SignalS s): base(s)
 		{
-			y.Offset = s.OffsetY - 32767 * s.ScaleY;
+			y.Offset = s.OffsetY - 32768 * s.ScaleY;
 			dataArray = data = new ushort[s.Data.Length];
 			for(int i=0; i<s.Data.Length; i++)
 			{
-				data[i] = (ushort)(s.Data[i] + 0x7fff);
+				data[i] = (ushort)(s.Data[i] + 0x8000);
 			}
 			updated = false;
 		}
@@ -301,7 +301,7 @@ namespace BrivaVik.Signals
 		public SignalUS(SignalI s): base(s)
 		{
 			y.Scale = s.ScaleY*Math.Pow(2, 16);
-			int offset = 32767;
+			int offset = 32768;
 			y.Offset = s.OffsetY - offset*y.Scale;
 			dataArray = data = new ushort[s.Data.Length];
 			for(int i=0; i<s.Data.Length; i++)
