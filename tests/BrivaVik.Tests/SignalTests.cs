@@ -317,8 +317,8 @@ namespace BrivaVik.Tests
             AssertNear(new[] { -128.0, 5 }, SignalUL.Convert(new SignalSB(new sbyte[] { -128, 5 })), 0);
             AssertNear(new[] { 0.0, 5 }, SignalUL.Convert(new SignalB(new byte[] { 0, 5 })), 0);
             foreach (Signal wide in new Signal[] { new SignalF(new[] { -2f, 0, 3 }), new SignalD(new[] { -2.0, 0, 3 }) })
-                foreach (Signal to in new Signal[] { SignalUI.Convert(wide), SignalUL.Convert(wide) })
-                    AssertNear(new[] { -2.0, 0, 3 }, to, 0.001);
+                foreach (Signal to in new Signal[] { SignalUI.Convert(wide), SignalUL.Convert(wide), SignalB.Convert(wide) })
+                    AssertNear(new[] { -2.0, 0, 3 }, to, to.ScaleY);
             // A SignalF or SignalD made from an integer signal holds the values and converts back to them.
             foreach (Signal narrow in new Signal[] { new SignalS(new short[] { 10, 20, 30 }), new SignalSB(new sbyte[] { 10, 20, 30 }), new SignalB(new byte[] { 10, 20, 30 }),
                 new SignalUS(new ushort[] { 10, 20, 30 }), new SignalI(new[] { 10, 20, 30 }), new SignalUI(new uint[] { 10, 20, 30 }),

@@ -364,36 +364,40 @@ namespace BrivaVik.Signals
 			updated = false;
 		}
 		/// <summary>
-		/// Creates a new SignalB with ScaleY = Max(abs(RangeY.High),abs(RangeY.Low)) / 255.
+		/// Creates a new SignalB with ScaleY = Max(abs(RangeY.High),abs(RangeY.Low)) / 255. Negative
+		/// values move OffsetY down to RangeY.Low and widen ScaleY by -RangeY.Low / 255, so they fit.
 		/// </summary>
 		/// <param name="s"></param>
 		public SignalB(SignalF s)
 			: base(s)
 		{
 			double range = Math.Max(Math.Abs(s.RangeY.High), Math.Abs(s.RangeY.Low));
-			y.Scale = range / byte.MaxValue;
+			y.Offset = Math.Min(0, s.RangeY.Low);
+			y.Scale = (range - y.Offset) / byte.MaxValue;
 			this.dataArray = this.data = new byte[s.Data.Length];
 			for (int i = 0; i < s.Data.Length; i++)
 			{
-				this.data[i] = (byte)(s.Data[i] / this.ScaleY);
+				this.data[i] = (byte)((s.Data[i] - y.Offset) / this.ScaleY);
 			}
 			updated = false;
 		}
 		/// <summary>
-		/// Creates a new SignalB with ScaleY = Max(abs(RangeY.High),abs(RangeY.Low)) / 255.
+		/// Creates a new SignalB with ScaleY = Max(abs(RangeY.High),abs(RangeY.Low)) / 255. Negative
+		/// values move OffsetY down to RangeY.Low and widen ScaleY by -RangeY.Low / 255, so they fit.
 		/// </summary>
 		/// <param name="s"></param>
 		public SignalB(SignalD s)
 			: base(s)
 		{
 			double range = Math.Max(Math.Abs(s.RangeY.High), Math.Abs(s.RangeY.Low));
-			y.Scale = range / byte.MaxValue;
+			y.Offset = Math.Min(0, s.RangeY.Low);
+			y.Scale = (range - y.Offset) / byte.MaxValue;
 			if (s.Data != null)
 			{
 				this.dataArray = this.data = new byte[s.Data.Length];
 				for (int i = 0; i < s.Data.Length; i++)
 				{
-					this.data[i] = (byte)(s.Data[i] / this.ScaleY);
+					this.data[i] = (byte)((s.Data[i] - y.Offset) / this.ScaleY);
 				}
 			}
 			updated = false;
