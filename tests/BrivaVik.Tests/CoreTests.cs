@@ -91,7 +91,7 @@ namespace BrivaVik.Tests
             // Equal derived units built from other arrays, in another order, are found as hash keys.
             SIDerivedUnitBase ms = new SIDerivedUnitBase(new SIBaseUnitBase[] { StaticUnits.Mass, StaticUnits.Length }, new SIBaseUnitBase[] { StaticUnits.Time });
             SIDerivedUnitBase sm = new SIDerivedUnitBase(new SIBaseUnitBase[] { StaticUnits.Length, StaticUnits.Mass }, new SIBaseUnitBase[] { StaticUnits.Time });
-            Assert.Contains(sm, new System.Collections.Generic.HashSet<SIDerivedUnitBase> { ms });
+            Assert.Contains(sm, new HashSet<SIDerivedUnitBase> { ms });
         }
 
         [Fact]
