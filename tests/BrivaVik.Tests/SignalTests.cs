@@ -70,6 +70,8 @@ namespace BrivaVik.Tests
                 Assert.Same(StaticUnits.Time, back.UnitX);
                 Assert.Same(StaticUnits.Voltage, back.UnitY);
                 Assert.Equal(s.Text, back.Text);
+                Signal.Save(file, (Signal1)Activator.CreateInstance(s.GetType()));
+                Assert.Equal(0, ((Signal1)Signal.LoadOne(file)).Length);
             }
 
             SignalS scaled = new SignalS(new short[] { 1, 2, 3 }) { ScaleY = 0.5, OffsetY = 10 };
@@ -202,6 +204,25 @@ namespace BrivaVik.Tests
                 Assert.Equal(new RangeD(0, 0), one.RangeY);
             s32.Add(5.0);
             Assert.Equal(new RangeD(5, 5), s32.RangeY);
+            // Differences and sums of same-scale signals take the other signal's OffsetY along.
+            foreach (Signal1[] ab in new[] {
+                new Signal1[] { new SignalS(new short[] { 1, 2, 3 }), new SignalS(new short[] { 1, 1, 1 }) }, new Signal1[] { new SignalI(new[] { 1, 2, 3 }), new SignalI(new[] { 1, 1, 1 }) },
+                new Signal1[] { new SignalUS(new ushort[] { 1, 2, 3 }), new SignalUS(new ushort[] { 1, 1, 1 }) }, new Signal1[] { new SignalSB(new sbyte[] { 1, 2, 3 }), new SignalSB(new sbyte[] { 1, 1, 1 }) },
+                new Signal1[] { new SignalL(new long[] { 1, 2, 3 }), new SignalL(new long[] { 1, 1, 1 }) } })
+            {
+                ab[0].OffsetY = 10;
+                ab[1].OffsetY = 5;
+                double[] a = Reals(ab[0]);
+                Type t = ab[0].GetType();
+                t.GetMethod("Subtract", new[] { t }).Invoke(ab[0], new object[] { ab[1] });
+                AssertNear(a.Select(v => v - 6).ToArray(), ab[0], 1e-9);
+                if (!(ab[0] is SignalL))
+                {
+                    t.GetMethod("Add", new[] { t }).Invoke(ab[0], new object[] { ab[1] });
+                    AssertNear(a, ab[0], 1e-9);
+                }
+            }
+            Assert.Throws<NotImplementedException>(() => new SignalS(new short[3]).Subtract(new SignalS(new short[3]) { ScaleY = 2 }));
 
             SignalF f = new SignalF(new[] { 2f, 4f, 6f, 8f });
             f.Add(1.0);
@@ -285,6 +306,10 @@ namespace BrivaVik.Tests
             AssertNear(new[] { 3.5, -11.5, 13.5 }, (Signal)sb - 2.5, 1e-9);
             sb.Add(2.5);
             AssertNear(new[] { 8.5, -6.5, 18.5 }, sb, 1e-9);
+            sb.Multiply(2.0);
+            AssertNear(new[] { 17.0, -13, 37 }, sb, 1e-9);
+            sb.Divide(2.0);
+            AssertNear(new[] { 8.5, -6.5, 18.5 }, sb, 1e-9);
 
             // Conversions to another sample type keep the values within 1% of the span, or one raw
             // step of an 8-bit target, and leave the source as it was.
@@ -314,8 +339,11 @@ namespace BrivaVik.Tests
                 new Signal[] { lowest, new SignalUL(lowest) }, new Signal[] { lowestS, new SignalUS(lowestS) }, new Signal[] { lowestS, new SignalUI(lowestS) },
                 new Signal[] { lowestS, new SignalUL(lowestS) }, new Signal[] { new SignalSB(new sbyte[] { -128, 127 }), new SignalB(new SignalSB(new sbyte[] { -128, 127 })) } })
                 AssertNear(Reals(c[0]), c[1], 0);
-            AssertNear(new[] { -128.0, 5 }, SignalUL.Convert(new SignalSB(new sbyte[] { -128, 5 })), 0);
-            AssertNear(new[] { 0.0, 5 }, SignalUL.Convert(new SignalB(new byte[] { 0, 5 })), 0);
+            foreach (Func<Signal, Signal> to in new Func<Signal, Signal>[] { SignalUL.Convert, SignalUS.Convert })
+            {
+                AssertNear(new[] { -128.0, 5 }, to(new SignalSB(new sbyte[] { -128, 5 })), 0);
+                AssertNear(new[] { 0.0, 5 }, to(new SignalB(new byte[] { 0, 5 })), 0);
+            }
             foreach (Signal wide in new Signal[] { new SignalF(new[] { -2f, 0, 3 }), new SignalD(new[] { -2.0, 0, 3 }) })
                 foreach (Signal to in new Signal[] { SignalUI.Convert(wide), SignalUL.Convert(wide), SignalB.Convert(wide) })
                     AssertNear(new[] { -2.0, 0, 3 }, to, to.ScaleY);
@@ -462,7 +490,8 @@ namespace BrivaVik.Tests
             // column also takes the step drawn from its left neighbour).
             RangeD[] steps = Enumerable.Range(0, 120).Select(i => new RangeD(i, i)).ToArray();
             foreach (Signal r in new Signal[] { new SignalRD(steps), new SignalRF(steps.Select(v => new RangeF((float)v.Low, (float)v.High)).ToArray()),
-                new SignalRS(steps.Select(v => new RangeS((short)v.Low, (short)v.High)).ToArray()), new SignalRSB(steps.Select(v => new RangeSB((sbyte)v.Low, (sbyte)v.High)).ToArray()) })
+                new SignalRS(steps.Select(v => new RangeS((short)v.Low, (short)v.High)).ToArray()), new SignalRSB(steps.Select(v => new RangeSB((sbyte)v.Low, (sbyte)v.High)).ToArray()),
+                new SignalL(Enumerable.Range(0, 120).Select(i => (long)i).ToArray()) })
                 using (Bitmap full = new Bitmap(61, 61))
                 using (Bitmap part = new Bitmap(61, 61))
                 {

@@ -1593,7 +1593,7 @@ namespace BrivaVik.Signals
 			SaveData(bw);
 
 			bw.Write((data==null?0:data.Length));
-			bw.Write(useCompression);
+			bw.Write(useCompression && data != null);
 
 			if(data!=null)
 			{

@@ -819,7 +819,7 @@ namespace BrivaVik.Signals
 			bw.Write((byte)4);
 			this.SaveData(bw);
 			bw.Write((data == null) ? 0 : data.Length);
-			bw.Write(useCompression);
+			bw.Write(useCompression && data != null);
 			if (data != null)
 			{
 				if (useCompression)

@@ -466,10 +466,12 @@ namespace BrivaVik.Signals {
 		}
 		public void Add(SignalI s) {
 			ArrayTools.AddI(data, s.data);
+			y.Offset += s.y.Offset;
 			Invalidate();
 		}
 		public void Subtract(SignalI s) {
 			ArrayTools.SubtractI(data, s.data);
+			y.Offset -= s.y.Offset;
 			Invalidate();
 		}
 		public override void Add(double s) {
@@ -563,7 +565,7 @@ namespace BrivaVik.Signals {
 			bw.Write((byte) 4); // Minor
 			SaveData(bw);
 			bw.Write(data==null?0:data.Length);
-			bw.Write(useCompression);
+			bw.Write(useCompression && data != null);
 			if(data!=null) {
 				if(useCompression) {
 					using(MemoryStream ms = new MemoryStream()) {

@@ -521,14 +521,14 @@ namespace BrivaVik.Signals {
 
 					switch ( method ) {
 						case DrawingMethods.MinMax :
-							int numS = ( (int)( rX.Low + ( rClip.Low - rXc.Low ) / rClip.Length * rX.Length ) ) - 1;
+							int numS = ( (int)( rX.Low + (double)( rClip.Low - rXc.Low ) * rX.Length / ( rXc.Length + 1 ) ) ) - 1;
 							RangeI span = new RangeI();
 							// The first span is the single sample just before the first column. It
 							// lets the first column connect to the previous value.
 							RangeI lastSpan = RangeI.Round( sma + ArrayTools.Range( Data, numS + 1, numS + 1 ) * smp );
 							for ( int p = rClip.Low; p <= rClip.High; p++ ) {
 								int numS0 = numS + 1;
-								numS = ( int )( rX.Low + (double)( p + 1 - rXc.Low ) * rX.Length / ( rClip.Length + 1 ) );
+								numS = ( int )( rX.Low + (double)( p + 1 - rXc.Low ) * rX.Length / ( rXc.Length + 1 ) );
 
 								span = RangeI.Round(sma + ArrayTools.Range( Data, numS0, numS) * smp );
 
@@ -626,7 +626,7 @@ namespace BrivaVik.Signals {
 			Array.Copy( s.data, 0, data, oldLength, s.data.Length );
 			this.updated = false;
 		}
-		public void Subtract ( SignalL s ) { ArrayTools.SubtractI( data, s.data ); Invalidate(); }
+		public void Subtract ( SignalL s ) { ArrayTools.SubtractI( data, s.data ); y.Offset -= s.y.Offset; Invalidate(); }
 		/// <summary>
 		/// Only the y scale and offset change. Raw samples and cached min and max stay as they are,
 		/// and RangeY follows through ConvertY.
@@ -708,7 +708,7 @@ namespace BrivaVik.Signals {
 			SaveData( bw );
 
 			bw.Write( data == null ? 0 : data.Length );
-			bw.Write( useCompression );
+			bw.Write( useCompression && data != null );
 
 			if ( data != null ) {
 				if ( useCompression ) {

@@ -943,6 +943,7 @@ namespace BrivaVik.Signals
             if (y.Scale == s.y.Scale) //if same scale use faster Int32
             {
                 ArrayTools.AddI(data, s.data);
+                y.Offset += s.y.Offset;
                 Invalidate();
                 return;
             }
@@ -960,7 +961,10 @@ namespace BrivaVik.Signals
 
         public void Subtract(SignalS s)
         {
+            if (y.Scale != s.y.Scale)
+                throw new NotImplementedException();
             ArrayTools.SubtractI(data, s.data);
+            y.Offset -= s.y.Offset;
             Invalidate();
         }
         
@@ -1123,7 +1127,7 @@ namespace BrivaVik.Signals
             //Save Data Array
             bw.Write(data == null ? 0 : data.Length);
 
-            bw.Write(useCompression);
+            bw.Write(useCompression && data != null);
 
             if (data != null)
             {

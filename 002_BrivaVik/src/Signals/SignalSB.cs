@@ -718,6 +718,7 @@ namespace BrivaVik.Signals
 		public void Add(SignalSB s)
 		{
 			ArrayTools.AddI(data, s.data);
+			y.Offset += s.y.Offset;
 			Invalidate();
 		}
 		public override void Add(double offset)
@@ -732,6 +733,7 @@ namespace BrivaVik.Signals
 		public void Subtract(SignalSB s)
 		{
 			ArrayTools.SubtractI(data, s.data);
+			y.Offset -= s.y.Offset;
 			Invalidate();
 		}
 		public override void Subtract(double term)
@@ -750,7 +752,10 @@ namespace BrivaVik.Signals
 		}
 		public override void Multiply(double factor)
 		{
-			ArrayTools.MultiplyI(this.data, ConvertY(factor));
+			// The factor multiplies the samples and the offset, so every value is multiplied.
+			sbyte f = (sbyte)System.Math.Round(factor);
+			ArrayTools.MultiplyI(this.data, f);
+			y.Offset *= f;
 			Invalidate();
 		}
 		public override void Divide(Signal s)
@@ -764,7 +769,9 @@ namespace BrivaVik.Signals
 		}
 		public override void Divide(double divisor)
 		{
-			ArrayTools.DivideI(this.data, ConvertY(divisor));
+			sbyte d = (sbyte)System.Math.Round(divisor);
+			ArrayTools.DivideI(this.data, d);
+			y.Offset /= d;
 			Invalidate();
 		}
 		public override void Concatenate(Signal s)
@@ -897,7 +904,7 @@ namespace BrivaVik.Signals
 			bw.Write((byte)4);
 			this.SaveData(bw);
 			bw.Write(data==null ? 0 : this.data.Length);
-			bw.Write(useCompression);
+			bw.Write(useCompression && data != null);
 			if (this.data != null) {
 				if (useCompression) {
 					using (System.IO.MemoryStream ms = new System.IO.MemoryStream()) {

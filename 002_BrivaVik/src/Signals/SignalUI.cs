@@ -1057,7 +1057,7 @@ namespace BrivaVik.Signals
 			// The sample count is always written, as 0 when there is no data, and the compression
 			// flag follows it, so the loader always reads both fields.
 			bw.Write(data == null ? 0 : data.Length);
-			bw.Write((Boolean) useCompression);
+			bw.Write((Boolean) (useCompression && data != null));
 			if (data != null) {
 				if (useCompression) {
 					using (MemoryStream ms = new MemoryStream()) {

@@ -1212,7 +1212,7 @@ namespace BrivaVik.Signals
 			// Write samples.
 
 			bw.Write( data == null ? 0 : data.Length );
-			bw.Write( useCompression );
+			bw.Write( useCompression && data != null );
 			if( data != null )
 			{
 				if( useCompression )

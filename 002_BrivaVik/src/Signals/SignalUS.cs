@@ -167,6 +167,9 @@ namespace BrivaVik.Signals
 				return new SignalUS((SignalF)s);
 			if(s is SignalD)
 				return new SignalUS((SignalD)s);
+			// SignalSB and SignalB have no direct constructor here and go through a SignalS first.
+			if(s is SignalSB || s is SignalB)
+				return new SignalUS(SignalS.Convert(s));
 
 			throw new Exception("Can not convert \"" + s.GetType().Name + "\" to " + typeof(SignalUS).Name);
 		}
@@ -738,6 +741,7 @@ namespace BrivaVik.Signals
 		public void Add(SignalUS s)
 		{
 			ArrayTools.AddI(data, s.data);
+			y.Offset += s.y.Offset;
 			Invalidate();
 		}
 
@@ -749,6 +753,7 @@ namespace BrivaVik.Signals
 		public void Subtract(SignalUS s)
 		{
 			ArrayTools.SubtractI(data, s.data);
+			y.Offset -= s.y.Offset;
 			Invalidate();
 		}
 
@@ -886,7 +891,7 @@ namespace BrivaVik.Signals
 			//Schreibe Daten
 			SaveData(bw);
 			bw.Write(data == null ? 0 : data.Length);
-			bw.Write(useCompression);
+			bw.Write(useCompression && data != null);
 			if(data != null)
 			{
 				if(useCompression)
